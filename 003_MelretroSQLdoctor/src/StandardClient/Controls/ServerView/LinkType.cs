@@ -1,0 +1,23 @@
+using System.Drawing.Design;
+using System.Windows.Forms;
+
+using Infragistics.Win.UltraWinGrid;
+
+using Melretro.SQLdoctor.Common;
+using Melretro.SQLdoctor.Common.NativeMethods;
+
+namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
+{
+    /// <summary>
+    /// Kind of link shown in the configuration panel.
+    /// </summary>
+    public enum LinkType
+    { 
+        Data,
+
+        /// <summary>
+        /// Link to threshold settings, distinct from the Data link above.
+        /// </summary>
+        Threshold
+    }
+}
