@@ -1,0 +1,46 @@
+#!/bin/bash
+# Builds and runs SQLdoctor and its stand-ins under Mono. See README.md.
+set -e
+cd "$(dirname "$0")"
+ROOT="$PWD"
+export MONO_IOMAP=all
+export LOCALAPPDATA="${LOCALAPPDATA:-$HOME/.local/share}"
+export PATH="$ROOT/stubs/msiexec:$PATH"
+
+build() {
+    dotnet build SQLdoctor.slnx -nologo -v q -clp:ErrorsOnly
+}
+
+# A display for the Windows Forms programs: Xvfb when none is set.
+display() {
+    if [ -z "$DISPLAY" ]; then
+        export DISPLAY=:${XVFB_DISPLAY:-99}
+        if ! xdpyinfo >/dev/null 2>&1 && ! [ -e /tmp/.X11-unix/X${DISPLAY#:} ]; then
+            Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 &
+            sleep 1
+        fi
+    fi
+}
+
+case "$1" in
+    build)
+        build ;;
+    test)
+        build
+        display
+        mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
+            tests/bin/Debug/SQLdoctor.Tests.dll -noshadow | tee /tmp/sqldoctor-tests.log
+        status=${PIPESTATUS[0]}
+        # One plain closing line: "N passed, N failed".
+        sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/sqldoctor-tests.log |
+            { read -r total errors failed skipped; echo "tests: $((total - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"; }
+        exit $status ;;
+    updater)
+        shift
+        build
+        display
+        exec mono 001_MelretroSQLdoctorUpdate/bin/Debug/SQLdoctorUpdate.exe "$@" ;;
+    *)
+        echo "usage: $0 build | test | updater <msi file> <SQLdoctor folder>" >&2
+        exit 2 ;;
+esac
