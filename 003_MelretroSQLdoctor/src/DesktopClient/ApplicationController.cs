@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TracerX;
+using BBS.TracerX;
 
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Services;

@@ -10,7 +10,6 @@ using Melretro.SQLdoctor.Common.DescriptiveAnalytics;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Controls;
 
-using Infragistics.Shared;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;

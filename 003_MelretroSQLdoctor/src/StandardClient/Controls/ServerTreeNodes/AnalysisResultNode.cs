@@ -6,7 +6,7 @@ using System;
 using System.Data.SqlClient;
 using System.Threading;
 using Melretro.SQLdoctor.Common.Helpers;
-using TracerX;
+using BBS.TracerX;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 {

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Melretro.SQLdoctor.Common.Helpers;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Views;
-using TracerX;
+using BBS.TracerX;
 using Wintellect.PowerCollections; 
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes

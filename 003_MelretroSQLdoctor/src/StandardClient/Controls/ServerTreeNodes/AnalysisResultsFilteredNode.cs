@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Views;
-using TracerX;
+using BBS.TracerX;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 {

@@ -4,7 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Views;
-using TracerX;
+using BBS.TracerX;
 using Wintellect.PowerCollections;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes

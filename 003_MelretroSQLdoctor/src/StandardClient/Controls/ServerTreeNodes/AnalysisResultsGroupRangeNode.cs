@@ -4,7 +4,6 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
     using Melretro.SQLdoctor.Common.Recommendations;
     using Melretro.SQLdoctor.StandardClient.Views;
     using System.Windows.Forms;
-    using Infragistics.Win.UltraWinToolbars;
     using System.Collections.Generic;
 
     /// <summary>

@@ -6,7 +6,7 @@ using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
 using Melretro.SQLdoctor.Common.Configuration;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Views;
-using TracerX;
+using BBS.TracerX;
 using Wintellect.PowerCollections;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes

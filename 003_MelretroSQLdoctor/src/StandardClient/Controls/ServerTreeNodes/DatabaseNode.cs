@@ -1,7 +1,6 @@
 using Melretro.SQLdoctor.StandardClient.Views;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using System.Windows.Forms;
-using Infragistics.Win.UltraWinToolbars;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes

@@ -4,7 +4,6 @@ using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using Infragistics.Win.UltraWinToolbars;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 {

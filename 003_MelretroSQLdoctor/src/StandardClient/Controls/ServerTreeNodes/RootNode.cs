@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Infragistics.Win.UltraWinToolbars;
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.StandardClient.Views;
 using Melretro.SQLdoctor.StandardClient.Controls.Menus;

@@ -1,9 +1,9 @@
 using Infragistics.Win;
 
-namespace Melretro.SQLdoctor.DesktopClient.Objects
+namespace Melretro.SQLdoctor.CommonGUI.DrawingFilters
 {
     // This class is used to hide the dashed focus rectangle drawn by the Ultragrid.
-    internal sealed class HideFocusRectangleDrawFilter : IUIElementDrawFilter
+    public sealed class HideFocusRectangleDrawFilter : IUIElementDrawFilter
     {
         #region Private Fields
 
@@ -17,12 +17,12 @@ namespace Melretro.SQLdoctor.DesktopClient.Objects
 
         #region Constructor
 
-        internal HideFocusRectangleDrawFilter()
+        public HideFocusRectangleDrawFilter()
         {
             _previousFilter = null;
         }
 
-        internal HideFocusRectangleDrawFilter(IUIElementDrawFilter previousFilter)
+        public HideFocusRectangleDrawFilter(IUIElementDrawFilter previousFilter)
         {
             _previousFilter = previousFilter;
         }
