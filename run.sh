@@ -22,15 +22,30 @@ display() {
     fi
 }
 
+# The SQL Server stand-in on 127.0.0.1 (port SQLSERVER_PORT, 1433 by default), started when none answers there.
+SQLSERVER_PORT="${SQLSERVER_PORT:-1433}"
+sqlserver_up() {
+    (exec 3<>/dev/tcp/127.0.0.1/$SQLSERVER_PORT) 2>/dev/null
+}
+start_sqlserver() {
+    if ! sqlserver_up; then
+        dotnet stubs/SqlServer/bin/Debug/SqlServerStandIn.dll --port "$SQLSERVER_PORT" "$@" > "${TMPDIR:-/tmp}/sqlserver-standin.log" 2>&1 &
+        STARTED_SQLSERVER=$!
+        for _ in $(seq 50); do sqlserver_up && break; sleep 0.2; done
+    fi
+}
+
 case "$1" in
     build)
         build ;;
     test)
         build
         display
+        start_sqlserver
         mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
             tests/bin/Debug/SQLdoctor.Tests.dll -noshadow | tee /tmp/sqldoctor-tests.log
         status=${PIPESTATUS[0]}
+        [ -z "$STARTED_SQLSERVER" ] || kill "$STARTED_SQLSERVER"
         # One plain closing line: "N passed, N failed".
         sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/sqldoctor-tests.log |
             { read -r total errors failed skipped; echo "tests: $((total - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"; }
@@ -40,7 +55,11 @@ case "$1" in
         build
         display
         exec mono 001_MelretroSQLdoctorUpdate/bin/Debug/SQLdoctorUpdate.exe "$@" ;;
+    sqlserver)
+        shift
+        build
+        exec dotnet stubs/SqlServer/bin/Debug/SqlServerStandIn.dll --port "$SQLSERVER_PORT" "$@" ;;
     *)
-        echo "usage: $0 build | test | updater <msi file> <SQLdoctor folder>" >&2
+        echo "usage: $0 build | test | updater <msi file> <SQLdoctor folder> | sqlserver [--os Windows|Linux] [--seed file]" >&2
         exit 2 ;;
 esac

@@ -1,0 +1,507 @@
+// Stand-in for SQL Server: the instance. Runs T-SQL on SQLite after rewriting the forms that SQLdoctor sends, and
+// keeps the catalog (seeded from seed.sql) and the live views of its sessions.
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
+
+namespace SqlServerStandIn;
+
+public class Instance
+{
+    /// <summary>Catalog views that belong to a database rather than to the server.</summary>
+    private static readonly HashSet<string> DatabaseViews = new(StringComparer.OrdinalIgnoreCase)
+        { "tables", "views", "procedures", "objects", "columns", "indexes", "schemas", "database_files", "partitions" };
+
+    private readonly SqliteConnection _db = new("Data Source=:memory:");
+    private readonly object _lock = new();
+    private readonly List<Session> _sessions = new();
+    private readonly string _os;
+    private Session? _current;
+
+    public string MachineName { get; } = Environment.MachineName;
+
+    public Instance(string seed, string os)
+    {
+        _os = os;
+        _db.Open();
+        RegisterFunctions();
+        using var cmd = _db.CreateCommand();
+        cmd.CommandText = seed;
+        cmd.ExecuteNonQuery();
+    }
+
+    private string Scalar(string sql, params (string, object)[] args)
+    {
+        using var cmd = _db.CreateCommand();
+        cmd.CommandText = sql;
+        foreach (var (name, value) in args)
+            cmd.Parameters.AddWithValue(name, value);
+        return Convert.ToString(cmd.ExecuteScalar(), CultureInfo.InvariantCulture) ?? "";
+    }
+
+    public string Property(string name)
+    {
+        lock (_lock)
+            return Scalar("SELECT value FROM sys_serverproperties WHERE name = @n", ("@n", name));
+    }
+
+    public string VersionString => Property(_os.Equals("Linux", StringComparison.OrdinalIgnoreCase) ? "VersionLinux" : "VersionWindows");
+    public Version ProductVersion => Version.Parse(Property("ProductVersion"));
+
+    public string? Authenticate(string login, string password, out bool sysadmin)
+    {
+        lock (_lock)
+        {
+            using var cmd = _db.CreateCommand();
+            cmd.CommandText = "SELECT password, is_sysadmin FROM sys_sql_logins WHERE name = @n AND is_disabled = 0";
+            cmd.Parameters.AddWithValue("@n", login);
+            using var reader = cmd.ExecuteReader();
+            sysadmin = false;
+            if (!reader.Read() || reader.GetString(0) != password)
+                return $"Login failed for user '{login}'.";
+            sysadmin = reader.GetInt64(1) != 0;
+            return null;
+        }
+    }
+
+    public bool DatabaseExists(string name) => CanonicalDatabase(name).Length > 0;
+
+    public string CanonicalDatabase(string name)
+    {
+        lock (_lock)
+            return Scalar("SELECT name FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", name));
+    }
+
+    public void Add(Session s) { lock (_sessions) _sessions.Add(s); }
+    public void Remove(Session s) { lock (_sessions) _sessions.Remove(s); }
+
+    private int DatabaseId(string name) =>
+        int.TryParse(Scalar("SELECT database_id FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", name)), out int id) ? id : 0;
+
+    private static string SchemaOf(string database) => database.Equals("master", StringComparison.OrdinalIgnoreCase) ? "main" : database;
+
+    private void RegisterFunctions()
+    {
+        _db.CreateFunction("SERVERPROPERTY", (string name) => name switch
+        {
+            "MachineName" or "ServerName" or "ComputerNamePhysicalNetBIOS" => MachineName,
+            "InstanceName" => null,
+            _ => (object?)Scalar("SELECT value FROM sys_serverproperties WHERE name = @n", ("@n", name)),
+        });
+        _db.CreateFunction("DB_NAME", () => _current?.Database);
+        _db.CreateFunction("DB_NAME", (long id) => (object?)Scalar("SELECT name FROM sys_databases WHERE database_id = @i", ("@i", id)));
+        _db.CreateFunction("DB_ID", () => (long)DatabaseId(_current?.Database ?? "master"));
+        _db.CreateFunction("DB_ID", (string name) => (long)DatabaseId(name));
+        _db.CreateFunction("SUSER_SNAME", () => _current?.Login);
+        _db.CreateFunction("SUSER_NAME", () => _current?.Login);
+        _db.CreateFunction("HOST_NAME", () => _current?.HostName);
+        _db.CreateFunction("APP_NAME", () => _current?.ProgramName);
+        _db.CreateFunction("IS_SRVROLEMEMBER", (string role) => role.Equals("sysadmin", StringComparison.OrdinalIgnoreCase) && _current?.Sysadmin == true ? 1L : 0L);
+        _db.CreateFunction("GETDATE", () => Format(DateTime.Now));
+        _db.CreateFunction("GETUTCDATE", () => Format(DateTime.UtcNow));
+        _db.CreateFunction("NEWID", () => Guid.NewGuid().ToString().ToUpperInvariant());
+        _db.CreateFunction("DATEDIFF", (string unit, object? a, object? b) => a == null || b == null ? null : (object)DateDiff(unit, ToDate(a), ToDate(b)));
+        _db.CreateFunction("DATEADD", (string unit, long n, object? d) => d == null ? null : Format(DateAdd(unit, n, ToDate(d))));
+    }
+
+    public static string Format(DateTime t) => t.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+
+    private static DateTime ToDate(object v) => v is string s ? DateTime.Parse(s, CultureInfo.InvariantCulture) : new DateTime(1900, 1, 1).AddDays(Convert.ToDouble(v));
+
+    private static long DateDiff(string unit, DateTime a, DateTime b) => unit.ToLowerInvariant() switch
+    {
+        "year" or "yy" or "yyyy" => b.Year - a.Year,
+        "month" or "mm" or "m" => (b.Year - a.Year) * 12 + b.Month - a.Month,
+        "day" or "dd" or "d" => (long)(b.Date - a.Date).TotalDays,
+        "hour" or "hh" => (long)(new DateTime(b.Year, b.Month, b.Day, b.Hour, 0, 0) - new DateTime(a.Year, a.Month, a.Day, a.Hour, 0, 0)).TotalHours,
+        "minute" or "mi" or "n" => (long)Math.Floor((b - a).TotalMinutes),
+        "second" or "ss" or "s" => (long)Math.Floor((b - a).TotalSeconds),
+        _ => (long)(b - a).TotalMilliseconds,
+    };
+
+    private static DateTime DateAdd(string unit, long n, DateTime d) => unit.ToLowerInvariant() switch
+    {
+        "year" or "yy" or "yyyy" => d.AddYears((int)n),
+        "month" or "mm" or "m" => d.AddMonths((int)n),
+        "day" or "dd" or "d" => d.AddDays(n),
+        "hour" or "hh" => d.AddHours(n),
+        "minute" or "mi" or "n" => d.AddMinutes(n),
+        "second" or "ss" or "s" => d.AddSeconds(n),
+        _ => d.AddMilliseconds(n),
+    };
+
+    /// <summary>Runs a batch for a session, writing its results and errors as tokens.</summary>
+    public void Execute(Session session, string sql, Dictionary<string, object?> parameters, TokenWriter t)
+    {
+        lock (_lock)
+        {
+            _current = session;
+            try
+            {
+                RefreshLiveViews();
+                List<string> statements = Split(sql);
+                for (int i = 0; i < statements.Count; i++)
+                {
+                    ushort more = i < statements.Count - 1 ? TokenWriter.DoneMore : (ushort)0;
+                    try
+                    {
+                        Statement(session, statements[i], parameters, t, more);
+                    }
+                    catch (SqliteException e)
+                    {
+                        throw Translate(e);
+                    }
+                }
+                if (statements.Count == 0)
+                    t.Done(0, 0);
+            }
+            finally
+            {
+                _current = null;
+            }
+        }
+    }
+
+    private static SqlError Translate(SqliteException e)
+    {
+        Match m;
+        if ((m = Regex.Match(e.Message, "no such table: (?:\\w+\\.)?([^\\s']+)")).Success)
+            return new SqlError(208, $"Invalid object name '{m.Groups[1].Value}'.");
+        if ((m = Regex.Match(e.Message, "no such column: ([^\\s']+)")).Success)
+            return new SqlError(207, $"Invalid column name '{m.Groups[1].Value}'.");
+        if ((m = Regex.Match(e.Message, "near \"([^\"]*)\": syntax error")).Success)
+            return new SqlError(102, $"Incorrect syntax near '{m.Groups[1].Value}'.");
+        return new SqlError(50000, e.Message.Replace("SQLite Error", "Error"));
+    }
+
+    /// <summary>Splits a batch into statements at semicolons and GO lines outside literals and comments.</summary>
+    private static List<string> Split(string sql)
+    {
+        var result = new List<string>();
+        var current = new StringBuilder();
+        for (int i = 0; i < sql.Length; i++)
+        {
+            char c = sql[i];
+            if (c == '\'' || c == '"' || c == '[')
+            {
+                char end = c == '[' ? ']' : c;
+                int j = i + 1;
+                while (j < sql.Length && (sql[j] != end || (j + 1 < sql.Length && sql[j + 1] == end && end != ']' && ++j > 0)))
+                    j++;
+                current.Append(sql, i, Math.Min(j + 1, sql.Length) - i);
+                i = j;
+            }
+            else if (c == '-' && i + 1 < sql.Length && sql[i + 1] == '-')
+            {
+                while (i < sql.Length && sql[i] != '\n') i++;
+                current.Append('\n');
+            }
+            else if (c == '/' && i + 1 < sql.Length && sql[i + 1] == '*')
+            {
+                int j = sql.IndexOf("*/", i + 2, StringComparison.Ordinal);
+                i = j < 0 ? sql.Length : j + 1;
+                current.Append(' ');
+            }
+            else if (c == ';')
+            {
+                result.Add(current.ToString());
+                current.Clear();
+            }
+            else if ((i == 0 || sql[i - 1] == '\n') && Regex.IsMatch(sql.Substring(i, Math.Min(4, sql.Length - i)), "^GO\\s*$|^GO\\s", RegexOptions.IgnoreCase) && Regex.IsMatch(LineAt(sql, i), "^\\s*GO\\s*$", RegexOptions.IgnoreCase))
+            {
+                result.Add(current.ToString());
+                current.Clear();
+                i += 1;
+            }
+            else
+            {
+                current.Append(c);
+            }
+        }
+        result.Add(current.ToString());
+        return result.Where(s => s.Trim().Length > 0).ToList();
+    }
+
+    private static string LineAt(string s, int i)
+    {
+        int end = s.IndexOf('\n', i);
+        return end < 0 ? s.Substring(i) : s.Substring(i, end - i);
+    }
+
+    private void Statement(Session session, string statement, Dictionary<string, object?> parameters, TokenWriter t, ushort more)
+    {
+        string s = statement.Trim();
+        Match m;
+        if ((m = Regex.Match(s, @"^USE\s+\[?([^\]\s]+)\]?$", RegexOptions.IgnoreCase)).Success)
+        {
+            string db = CanonicalDatabase(m.Groups[1].Value);
+            if (db.Length == 0)
+                throw new SqlError(911, $"Database '{m.Groups[1].Value}' does not exist. Make sure that the name is entered correctly.");
+            t.EnvChange(1, db, session.Database);
+            session.Database = db;
+            t.Done(more, 0);
+            return;
+        }
+        if (Regex.IsMatch(s, @"^SET\s+(NOCOUNT|ANSI_\w+|QUOTED_IDENTIFIER|ARITHABORT|CONCAT_NULL_YIELDS_NULL|DEADLOCK_PRIORITY|LOCK_TIMEOUT|TRANSACTION\s+ISOLATION|TEXTSIZE|LANGUAGE|DATEFORMAT|XACT_ABORT|NUMERIC_ROUNDABORT|IMPLICIT_TRANSACTIONS|CURSOR_CLOSE_ON_COMMIT|STATISTICS)\b", RegexOptions.IgnoreCase))
+        {
+            t.Done(more, 0);
+            return;
+        }
+        if ((m = Regex.Match(s, @"^ALTER\s+DATABASE\s+\[?([^\]\s]+)\]?\s+SET\s+(\w+)\s*(?:=\s*)?(\w+)?", RegexOptions.IgnoreCase)).Success)
+        {
+            AlterDatabase(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value);
+            t.Done(more, 0);
+            return;
+        }
+        if ((m = Regex.Match(s, @"^(?:EXEC(?:UTE)?\s+)?(?:master\.(?:dbo|sys)\.)?sp_configure(?:\s+N?'([^']*)'(?:\s*,\s*(\d+))?)?$", RegexOptions.IgnoreCase)).Success)
+        {
+            Configure(m.Groups[1].Success ? m.Groups[1].Value : null, m.Groups[2].Success ? long.Parse(m.Groups[2].Value) : null, t, more);
+            return;
+        }
+        if (Regex.IsMatch(s, @"^RECONFIGURE(\s+WITH\s+OVERRIDE)?$", RegexOptions.IgnoreCase))
+        {
+            Run("UPDATE sys_configurations SET value_in_use = value", new(), t, more);
+            return;
+        }
+        if ((m = Regex.Match(s, @"^EXEC(?:UTE)?\s+([\w\.\[\]]+)", RegexOptions.IgnoreCase)).Success)
+            throw new SqlError(2812, $"Could not find stored procedure '{m.Groups[1].Value}'.");
+        Run(Rewrite(session, s), parameters, t, more);
+    }
+
+    private void AlterDatabase(string database, string option, string value)
+    {
+        string db = CanonicalDatabase(database);
+        if (db.Length == 0)
+            throw new SqlError(5011, $"User does not have permission to alter database '{database}', the database does not exist, or the database is not in a state that allows access checks.");
+        string column, newValue;
+        switch (option.ToUpperInvariant())
+        {
+            case "RECOVERY": column = "recovery_model_desc"; newValue = value.ToUpperInvariant(); break;
+            case "PAGE_VERIFY": column = "page_verify_option_desc"; newValue = value.ToUpperInvariant(); break;
+            default:
+                column = "is_" + option.ToLowerInvariant() + "_on";
+                column = column.Replace("is_auto_create_statistics_on", "is_auto_create_stats_on").Replace("is_auto_update_statistics_on", "is_auto_update_stats_on");
+                newValue = value.Equals("ON", StringComparison.OrdinalIgnoreCase) ? "1" : "0";
+                break;
+        }
+        bool known = Scalar("SELECT COUNT(*) FROM pragma_table_info('sys_databases') WHERE name = @c", ("@c", column)) == "1";
+        if (!known)
+            throw new SqlError(102, $"Incorrect syntax near '{option}'.");
+        using var cmd = _db.CreateCommand();
+        cmd.CommandText = $"UPDATE sys_databases SET {column} = @v WHERE name = @n";
+        cmd.Parameters.AddWithValue("@v", newValue);
+        cmd.Parameters.AddWithValue("@n", db);
+        cmd.ExecuteNonQuery();
+    }
+
+    private void Configure(string? name, long? value, TokenWriter t, ushort more)
+    {
+        bool advanced = Scalar("SELECT value_in_use FROM sys_configurations WHERE name = 'show advanced options'") == "1";
+        string where = "(is_advanced = 0 OR @adv = 1)" + (name == null ? "" : " AND name = @n COLLATE NOCASE");
+        if (name != null && Scalar($"SELECT COUNT(*) FROM sys_configurations WHERE {where}", ("@adv", advanced ? 1 : 0), ("@n", name)) == "0")
+            throw new SqlError(15123, $"The configuration option '{name}' does not exist, or it may be an advanced option.");
+        var p = new Dictionary<string, object?> { ["@adv"] = advanced ? 1 : 0, ["@n"] = name };
+        if (value == null)
+        {
+            Run($"SELECT name, minimum, maximum, CAST(value AS INT) AS config_value, CAST(value_in_use AS INT) AS run_value FROM sys_configurations WHERE {where} ORDER BY name", p, t, more);
+            return;
+        }
+        p["@v"] = value.Value;
+        Run($"UPDATE sys_configurations SET value = @v WHERE {where}", p, t, 0x1);
+        string current = Scalar("SELECT value_in_use FROM sys_configurations WHERE name = @n COLLATE NOCASE", ("@n", name!));
+        t.Message(false, 15457, 0, $"Configuration option '{name}' changed from {current} to {value}. Run the RECONFIGURE statement to install.", MachineName);
+        t.Done(more, 0);
+    }
+
+    /// <summary>Rewrites the T-SQL forms that SQLite doesn't take.</summary>
+    public string Rewrite(Session session, string sql)
+    {
+        // Literals and quoted names are set aside, so that the rewrites only see code.
+        var literals = new List<string>();
+        string Hold(string literal) { literals.Add(literal); return "\u0001" + (literals.Count - 1) + "\u0002"; }
+        var code = new StringBuilder();
+        for (int i = 0; i < sql.Length; i++)
+        {
+            char c = sql[i];
+            bool national = (c == 'N' || c == 'n') && i + 1 < sql.Length && sql[i + 1] == '\'' && (i == 0 || !char.IsLetterOrDigit(sql[i - 1]));
+            if (national) { i++; c = '\''; }
+            if (c == '\'' || c == '[' || c == '"')
+            {
+                char end = c == '[' ? ']' : c;
+                var text = new StringBuilder();
+                int j = i + 1;
+                for (; j < sql.Length; j++)
+                {
+                    if (sql[j] == end && end != ']' && j + 1 < sql.Length && sql[j + 1] == end) { text.Append(end); j++; continue; }
+                    if (sql[j] == end) break;
+                    text.Append(sql[j]);
+                }
+                code.Append(Hold(c == '\'' ? "'" + text.ToString().Replace("'", "''") + "'" : "\"" + text + "\""));
+                i = j;
+            }
+            else
+            {
+                code.Append(c);
+            }
+        }
+        string s = code.ToString();
+        const RegexOptions ic = RegexOptions.IgnoreCase;
+        s = Regex.Replace(s, @"@@VERSION\b", _ => Hold("'" + VersionString.Replace("'", "''") + "'"), ic);
+        s = Regex.Replace(s, @"@@SPID\b", session.Spid.ToString(), ic);
+        s = Regex.Replace(s, @"@@SERVERNAME\b", _ => Hold("'" + MachineName + "'"), ic);
+        s = Regex.Replace(s, @"\bWITH\s*\(\s*NOLOCK\s*\)", "", ic);
+        s = Regex.Replace(s, @"\bISNULL\s*\(", "IFNULL(", ic);
+        s = Regex.Replace(s, @"\bLEN\s*\(", "LENGTH(", ic);
+        s = Regex.Replace(s, @"\b(DATEDIFF|DATEADD)\s*\(\s*(\w+)\s*,", m => m.Groups[1].Value + "(" + Hold("'" + m.Groups[2].Value + "'") + ",", ic);
+
+        // Names: db.schema.object, db..object, sys.view and dbo.object.
+        const string id = "(\\u0001\\d+\\u0002|[A-Za-z_#][\\w#$]*)";
+        string Name(string part) => part.StartsWith('\u0001') ? literals[int.Parse(part.Trim('\u0001', '\u0002'))].Trim('"') : part;
+        string Quote(string name) => Hold("\"" + name + "\"");
+        string Object(string db, string schema, string obj)
+        {
+            string dbSchema = SchemaOf(CanonicalDatabase(db) is { Length: > 0 } c ? c : db);
+            if (schema.Equals("sys", StringComparison.OrdinalIgnoreCase))
+                return DatabaseViews.Contains(obj) ? Quote(dbSchema) + "." + Quote("sys_" + obj) : "main." + Quote("sys_" + obj);
+            return Quote(dbSchema) + "." + Quote(obj);
+        }
+        s = Regex.Replace(s, $@"(?<![\w\.\u0002]){id}\.{id}?\.{id}", m => Object(Name(m.Groups[1].Value), m.Groups[2].Success ? Name(m.Groups[2].Value) : "dbo", Name(m.Groups[3].Value)));
+        s = Regex.Replace(s, $@"(?<![\w\.\u0002])(sys|dbo)\.{id}(?!\.)", m => Object(session.Database, m.Groups[1].Value, Name(m.Groups[2].Value)), ic);
+
+        // TOP n becomes LIMIT n at the end of the statement.
+        Match top = Regex.Match(s, @"\bTOP\s*\(?\s*(\d+|@\w+)\s*\)?", ic);
+        if (top.Success)
+            s = s.Remove(top.Index, top.Length) + " LIMIT " + top.Groups[1].Value;
+
+        return Regex.Replace(s, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
+    }
+
+    private void Run(string sql, Dictionary<string, object?> parameters, TokenWriter t, ushort more)
+    {
+        using var cmd = _db.CreateCommand();
+        cmd.CommandText = sql;
+        foreach (var (name, value) in parameters)
+        {
+            if (!Regex.IsMatch(sql, Regex.Escape(name) + "\\b", RegexOptions.IgnoreCase))
+                continue;
+            cmd.Parameters.AddWithValue(name, value switch
+            {
+                null => DBNull.Value,
+                DateTime d => Format(d),
+                bool b => b ? 1 : 0,
+                Guid g => g.ToString().ToUpperInvariant(),
+                decimal d => (double)d,
+                _ => value,
+            });
+        }
+        using var reader = cmd.ExecuteReader();
+        bool any = false;
+        do
+        {
+            if (reader.FieldCount == 0)
+                continue;
+            any = true;
+            var rs = new ResultSet();
+            var declared = new string[reader.FieldCount];
+            for (int i = 0; i < reader.FieldCount; i++)
+                declared[i] = reader.GetDataTypeName(i);
+            while (reader.Read())
+            {
+                var row = new object?[reader.FieldCount];
+                for (int i = 0; i < row.Length; i++)
+                    row[i] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+                rs.Rows.Add(row);
+            }
+            for (int i = 0; i < reader.FieldCount; i++)
+                rs.Columns.Add(Typed(reader.GetName(i), declared[i], rs.Rows, i));
+            t.Result(rs);
+            t.Done(TokenWriter.DoneCount | TokenWriter.DoneMore, rs.Rows.Count);
+        } while (reader.NextResult());
+        if (!any)
+            t.Done((ushort)(TokenWriter.DoneCount | more), Math.Max(0, reader.RecordsAffected));
+        else
+            t.Done(more, 0);
+    }
+
+    /// <summary>The column's SQL Server type, from its declared type or else from its values; the values are converted to it.</summary>
+    private static Column Typed(string name, string declared, List<object?[]> rows, int i)
+    {
+        string d = declared.ToUpperInvariant();
+        bool inferred = d is "INTEGER" or "REAL" or "TEXT" or "BLOB" or "";
+        var values = rows.Select(r => r[i]).Where(v => v != null).ToList();
+        SqlType type;
+        if (!inferred)
+        {
+            type = d.StartsWith("BIGINT") ? SqlType.BigInt : d.StartsWith("SMALLINT") ? SqlType.SmallInt : d.StartsWith("TINYINT") ? SqlType.TinyInt
+                : d.Contains("INT") ? SqlType.Int : d.StartsWith("BIT") ? SqlType.Bit
+                : d.Contains("DATE") ? SqlType.DateTime : d.StartsWith("FLOAT") || d.StartsWith("DOUBLE") ? SqlType.Float
+                : d.StartsWith("DECIMAL") || d.StartsWith("NUMERIC") || d.Contains("MONEY") ? SqlType.Decimal
+                : d.StartsWith("UNIQUEIDENTIFIER") ? SqlType.Guid : d.Contains("BINARY") || d.StartsWith("IMAGE") ? SqlType.VarBinary
+                : d.StartsWith("VARCHAR") || d.StartsWith("CHAR") ? SqlType.VarChar : SqlType.NVarChar;
+        }
+        else if (values.Count > 0 && values.All(v => v is long))
+            type = values.All(v => (long)v! >= int.MinValue && (long)v! <= int.MaxValue) ? SqlType.Int : SqlType.BigInt;
+        else if (values.Count > 0 && values.All(v => v is long or double))
+            type = SqlType.Float;
+        else if (values.Count > 0 && values.All(v => v is byte[]))
+            type = SqlType.VarBinary;
+        else if (values.Count > 0 && values.All(v => v is string s && Regex.IsMatch(s, @"^\d{4}-\d{2}-\d{2}( \d{2}:\d{2}:\d{2}(\.\d+)?)?$")))
+            type = SqlType.DateTime;
+        else
+            type = SqlType.NVarChar;
+        foreach (object?[] row in rows)
+        {
+            object? v = row[i];
+            if (v == null)
+                continue;
+            row[i] = type switch
+            {
+                SqlType.DateTime => v is string s ? DateTime.Parse(s, CultureInfo.InvariantCulture) : ToDate(v),
+                SqlType.Guid => v is byte[] b ? new Guid(b) : Guid.Parse(v.ToString()!),
+                SqlType.Decimal => Convert.ToDecimal(v, CultureInfo.InvariantCulture),
+                SqlType.Float => Convert.ToDouble(v, CultureInfo.InvariantCulture),
+                SqlType.NVarChar or SqlType.VarChar => Convert.ToString(v, CultureInfo.InvariantCulture),
+                SqlType.VarBinary => v as byte[] ?? Encoding.UTF8.GetBytes(v.ToString()!),
+                _ => Convert.ToInt64(v, CultureInfo.InvariantCulture),
+            };
+        }
+        bool isLong = type is SqlType.NVarChar or SqlType.VarChar or SqlType.VarBinary
+            && rows.Any(r => r[i] is string s && s.Length > 4000 || r[i] is byte[] b && b.Length > 8000);
+        return new Column(name, type, isLong);
+    }
+
+    /// <summary>Fills the session and request views from the live connections.</summary>
+    private void RefreshLiveViews()
+    {
+        Session[] sessions;
+        lock (_sessions)
+            sessions = _sessions.ToArray();
+        using var tx = _db.BeginTransaction();
+        using var cmd = _db.CreateCommand();
+        cmd.CommandText = "DELETE FROM sys_dm_exec_sessions; DELETE FROM sys_dm_exec_requests;";
+        cmd.ExecuteNonQuery();
+        foreach (Session s in sessions)
+        {
+            cmd.Parameters.Clear();
+            cmd.CommandText = "INSERT INTO sys_dm_exec_sessions (session_id, login_time, host_name, program_name, login_name, status, database_id, last_request_start_time, is_user_process) " +
+                "VALUES (@id, @lt, @h, @p, @l, @s, @db, @lb, 1)";
+            cmd.Parameters.AddWithValue("@id", s.Spid);
+            cmd.Parameters.AddWithValue("@lt", Format(s.LoginTime));
+            cmd.Parameters.AddWithValue("@h", s.HostName);
+            cmd.Parameters.AddWithValue("@p", s.ProgramName);
+            cmd.Parameters.AddWithValue("@l", s.Login);
+            cmd.Parameters.AddWithValue("@s", s.Status);
+            cmd.Parameters.AddWithValue("@db", DatabaseId(s.Database));
+            cmd.Parameters.AddWithValue("@lb", Format(s.LastBatch));
+            cmd.ExecuteNonQuery();
+            if (s.Status != "running" && s != _current)
+                continue;
+            cmd.CommandText = "INSERT INTO sys_dm_exec_requests (session_id, start_time, status, command, database_id, blocking_session_id, sql_text) " +
+                "VALUES (@id, @lb, 'running', 'SELECT', @db, 0, @t)";
+            cmd.Parameters.AddWithValue("@t", (object?)s.SqlText ?? DBNull.Value);
+            cmd.ExecuteNonQuery();
+        }
+        tx.Commit();
+    }
+}
