@@ -55,11 +55,19 @@ case "$1" in
         build
         display
         exec mono 001_MelretroSQLdoctorUpdate/bin/Debug/SQLdoctorUpdate.exe "$@" ;;
+    sqldoctor)
+        build
+        display
+        start_sqlserver
+        mono 003_MelretroSQLdoctor/bin/Debug/SQLdoctor.exe
+        status=$?
+        [ -z "$STARTED_SQLSERVER" ] || kill "$STARTED_SQLSERVER"
+        exit $status ;;
     sqlserver)
         shift
         build
         exec dotnet stubs/SqlServer/bin/Debug/SqlServerStandIn.dll --port "$SQLSERVER_PORT" "$@" ;;
     *)
-        echo "usage: $0 build | test | updater <msi file> <SQLdoctor folder> | sqlserver [--os Windows|Linux] [--seed file]" >&2
+        echo "usage: $0 build | test | sqldoctor | updater <msi file> <SQLdoctor folder> | sqlserver [--os Windows|Linux] [--seed file]" >&2
         exit 2 ;;
 esac

@@ -7,7 +7,6 @@ using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
 using Melretro.SQLdoctor.CommonGUI.Dialogs;
 using System.ComponentModel;
 using Melretro.SQLdoctor.StandardClient.Dialogs;
-using Melretro.SQLdoctor.Common.Events;
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Recommendations;
 using System.Data.SqlClient;

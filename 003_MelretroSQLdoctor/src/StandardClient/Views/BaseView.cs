@@ -1,7 +1,6 @@
 using System;
 using System.Security;
 using System.Windows.Forms;
-using Melretro.SQLdoctor.CommonGUI.Controls.Utility;
 using Melretro.SQLdoctor.CommonGUI.Controls.Panels;
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Recommendations;
@@ -264,14 +263,14 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             // turn visibililty of heading on or off based on whether or not its text property is empty
             heading.Visible = !String.IsNullOrEmpty(heading.Text);
 
-            // AutoSize with a MaximumSize caps the label's Width at the given bounds, so when the
-            // text is too long the label width stays at the cap while the measured text width
-            // keeps exceeding it; that gap is what drives the shrink loop below.
+            // AutoSize with a MaximumSize caps the label's Width at the given bounds. The measured
+            // text is compared with that cap rather than with the label's Width, whose own
+            // measurement differs from TextRenderer's on some platforms (Mono).
             heading.AutoSize = true;
             heading.MaximumSize = new System.Drawing.Size(width, height);
 
             // keep reducing the font size until the heading fits the available space
-            while (heading.Width < TextRenderer.MeasureText(heading.Text, new System.Drawing.Font(heading.Font.FontFamily,
+            while (width < TextRenderer.MeasureText(heading.Text, new System.Drawing.Font(heading.Font.FontFamily,
                                                                                                    heading.Font.Size,
                                                                                                    heading.Font.Style)).Width)
             {

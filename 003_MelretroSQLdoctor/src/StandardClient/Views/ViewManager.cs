@@ -5,11 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
 using Melretro.SQLdoctor.StandardClient.Controls.Content;
-using Melretro.SQLdoctor.StandardClient.Controls.Properties;
-using Melretro.SQLdoctor.StandardClient.Controls.Notifications;
-using Melretro.SQLdoctor.StandardClient.Helpers;
 using Melretro.SQLdoctor.StandardClient.Properties;
-using Melretro.SQLdoctor.Common.Objects;
 
 namespace Melretro.SQLdoctor.StandardClient.Views
 {

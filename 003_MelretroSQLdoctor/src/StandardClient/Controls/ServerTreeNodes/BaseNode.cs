@@ -166,7 +166,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
                 return null;
         }
 
-        internal virtual Recommendations.AnalysisResults GetAnalysisResults()
+        internal virtual Common.Recommendations.AnalysisResults GetAnalysisResults()
         {
             var bn = Parent as BaseNode;
             if (bn != null)

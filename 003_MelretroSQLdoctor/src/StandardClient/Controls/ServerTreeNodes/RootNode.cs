@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.StandardClient.Views;
-using Melretro.SQLdoctor.StandardClient.Controls.Menus;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
 
 

@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Management;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
+
+namespace Melretro.SQLdoctor.Common.RealTime
+{
+    /// <summary>
+    /// Reads live data about a server's host from WMI: directly (remote WMI), or through the OLE Automation
+    /// procedures of the SQL Server instance.
+    /// </summary>
+    public class RealTimeEngine : IRealTimeEngine
+    {
+        /// <summary>The WQL query of each category.</summary>
+        private static readonly Dictionary<RealTimeServerData, string> Queries = new Dictionary<RealTimeServerData, string>
+        {
+            { RealTimeServerData.WmiServiceState, "SELECT CSName, Caption, Status FROM Win32_OperatingSystem" },
+        };
+
+        private readonly SqlConnectionInfo _connectionInfo;
+
+        public RealTimeEngine(SqlConnectionInfo connectionInfo)
+        {
+            _connectionInfo = connectionInfo;
+        }
+
+        public object GetServerData(RealTimeServerData category)
+        {
+            var results = new RealTimeServerDataResults(category);
+            string query;
+            if (!Queries.TryGetValue(category, out query))
+                return results;
+            try
+            {
+                results.Data = _connectionInfo.UseRemoteWmi ? QueryWmi(query) : QueryWmiThroughOle(query);
+            }
+            catch (Exception ex)
+            {
+                results.Exceptions.Add(ex);
+            }
+            return results;
+        }
+
+        private static string[] SelectedProperties(string query)
+        {
+            string list = query.Substring(6, query.IndexOf(" FROM ", StringComparison.OrdinalIgnoreCase) - 6);
+            return Array.ConvertAll(list.Split(','), p => p.Trim());
+        }
+
+        /// <summary>Each row as property name and value.</summary>
+        private List<Dictionary<string, object>> QueryWmi(string query)
+        {
+            WmiConnectionInfo wmi = _connectionInfo.WmiConnectionInfo ?? new WmiConnectionInfo();
+            string machine = string.IsNullOrEmpty(wmi.MachineName) ? "." : wmi.MachineName;
+            var options = new ConnectionOptions { Username = wmi.UserName, Password = wmi.Password };
+            var scope = new ManagementScope(@"\\" + machine + @"\root\cimv2", options);
+            var rows = new List<Dictionary<string, object>>();
+            using (var searcher = new ManagementObjectSearcher(scope, new ObjectQuery(query)))
+            using (ManagementObjectCollection objects = searcher.Get())
+            {
+                foreach (ManagementBaseObject o in objects)
+                {
+                    var row = new Dictionary<string, object>();
+                    foreach (string p in SelectedProperties(query))
+                        row[p] = o[p];
+                    rows.Add(row);
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Runs the query in SQL Server through WbemScripting (sp_OACreate), which needs the 'Ole Automation
+        /// Procedures' option.
+        /// </summary>
+        private List<Dictionary<string, object>> QueryWmiThroughOle(string query)
+        {
+            const string sql = @"
+DECLARE @hr int, @locator int, @services int, @set int, @item int, @count int, @i int, @p int, @value nvarchar(4000), @name nvarchar(128);
+DECLARE @result TABLE (row_index int, name nvarchar(128), value nvarchar(4000));
+DECLARE @props TABLE (n int IDENTITY(1,1), name nvarchar(128));
+DECLARE @x xml;
+SET @x = @properties;
+INSERT INTO @props (name) SELECT p.value('.', 'nvarchar(128)') FROM @x.nodes('/p') AS t(p);
+EXEC @hr = sp_OACreate 'WbemScripting.SWbemLocator', @locator OUT;
+IF @hr = 0 EXEC @hr = sp_OAMethod @locator, 'ConnectServer', @services OUT, '.', 'root\cimv2';
+IF @hr = 0 EXEC @hr = sp_OAMethod @services, 'ExecQuery', @set OUT, @query;
+IF @hr = 0 EXEC @hr = sp_OAGetProperty @set, 'Count', @count OUT;
+SET @i = 0;
+WHILE @hr = 0 AND @i < @count
+BEGIN
+    EXEC @hr = sp_OAMethod @set, 'ItemIndex', @item OUT, @i;
+    SET @p = 1;
+    WHILE @hr = 0 AND @p <= (SELECT COUNT(*) FROM @props)
+    BEGIN
+        SELECT @name = name FROM @props WHERE n = @p;
+        EXEC @hr = sp_OAGetProperty @item, @name, @value OUT;
+        INSERT INTO @result VALUES (@i, @name, @value);
+        SET @p = @p + 1;
+    END
+    EXEC sp_OADestroy @item;
+    SET @i = @i + 1;
+END
+IF @set IS NOT NULL EXEC sp_OADestroy @set;
+IF @services IS NOT NULL EXEC sp_OADestroy @services;
+IF @locator IS NOT NULL EXEC sp_OADestroy @locator;
+IF @hr <> 0 RAISERROR('WMI through OLE Automation failed (HRESULT 0x%08X).', 16, 1, @hr);
+SELECT row_index, name, value FROM @result ORDER BY row_index;";
+            var rows = new List<Dictionary<string, object>>();
+            using (SqlConnection connection = SQLHelper.GetConnection(_connectionInfo))
+            using (var command = new SqlCommand(sql, connection))
+            {
+                command.Parameters.Add("@query", SqlDbType.NVarChar, 4000).Value = query;
+                command.Parameters.Add("@properties", SqlDbType.NVarChar, 4000).Value =
+                    string.Concat(Array.ConvertAll(SelectedProperties(query), p => "<p>" + p + "</p>"));
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        int index = reader.GetInt32(0);
+                        while (rows.Count <= index)
+                            rows.Add(new Dictionary<string, object>());
+                        rows[index][reader.GetString(1)] = reader.IsDBNull(2) ? null : reader.GetString(2);
+                    }
+                }
+            }
+            return rows;
+        }
+    }
+}

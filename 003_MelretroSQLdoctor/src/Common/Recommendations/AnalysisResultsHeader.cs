@@ -1,0 +1,20 @@
+using System;
+
+namespace Melretro.SQLdoctor.Common.Recommendations
+{
+    /// <summary>
+    /// The summary of an analysis, kept at the start of its results file: listed without loading the whole file.
+    /// </summary>
+    [Serializable]
+    public class AnalysisResultsHeader
+    {
+        public string InstanceName { get; set; }
+        public DateTime AnalysisStartTime { get; set; }
+        public DateTime AnalysisCompleteTime { get; set; }
+        public int RecommendationCount { get; set; }
+        public float HighestPriority { get; set; }
+        public string TargetCategory { get; set; }
+        public int TaskType { get; set; }
+        public bool AdHocBatchAnalysis { get; set; }
+    }
+}

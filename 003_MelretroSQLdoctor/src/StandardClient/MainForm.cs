@@ -1,0 +1,131 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Melretro.SQLdoctor.Common.License;
+using Melretro.SQLdoctor.Common.Recommendations;
+using Melretro.SQLdoctor.StandardClient.Controls;
+using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
+using Melretro.SQLdoctor.StandardClient.Properties;
+using Melretro.SQLdoctor.StandardClient.Views;
+
+namespace Melretro.SQLdoctor.StandardClient
+{
+    /// <summary>
+    /// The main window: the server tree on the left, and the view of the selected node on the right.
+    /// </summary>
+    public class MainForm : Form
+    {
+        private readonly ServerTree _serverTree = new ServerTree { Dock = DockStyle.Fill };
+        private readonly ViewManager _viewManager = new ViewManager { Dock = DockStyle.Fill };
+        private readonly LicenseInfo _licenseInfo;
+
+        public static MainForm Instance { get; private set; }
+
+        public MainForm(LicenseInfo licenseInfo)
+        {
+            _licenseInfo = licenseInfo;
+            Instance = this;
+            Text = Application.ProductName;
+            KeyPreview = true;
+            var split = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
+            split.Panel1.Controls.Add(_serverTree);
+            split.Panel2.Controls.Add(_viewManager);
+            Controls.Add(split);
+            RestorePlacement();
+
+            _serverTree.ServerTreeNodeSelected += _viewManager.ShowView;
+            _serverTree.NodeMenuEvent += ServerTree_NodeMenuEvent;
+            _viewManager.AddServer += (s, e) => _serverTree.AddServer();
+            FormClosed += (s, e) => SavePlacement();
+            Load += (s, e) => split.SplitterDistance = 240;
+        }
+
+        private void RestorePlacement()
+        {
+            Settings settings = Settings.Default;
+            Size = settings.MainFormSize;
+            // 99 means that no placement has been saved yet.
+            if (settings.MainFormState == 99)
+            {
+                StartPosition = FormStartPosition.CenterScreen;
+                return;
+            }
+            StartPosition = FormStartPosition.Manual;
+            Location = settings.MainFormLocation;
+            WindowState = settings.MainFormState == (int)FormWindowState.Maximized ? FormWindowState.Maximized : FormWindowState.Normal;
+        }
+
+        private void SavePlacement()
+        {
+            Settings settings = Settings.Default;
+            settings.MainFormState = (int)(WindowState == FormWindowState.Minimized ? FormWindowState.Normal : WindowState);
+            if (WindowState == FormWindowState.Normal)
+            {
+                settings.MainFormLocation = Location;
+                settings.MainFormSize = Size;
+            }
+            settings.Save();
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.F1)
+            {
+                _viewManager.ShowHelpForActiveView();
+                e.Handled = true;
+            }
+            base.OnKeyDown(e);
+        }
+
+        private void ServerTree_NodeMenuEvent(BaseNode node, TreeNodeEvent tne)
+        {
+            string instance = node.GetInstanceName();
+            switch (tne)
+            {
+                case TreeNodeEvent.ServerAnalyze:
+                    AnalyzeServer(instance);
+                    break;
+                case TreeNodeEvent.ServerDiagnoseQueries:
+                    DiagnoseQueries(instance);
+                    break;
+                case TreeNodeEvent.ServerGeneralSettings:
+                case TreeNodeEvent.ServerBlockedRecommendations:
+                case TreeNodeEvent.ServerBlockedDatabases:
+                    ShowSettingsDialog(instance);
+                    break;
+                case TreeNodeEvent.ServerRemove:
+                    _serverTree.RemoveServer(instance);
+                    break;
+            }
+        }
+
+        /// <summary>Analyzes the server.</summary>
+        public static void AnalyzeServer(string instance)
+        {
+        }
+
+        /// <summary>Analyzes the T-SQL that the user gives, against the server.</summary>
+        public void DiagnoseQueries(string instance)
+        {
+        }
+
+        /// <summary>Opens the server's settings.</summary>
+        public static void ShowSettingsDialog(string instance)
+        {
+        }
+
+        /// <summary>Selects the node of the server that shows the view.</summary>
+        internal static void ShowInstanceView(InstanceView v, string instance, object data)
+        {
+            if (Instance != null)
+                Instance._serverTree.ShowInstanceView(v, instance, data);
+        }
+
+        /// <summary>Opens an analysis of the server.</summary>
+        public static void ShowAnalysisResult(string instance, string file, AnalysisResultsHeader header)
+        {
+            if (Instance != null)
+                Instance._serverTree.ShowAnalysisResult(instance, file, header);
+        }
+    }
+}

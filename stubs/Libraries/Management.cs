@@ -1,0 +1,219 @@
+// Stand-in for WMI (System.Management) on a monitored server's host, which Mono doesn't provide. It answers the WQL
+// queries of SQLdoctor's real-time engine from this machine's /proc, uname and disks; another machine can't be
+// reached, as WMI on a host that doesn't answer RPC.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
+
+namespace System.Management
+{
+    public class ManagementException : Exception
+    {
+        public ManagementException(string message) : base(message) { }
+    }
+
+    public class ConnectionOptions
+    {
+        public string Username { get; set; }
+        public string Password { get; set; }
+    }
+
+    public class ManagementScope
+    {
+        public ManagementScope(string path, ConnectionOptions options)
+        {
+            Path = path;
+            Options = options ?? new ConnectionOptions();
+        }
+
+        public string Path { get; private set; }
+        public ConnectionOptions Options { get; private set; }
+
+        /// <summary>\\machine\root\cimv2: the machine must be this one; credentials are refused for it, as by WMI.</summary>
+        public void Connect()
+        {
+            Match m = Regex.Match(Path ?? string.Empty, @"^\\\\([^\\]+)\\root\\cimv2$", RegexOptions.IgnoreCase);
+            if (!m.Success)
+                throw new ManagementException("Invalid namespace");
+            if (!IsLocal(m.Groups[1].Value))
+                throw new COMException("The RPC server is unavailable. (Exception from HRESULT: 0x800706BA)", unchecked((int)0x800706BA));
+            if (!string.IsNullOrEmpty(Options.Username))
+                throw new ManagementException("User credentials cannot be used for local connections");
+        }
+
+        private static bool IsLocal(string machine)
+        {
+            if (machine == "." || string.Equals(machine, "localhost", StringComparison.OrdinalIgnoreCase)
+                || string.Equals(machine, Environment.MachineName, StringComparison.OrdinalIgnoreCase))
+                return true;
+            try
+            {
+                return Dns.GetHostAddresses(machine).Any(IPAddress.IsLoopback);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+
+    public class ObjectQuery
+    {
+        public ObjectQuery(string queryString)
+        {
+            QueryString = queryString;
+        }
+
+        public string QueryString { get; private set; }
+    }
+
+    public class ManagementBaseObject
+    {
+        private readonly Dictionary<string, object> _properties;
+
+        internal ManagementBaseObject(Dictionary<string, object> properties)
+        {
+            _properties = properties;
+        }
+
+        public object this[string propertyName]
+        {
+            get
+            {
+                object value;
+                if (!_properties.TryGetValue(propertyName, out value))
+                    throw new ManagementException("Not found");
+                return value;
+            }
+        }
+    }
+
+    public class ManagementObjectCollection : IEnumerable<ManagementBaseObject>, IDisposable
+    {
+        private readonly List<ManagementBaseObject> _items;
+
+        internal ManagementObjectCollection(List<ManagementBaseObject> items)
+        {
+            _items = items;
+        }
+
+        public int Count { get { return _items.Count; } }
+        public IEnumerator<ManagementBaseObject> GetEnumerator() { return _items.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        public void Dispose() { }
+    }
+
+    /// <summary>Runs "SELECT p1, p2 | * FROM Class [WHERE Property = 'value' [AND ...]]" on this machine's classes.</summary>
+    public class ManagementObjectSearcher : IDisposable
+    {
+        private readonly ManagementScope _scope;
+        private readonly ObjectQuery _query;
+
+        public ManagementObjectSearcher(ManagementScope scope, ObjectQuery query)
+        {
+            _scope = scope;
+            _query = query;
+        }
+
+        public ManagementObjectCollection Get()
+        {
+            _scope.Connect();
+            Match m = Regex.Match(_query.QueryString, @"^\s*SELECT\s+(.+?)\s+FROM\s+(\w+)(?:\s+WHERE\s+(.+))?\s*$", RegexOptions.IgnoreCase);
+            if (!m.Success)
+                throw new ManagementException("Invalid query");
+            string[] selected = m.Groups[1].Value.Split(',').Select(p => p.Trim()).ToArray();
+            List<Dictionary<string, object>> rows = Win32Classes.Get(m.Groups[2].Value);
+            if (rows == null)
+                throw new ManagementException("Invalid class");
+            if (m.Groups[3].Success)
+            {
+                foreach (Match c in Regex.Matches(m.Groups[3].Value, @"(\w+)\s*=\s*'([^']*)'"))
+                    rows = rows.Where(r => r.ContainsKey(c.Groups[1].Value) && string.Equals(Convert.ToString(r[c.Groups[1].Value]), c.Groups[2].Value, StringComparison.OrdinalIgnoreCase)).ToList();
+            }
+            var result = new List<ManagementBaseObject>();
+            foreach (Dictionary<string, object> row in rows)
+            {
+                if (selected.Length == 1 && selected[0] == "*")
+                {
+                    result.Add(new ManagementBaseObject(row));
+                    continue;
+                }
+                var props = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                foreach (string p in selected)
+                {
+                    if (!row.ContainsKey(p))
+                        throw new ManagementException("Invalid query");
+                    props[p] = row[p];
+                }
+                result.Add(new ManagementBaseObject(props));
+            }
+            return new ManagementObjectCollection(result);
+        }
+
+        public void Dispose() { }
+    }
+
+    /// <summary>The WMI classes, read from this machine.</summary>
+    internal static class Win32Classes
+    {
+        private static Dictionary<string, object> Row(params object[] pairs)
+        {
+            var row = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 0; i + 1 < pairs.Length; i += 2)
+                row[(string)pairs[i]] = pairs[i + 1];
+            return row;
+        }
+
+        private static string Read(string file)
+        {
+            try { return File.ReadAllText(file).Trim(); }
+            catch (Exception) { return string.Empty; }
+        }
+
+        private static Dictionary<string, string> MemInfo()
+        {
+            var result = new Dictionary<string, string>();
+            foreach (string line in Read("/proc/meminfo").Split('\n'))
+            {
+                string[] parts = line.Split(new[] { ':' }, 2);
+                if (parts.Length == 2)
+                    result[parts[0].Trim()] = parts[1].Replace("kB", string.Empty).Trim();
+            }
+            return result;
+        }
+
+        private static ulong Kb(Dictionary<string, string> info, string key)
+        {
+            string value;
+            ulong kb;
+            return info.TryGetValue(key, out value) && ulong.TryParse(value, out kb) ? kb : 0;
+        }
+
+        public static List<Dictionary<string, object>> Get(string className)
+        {
+            switch (className.ToLowerInvariant())
+            {
+                case "win32_operatingsystem":
+                {
+                    Dictionary<string, string> mem = MemInfo();
+                    double uptime = double.Parse(Read("/proc/uptime").Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+                    string os = Regex.Match(Read("/etc/os-release"), "PRETTY_NAME=\"?([^\"\\n]*)").Groups[1].Value;
+                    return new List<Dictionary<string, object>>
+                    {
+                        Row("CSName", Environment.MachineName, "Caption", os.Length > 0 ? os : "Linux", "Version", Read("/proc/sys/kernel/osrelease"),
+                            "Status", "OK", "LastBootUpTime", DateTime.Now.AddSeconds(-uptime),
+                            "TotalVisibleMemorySize", Kb(mem, "MemTotal"), "FreePhysicalMemory", Kb(mem, "MemAvailable"),
+                            "NumberOfProcesses", (uint)Directory.GetDirectories("/proc").Count(d => Path.GetFileName(d).All(char.IsDigit))),
+                    };
+                }
+                default:
+                    return null;
+            }
+        }
+    }
+}
