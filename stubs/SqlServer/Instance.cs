@@ -170,6 +170,8 @@ public class Instance
             return new SqlError(208, $"Invalid object name '{m.Groups[1].Value}'.");
         if ((m = Regex.Match(e.Message, "no such column: ([^\\s']+)")).Success)
             return new SqlError(207, $"Invalid column name '{m.Groups[1].Value}'.");
+        if ((m = Regex.Match(e.Message, "no such function: ([^\\s']+)")).Success)
+            return new SqlError(195, $"'{m.Groups[1].Value}' is not a recognized built-in function name.");
         if ((m = Regex.Match(e.Message, "near \"([^\"]*)\": syntax error")).Success)
             return new SqlError(102, $"Incorrect syntax near '{m.Groups[1].Value}'.");
         return new SqlError(50000, e.Message.Replace("SQLite Error", "Error"));
@@ -254,9 +256,11 @@ public class Instance
             t.Done(more, 0);
             return;
         }
-        if ((m = Regex.Match(s, @"^(?:EXEC(?:UTE)?\s+)?(?:master\.(?:dbo|sys)\.)?sp_configure(?:\s+N?'([^']*)'(?:\s*,\s*(\d+))?)?$", RegexOptions.IgnoreCase)).Success)
+        if ((m = Regex.Match(s, @"^(?:EXEC(?:UTE)?\s+)?(?:master\.(?:dbo|sys)\.)?sp_configure(?:\s+N?'([^']*)'(?:\s*,\s*(\d+|@\w+))?)?$", RegexOptions.IgnoreCase)).Success)
         {
-            Configure(m.Groups[1].Success ? m.Groups[1].Value : null, m.Groups[2].Success ? long.Parse(m.Groups[2].Value) : null, t, more);
+            string? v = m.Groups[2].Success ? m.Groups[2].Value : null;
+            long? value = v == null ? null : v.StartsWith('@') ? Convert.ToInt64(parameters.GetValueOrDefault(v)) : long.Parse(v);
+            Configure(m.Groups[1].Success ? m.Groups[1].Value : null, value, t, more);
             return;
         }
         if (Regex.IsMatch(s, @"^RECONFIGURE(\s+WITH\s+OVERRIDE)?$", RegexOptions.IgnoreCase))
@@ -369,12 +373,57 @@ public class Instance
         s = Regex.Replace(s, $@"(?<![\w\.\u0002]){id}\.{id}?\.{id}", m => Object(Name(m.Groups[1].Value), m.Groups[2].Success ? Name(m.Groups[2].Value) : "dbo", Name(m.Groups[3].Value)));
         s = Regex.Replace(s, $@"(?<![\w\.\u0002])(sys|dbo)\.{id}(?!\.)", m => Object(session.Database, m.Groups[1].Value, Name(m.Groups[2].Value)), ic);
 
+        s = ConvertToCast(s);
+
         // TOP n becomes LIMIT n at the end of the statement.
         Match top = Regex.Match(s, @"\bTOP\s*\(?\s*(\d+|@\w+)\s*\)?", ic);
         if (top.Success)
             s = s.Remove(top.Index, top.Length) + " LIMIT " + top.Groups[1].Value;
 
         return Regex.Replace(s, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
+    }
+
+    /// <summary>
+    /// CONVERT(type, expr[, style]) becomes CAST(expr AS type); date and time types are cast to TEXT, which is how
+    /// the stand-in keeps them.
+    /// </summary>
+    private static string ConvertToCast(string s)
+    {
+        foreach (Match m in Regex.Matches(s, @"\b(CONVERT|CAST)\s*\(", RegexOptions.IgnoreCase).Cast<Match>().Reverse())
+        {
+            int start = m.Index + m.Length, depth = 0, end = start;
+            var commas = new List<int>();
+            for (; end < s.Length; end++)
+            {
+                char c = s[end];
+                if (c == '(') depth++;
+                else if (c == ')' && depth-- == 0) break;
+                else if (c == ',' && depth == 0) commas.Add(end);
+            }
+            if (end >= s.Length)
+                continue;
+            string type, expr;
+            if (m.Groups[1].Value.Equals("CONVERT", StringComparison.OrdinalIgnoreCase))
+            {
+                if (commas.Count == 0)
+                    continue;
+                type = s.Substring(start, commas[0] - start).Trim();
+                int exprEnd = commas.Count > 1 ? commas[1] : end;
+                expr = s.Substring(commas[0] + 1, exprEnd - commas[0] - 1).Trim();
+            }
+            else
+            {
+                Match a = Regex.Match(s.Substring(start, end - start), @"^(.*)\s+AS\s+([\w\s\(\),]+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (!a.Success)
+                    continue;
+                expr = a.Groups[1].Value.Trim();
+                type = a.Groups[2].Value.Trim();
+            }
+            if (Regex.IsMatch(type, @"^(small)?date|^datetime|^time", RegexOptions.IgnoreCase))
+                type = "TEXT";
+            s = s.Substring(0, m.Index) + "CAST(" + expr + " AS " + type + ")" + s.Substring(end + 1);
+        }
+        return s;
     }
 
     private void Run(string sql, Dictionary<string, object?> parameters, TokenWriter t, ushort more)

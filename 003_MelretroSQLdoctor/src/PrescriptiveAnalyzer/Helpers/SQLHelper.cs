@@ -14,6 +14,7 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers
     {
         private const string InstalledInstancesKey = @"SOFTWARE\Microsoft\Microsoft SQL Server";
         private const string DefaultInstance = "MSSQLSERVER";
+        private const string LocalServer = "(local)";
 
         /// <summary>An opened connection to the instance.</summary>
         public static SqlConnection GetConnection(SqlConnectionInfo info)
@@ -69,7 +70,7 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers
 
         /// <summary>
         /// The SQL Server instances installed on this machine, as registered by their setup: the default instance
-        /// by the machine name, named instances as machine\instance.
+        /// as (local), named instances as (local)\instance.
         /// </summary>
         public static IEnumerable<string> GetLocalServerInstances()
         {
@@ -82,8 +83,8 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers
                 foreach (string instance in instances)
                 {
                     result.Add(string.Equals(instance, DefaultInstance, StringComparison.OrdinalIgnoreCase)
-                                   ? Environment.MachineName
-                                   : Environment.MachineName + "\\" + instance);
+                                   ? LocalServer
+                                   : LocalServer + "\\" + instance);
                 }
             }
             return result;
