@@ -42,6 +42,8 @@ case "$1" in
         build
         display
         start_sqlserver
+        # The tests keep their settings, analyses and logs in a folder of their own.
+        export XDG_CONFIG_HOME="$(mktemp -d)" LOCALAPPDATA="$(mktemp -d)"
         mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
             tests/bin/Debug/SQLdoctor.Tests.dll -noshadow | tee /tmp/sqldoctor-tests.log
         status=${PIPESTATUS[0]}

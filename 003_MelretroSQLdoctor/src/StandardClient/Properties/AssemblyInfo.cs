@@ -5,3 +5,4 @@ using System.Reflection;
 [assembly: AssemblyCompany("Melretro")]
 [assembly: AssemblyVersion("3.1.0.0")]
 [assembly: AssemblyFileVersion("3.1.0.0")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SQLdoctor.Tests")]
