@@ -93,6 +93,9 @@ public class Instance
         _db.CreateFunction("DB_NAME", (long id) => (object?)Scalar("SELECT name FROM sys_databases WHERE database_id = @i", ("@i", id)));
         _db.CreateFunction("DB_ID", () => (long)DatabaseId(_current?.Database ?? "master"));
         _db.CreateFunction("DB_ID", (string name) => (long)DatabaseId(name));
+        _db.CreateFunction("DATABASEPROPERTYEX", (string db, string property) => property.Equals("LastGoodCheckDbTime", StringComparison.OrdinalIgnoreCase)
+            ? (object?)Scalar("SELECT IFNULL(last_good_checkdb, '1900-01-01 00:00:00.000') FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", db))
+            : property.Equals("Status", StringComparison.OrdinalIgnoreCase) ? Scalar("SELECT state_desc FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", db)) : null);
         _db.CreateFunction("SUSER_SNAME", () => _current?.Login);
         _db.CreateFunction("SUSER_NAME", () => _current?.Login);
         _db.CreateFunction("HOST_NAME", () => _current?.HostName);

@@ -29,15 +29,16 @@ INSERT INTO sys_sql_logins VALUES ('sa', 'Doctor#2026', 1, 0), ('reader', 'Reade
 CREATE TABLE sys_databases (
  database_id INT PRIMARY KEY, name NVARCHAR(128), create_date DATETIME, compatibility_level TINYINT,
  state_desc NVARCHAR(60), recovery_model_desc NVARCHAR(60), page_verify_option_desc NVARCHAR(60),
- is_read_only BIT, is_auto_close_on BIT, is_auto_shrink_on BIT, is_auto_create_stats_on BIT, is_auto_update_stats_on BIT);
+ is_read_only BIT, is_auto_close_on BIT, is_auto_shrink_on BIT, is_auto_create_stats_on BIT, is_auto_update_stats_on BIT,
+ last_good_checkdb DATETIME);
 INSERT INTO sys_databases VALUES
- (1, 'master', '2003-04-08 09:13:36', 150, 'ONLINE', 'SIMPLE', 'CHECKSUM', 0, 0, 0, 1, 1),
- (2, 'tempdb', datetime('now', 'localtime', '-2 days'), 150, 'ONLINE', 'SIMPLE', 'CHECKSUM', 0, 0, 0, 1, 1),
- (3, 'model', '2003-04-08 09:13:36', 150, 'ONLINE', 'FULL', 'CHECKSUM', 0, 0, 0, 1, 1),
- (4, 'msdb', '2022-10-08 20:39:02', 150, 'ONLINE', 'SIMPLE', 'CHECKSUM', 0, 0, 0, 1, 1),
- (5, 'SalesDB', '2023-02-14 10:21:45', 150, 'ONLINE', 'FULL', 'CHECKSUM', 0, 0, 1, 1, 1),
- (6, 'HRDB', '2023-05-02 08:05:11', 150, 'ONLINE', 'SIMPLE', 'TORN_PAGE_DETECTION', 0, 1, 0, 1, 1),
- (7, 'ArchiveDB', '2021-11-30 16:40:00', 130, 'ONLINE', 'FULL', 'CHECKSUM', 0, 0, 0, 1, 1);
+ (1, 'master', '2003-04-08 09:13:36', 150, 'ONLINE', 'SIMPLE', 'CHECKSUM', 0, 0, 0, 1, 1, datetime('now', 'localtime', '-1 days')),
+ (2, 'tempdb', datetime('now', 'localtime', '-2 days'), 150, 'ONLINE', 'SIMPLE', 'CHECKSUM', 0, 0, 0, 1, 1, NULL),
+ (3, 'model', '2003-04-08 09:13:36', 150, 'ONLINE', 'FULL', 'CHECKSUM', 0, 0, 0, 1, 1, datetime('now', 'localtime', '-1 days')),
+ (4, 'msdb', '2022-10-08 20:39:02', 150, 'ONLINE', 'SIMPLE', 'CHECKSUM', 0, 0, 0, 1, 1, datetime('now', 'localtime', '-1 days')),
+ (5, 'SalesDB', '2023-02-14 10:21:45', 150, 'ONLINE', 'FULL', 'CHECKSUM', 0, 0, 1, 1, 1, datetime('now', 'localtime', '-3 days')),
+ (6, 'HRDB', '2023-05-02 08:05:11', 150, 'ONLINE', 'SIMPLE', 'TORN_PAGE_DETECTION', 0, 1, 0, 1, 1, datetime('now', 'localtime', '-20 days')),
+ (7, 'ArchiveDB', '2021-11-30 16:40:00', 130, 'ONLINE', 'FULL', 'CHECKSUM', 0, 0, 0, 1, 1, NULL);
 
 CREATE TABLE sys_master_files (database_id INT, file_id INT, type_desc NVARCHAR(60), name NVARCHAR(128), physical_name NVARCHAR(260), size INT, max_size INT, growth INT, is_percent_growth BIT);
 INSERT INTO sys_master_files VALUES
@@ -99,11 +100,12 @@ INSERT INTO sys_dm_os_performance_counters VALUES
 ATTACH DATABASE ':memory:' AS msdb;
 CREATE TABLE msdb.backupset (backup_set_id INT PRIMARY KEY, database_name NVARCHAR(128), type CHAR(1), backup_start_date DATETIME, backup_finish_date DATETIME, backup_size DECIMAL(20,0));
 INSERT INTO msdb.backupset VALUES
- (1, 'master', 'D', datetime('now', 'localtime', '-1 days'), datetime('now', 'localtime', '-1 days', '+2 minutes'), 5242880),
- (2, 'msdb', 'D', datetime('now', 'localtime', '-1 days'), datetime('now', 'localtime', '-1 days', '+3 minutes'), 20971520),
+ (1, 'master', 'D', datetime('now', 'localtime', '-3 hours'), datetime('now', 'localtime', '-3 hours', '+2 minutes'), 5242880),
+ (2, 'msdb', 'D', datetime('now', 'localtime', '-3 hours'), datetime('now', 'localtime', '-3 hours', '+3 minutes'), 20971520),
+ (7, 'model', 'D', datetime('now', 'localtime', '-3 hours'), datetime('now', 'localtime', '-3 hours', '+1 minutes'), 2097152),
  (3, 'SalesDB', 'D', datetime('now', 'localtime', '-12 days'), datetime('now', 'localtime', '-12 days', '+40 minutes'), 1073741824),
  (4, 'SalesDB', 'L', datetime('now', 'localtime', '-3 days'), datetime('now', 'localtime', '-3 days', '+1 minutes'), 52428800),
- (5, 'HRDB', 'D', datetime('now', 'localtime', '-2 days'), datetime('now', 'localtime', '-2 days', '+5 minutes'), 134217728),
+ (5, 'HRDB', 'D', datetime('now', 'localtime', '-6 hours'), datetime('now', 'localtime', '-6 hours', '+5 minutes'), 134217728),
  (6, 'ArchiveDB', 'D', datetime('now', 'localtime', '-45 days'), datetime('now', 'localtime', '-45 days', '+90 minutes'), 4294967296);
 CREATE TABLE msdb.suspect_pages (database_id INT, file_id INT, page_id BIGINT, event_type INT, error_count INT, last_update_date DATETIME);
 INSERT INTO msdb.suspect_pages VALUES (7, 1, 88213, 1, 2, datetime('now', 'localtime', '-6 days'));

@@ -1,10 +1,17 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using System.Collections.Generic;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.State;
+using Melretro.SQLdoctor.Common;
+using Melretro.SQLdoctor.Common.Configuration;
 using Melretro.SQLdoctor.Common.License;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Controls;
+using Melretro.SQLdoctor.CommonGUI.Dialogs;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
+using Melretro.SQLdoctor.StandardClient.Dialogs;
+using Melretro.SQLdoctor.StandardClient.Managers;
 using Melretro.SQLdoctor.StandardClient.Properties;
 using Melretro.SQLdoctor.StandardClient.Views;
 
@@ -18,6 +25,7 @@ namespace Melretro.SQLdoctor.StandardClient
         private readonly ServerTree _serverTree = new ServerTree { Dock = DockStyle.Fill };
         private readonly ViewManager _viewManager = new ViewManager { Dock = DockStyle.Fill };
         private readonly LicenseInfo _licenseInfo;
+        private readonly Dictionary<string, AnalysisProgressDialog> _progress = new Dictionary<string, AnalysisProgressDialog>(StringComparer.OrdinalIgnoreCase);
 
         public static MainForm Instance { get; private set; }
 
@@ -37,6 +45,8 @@ namespace Melretro.SQLdoctor.StandardClient
             _serverTree.NodeMenuEvent += ServerTree_NodeMenuEvent;
             _viewManager.AddServer += (s, e) => _serverTree.AddServer();
             FormClosed += (s, e) => SavePlacement();
+            AnalysisEngineManager.StatusChanged += AnalysisEngineManager_StatusChanged;
+            Disposed += (s, e) => AnalysisEngineManager.StatusChanged -= AnalysisEngineManager_StatusChanged;
             Load += (s, e) => split.SplitterDistance = 240;
         }
 
@@ -99,9 +109,60 @@ namespace Melretro.SQLdoctor.StandardClient
             }
         }
 
-        /// <summary>Analyzes the server.</summary>
+        /// <summary>Analyzes the server, showing its progress until it completes.</summary>
         public static void AnalyzeServer(string instance)
         {
+            ServerConfiguration server = CommonSettings.Default.FindServer(instance);
+            if (Instance == null || server == null)
+                return;
+            server.ConnectionInfo.AllowAsynchronousCommands = true;
+            var config = new AnalysisConfiguration(server.ConnectionInfo);
+            config.EnableOleAutomation = server.EnableOleAutomation;
+            config.ProductionServer = server.IsProductionServer;
+            config.OLTPServer = server.IsTransactionServer;
+            config.BlockedRecommendationTypes = server.GetBlockedRecommendationTypes();
+            config.BlockedDatabases = server.BlockedDatabases;
+            foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
+                config.Settings[property.Name] = Convert.ToString(Settings.Default[property.Name]);
+            try
+            {
+                AnalysisEngineManager.StartAnalysis(config);
+            }
+            catch (ApplicationException ex)
+            {
+                ApplicationMessageBox.ShowError(Instance, ex.Message);
+                return;
+            }
+            var dialog = new AnalysisProgressDialog(instance);
+            Instance._progress[instance] = dialog;
+            dialog.Show(Instance);
+        }
+
+        private void AnalysisEngineManager_StatusChanged(string instance, AnalysisStatus status, object data, string file)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke((AnalysisEngineManager.StatusHandler)AnalysisEngineManager_StatusChanged, instance, status, data, file);
+                return;
+            }
+            AnalysisProgressDialog dialog;
+            _progress.TryGetValue(instance, out dialog);
+            if (status == AnalysisStatus.StateChanged || status == AnalysisStatus.Started)
+            {
+                if (dialog != null)
+                    dialog.UpdateState();
+                return;
+            }
+            _progress.Remove(instance);
+            if (dialog != null)
+                dialog.Close();
+            if (status == AnalysisStatus.Error)
+                ApplicationMessageBox.ShowError(this, "The analysis of " + instance + " failed.", data as Exception);
+            if (status != AnalysisStatus.Completed || string.IsNullOrEmpty(file))
+                return;
+            AnalysisResultsHeader header = AnalysisResults.LoadHeader(file);
+            _serverTree.AddAnalysisResult(instance, file, header);
+            ShowAnalysisResult(instance, file, header);
         }
 
         /// <summary>Analyzes the T-SQL that the user gives, against the server.</summary>

@@ -14,6 +14,7 @@ using Melretro.SQLdoctor.Common.Persistence;
 using Melretro.SQLdoctor.Common.License;
 using Melretro.SQLdoctor.CommonGUI.Dialogs;
 using Melretro.SQLdoctor.CommonGUI.Helpers;
+using Melretro.SQLdoctor.StandardClient.Managers;
 using Melretro.SQLdoctor.StandardClient.Properties;
 using BBS.TracerX;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 
 namespace Melretro.SQLdoctor.Common.Configuration
@@ -33,5 +34,16 @@ namespace Melretro.SQLdoctor.Common.Configuration
         public bool IsLinux { get; set; }
         public bool ISExtendedEventsEnable { get; set; }
         public bool EnableOleAutomation { get; set; }
+
+        /// <summary>Recommendation ids that analyses of this server leave out.</summary>
+        public List<string> BlockedRecommendations { get; set; } = new List<string>();
+
+        /// <summary>Databases that analyses of this server leave out.</summary>
+        public List<string> BlockedDatabases { get; set; } = new List<string>();
+
+        public List<string> GetBlockedRecommendationTypes()
+        {
+            return new List<string>(BlockedRecommendations);
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         public int RecommendationCount { get; set; }
         public float HighestPriority { get; set; }
         public string TargetCategory { get; set; }
-        public int TaskType { get; set; }
+        public ScheduledTaskType TaskType { get; set; }
         public bool AdHocBatchAnalysis { get; set; }
     }
 }

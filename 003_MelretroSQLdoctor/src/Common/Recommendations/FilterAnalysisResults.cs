@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace Melretro.SQLdoctor.Common.Recommendations
 {
     /// <summary>
@@ -9,12 +11,19 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         None = 0,
         NoFilter = None,
         IgnoreFilter = None,
+        [Description("Application")]
         Application,
+        [Description("Category")]
         Category,
+        [Description("Database")]
         Database,
+        [Description("User")]
         User,
+        [Description("Problem")]
         Problem,
+        [Description("Priority")]
         Priority,
+        [Description("Host")]
         Host,
     }
 }

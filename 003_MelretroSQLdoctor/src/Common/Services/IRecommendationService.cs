@@ -1,4 +1,5 @@
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
+using Melretro.SQLdoctor.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
 
 namespace Melretro.SQLdoctor.Common.Services
@@ -11,5 +12,8 @@ namespace Melretro.SQLdoctor.Common.Services
         IServerOverview GetServerOverview(SqlConnectionInfo connectionInfo);
         IServerOverview GetServerOverviewAzure(SqlConnectionInfo connectionInfo);
         IRealTimeEngine GetRealTimeEngine(SqlConnectionInfo connectionInfo);
+
+        /// <summary>Starts an analysis on a worker thread.</summary>
+        IRecommendationEngine BeginAnalysis(AnalysisConfiguration configuration);
     }
 }

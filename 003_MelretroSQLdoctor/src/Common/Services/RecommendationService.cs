@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
+using Melretro.SQLdoctor.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
 using Melretro.SQLdoctor.Common.RealTime;
@@ -44,6 +45,13 @@ namespace Melretro.SQLdoctor.Common.Services
         {
             return ReadOverview(connectionInfo,
                 "SELECT CONVERT(nvarchar(128), SERVERPROPERTY('ProductVersion')), CASE WHEN USER_NAME() = 'dbo' THEN 1 ELSE 0 END");
+        }
+
+        public IRecommendationEngine BeginAnalysis(AnalysisConfiguration configuration)
+        {
+            var engine = new AnalysisEngine(configuration);
+            engine.Start();
+            return engine;
         }
 
         public IRealTimeEngine GetRealTimeEngine(SqlConnectionInfo connectionInfo)

@@ -38,6 +38,7 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configurati
         public string Password { get; set; }
         public string DatabaseName { get; set; }
         public int ConnectionTimeout { get; set; }
+        public bool AllowAsynchronousCommands { get; set; }
 
         /// <summary>WMI data comes from WMI on the host (true), or through OLE Automation in SQL Server (false).</summary>
         public bool UseRemoteWmi { get; set; }
@@ -66,6 +67,8 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configurati
                 }
                 if (!string.IsNullOrEmpty(DatabaseName))
                     builder.InitialCatalog = DatabaseName;
+                if (AllowAsynchronousCommands)
+                    builder.AsynchronousProcessing = true;
                 if (ConnectionTimeout > 0)
                     builder.ConnectTimeout = ConnectionTimeout;
                 return builder.ConnectionString;

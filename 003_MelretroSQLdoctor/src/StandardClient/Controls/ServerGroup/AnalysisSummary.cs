@@ -29,8 +29,11 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerGroup
             set
             {
                 _serverConfiguration = value;
-                _file = null;
-                _header = null;
+                Wintellect.PowerCollections.Pair<string, AnalysisResultsHeader> recent = value == null
+                    ? new Wintellect.PowerCollections.Pair<string, AnalysisResultsHeader>()
+                    : AnalysisResults.GetMostRecent(value.InstanceName);
+                _file = recent.First;
+                _header = recent.Second;
                 ShowSummary();
             }
         }

@@ -93,14 +93,14 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         /// The file is loaded on first use and cached; the lock keeps concurrent background work
         /// from loading it twice. If loading returns null, the next call tries again.
         /// </summary>
-        internal override Recommendations.AnalysisResults GetAnalysisResults()
+        internal override Common.Recommendations.AnalysisResults GetAnalysisResults()
         {
             try
             {
                 Monitor.Enter(_lockResults);
                 if (null == _ar)
                 {
-                    _ar = Recommendations.AnalysisResults.LoadFile(_file);
+                    _ar = Common.Recommendations.AnalysisResults.LoadFile(_file);
                 }
             }
             finally
@@ -124,7 +124,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
                     var ars = GetAnalysisResults();
                     // Copies the fields of _ar, which the GetAnalysisResults call just above has
                     // loaded, under the name the user typed.
-                    ars = new Recommendations.AnalysisResults(dlg.TextInput,
+                    ars = new Common.Recommendations.AnalysisResults(dlg.TextInput,
                                                      _ar.StartTime,
                                                      _ar.CompleteTime,
                                                      _ar.Recommendations,

@@ -67,7 +67,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         public override object DoBackgroundWork()
         {
-            var ars = Recommendations.AnalysisResults.GetExistingResults();
+            var ars = Common.Recommendations.AnalysisResults.GetExistingResults();
             var instanceName = GetInstanceName();
 
             // Results are sorted newest completion first, so the range nodes receive their

@@ -20,6 +20,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             Text = configuration.InstanceName;
             SetNodeImage(this, configuration.IsCloudServer ? "DBaaSserver" : "Server");
             HasAnalysisResults = true;
+            Nodes.Add(new AnalysisResultsGroupNode());
         }
 
         public ServerConfiguration Configuration

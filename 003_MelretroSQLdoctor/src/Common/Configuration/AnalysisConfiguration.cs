@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.State;
+using Melretro.SQLdoctor.Common.Recommendations;
+
+namespace Melretro.SQLdoctor.Common.Configuration
+{
+    /// <summary>
+    /// What an analysis is to do, and where it reports its status (AnalysisStatusChanged, with the request id).
+    /// </summary>
+    public class AnalysisConfiguration
+    {
+        private readonly Guid _requestId = Guid.NewGuid();
+
+        public AnalysisConfiguration(SqlConnectionInfo connectionInfo)
+        {
+            ConnectionInfo = connectionInfo;
+            BlockedRecommendationTypes = new List<string>();
+            BlockedDatabases = new List<string>();
+            Settings = new Dictionary<string, string>();
+        }
+
+        public event AnalysisStatusHandler AnalysisStatusChanged;
+
+        public SqlConnectionInfo ConnectionInfo { get; private set; }
+
+        public string InstanceName
+        {
+            get { return ConnectionInfo.InstanceName; }
+        }
+
+        public bool EnableOleAutomation { get; set; }
+        public bool ProductionServer { get; set; }
+        public bool OLTPServer { get; set; }
+
+        /// <summary>Only this database is analyzed, when it is set.</summary>
+        public string FilterDatabaseName { get; set; }
+        public string FilterApplicationName { get; set; }
+
+        /// <summary>Recommendation ids that are not reported.</summary>
+        public List<string> BlockedRecommendationTypes { get; set; }
+
+        /// <summary>Databases that are not analyzed.</summary>
+        public List<string> BlockedDatabases { get; set; }
+
+        /// <summary>The program's settings that the checks read, such as DaysSinceLastBackup.</summary>
+        public Dictionary<string, string> Settings { get; private set; }
+
+        /// <summary>The values of the previous analysis of the server.</summary>
+        public AnalysisValues Values { get; set; }
+
+        public Guid GetRequestId()
+        {
+            return _requestId;
+        }
+
+        internal void FireAnalysisStatusChanged(AnalysisStatus status, object data)
+        {
+            AnalysisStatusHandler handler = AnalysisStatusChanged;
+            if (handler != null)
+                handler(_requestId, status, data);
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.State;
+using Melretro.SQLdoctor.Common.Configuration;
+using Melretro.SQLdoctor.Common.Recommendations;
+using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
+using Melretro.SQLdoctor.StandardClient.Managers;
+using Xunit;
+
+namespace Melretro.SQLdoctor.Tests
+{
+    /// <summary>
+    /// Analyses through AnalysisEngineManager against the SQL Server stand-in's seed: SalesDB (full backup 12 days
+    /// old, auto-shrink on), HRDB (CHECKDB 20 days old, auto-close on), ArchiveDB (backup 45 days old, never
+    /// checked); the system databases are within the thresholds.
+    /// </summary>
+    public class AnalysisTests
+    {
+        internal static AnalysisConfiguration Config(params string[] settings)
+        {
+            var config = new AnalysisConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password));
+            config.Settings["DaysSinceLastBackup"] = "1";
+            config.Settings["DaysSinceLastCheckDB"] = "14";
+            for (int i = 0; i + 1 < settings.Length; i += 2)
+                config.Settings[settings[i]] = settings[i + 1];
+            return config;
+        }
+
+        /// <summary>Runs an analysis to its end; the final status and the saved file.</summary>
+        internal static Tuple<AnalysisStatus, string> Run(AnalysisConfiguration config, Action whileRunning = null)
+        {
+            var done = new ManualResetEvent(false);
+            Tuple<AnalysisStatus, string> result = null;
+            AnalysisEngineManager.StatusHandler handler = (instance, status, data, file) =>
+            {
+                if (status == AnalysisStatus.Completed || status == AnalysisStatus.Cancelled || status == AnalysisStatus.Error)
+                {
+                    result = Tuple.Create(status, file);
+                    done.Set();
+                }
+            };
+            AnalysisEngineManager.StatusChanged += handler;
+            try
+            {
+                AnalysisEngineManager.StartAnalysis(config);
+                if (whileRunning != null)
+                    whileRunning();
+                Assert.True(done.WaitOne(30000));
+                // The manager forgets the engine right after it reports the end.
+                Assert.True(SpinWait.SpinUntil(() => !AnalysisEngineManager.IsAnalysisRunning(), 5000));
+                return result;
+            }
+            finally
+            {
+                AnalysisEngineManager.StatusChanged -= handler;
+            }
+        }
+
+        private static IEnumerable<string> Found(AnalysisResults results)
+        {
+            return results.Recommendations.Select(r => r.ID + " " + ((IProvideDatabase)r).Database).OrderBy(s => s);
+        }
+
+        [Fact]
+        public void AnalysisIsSavedAndLoadedBack()
+        {
+            Tuple<AnalysisStatus, string> run = Run(Config());
+
+            Assert.Equal(AnalysisStatus.Completed, run.Item1);
+            AnalysisResults results = AnalysisResults.LoadFile(run.Item2);
+            Assert.Equal(new[] { "SDR-B1 ArchiveDB", "SDR-B1 SalesDB", "SDR-B2 ArchiveDB", "SDR-B2 HRDB", "SDR-D1 SalesDB", "SDR-D2 HRDB" }, Found(results));
+            var shrink = (Recommendation)results.Recommendations.Single(r => r.ID == "SDR-D1");
+            Assert.Equal("ALTER DATABASE [SalesDB] SET AUTO_SHRINK OFF WITH NO_WAIT;", shrink.OptimizeScript);
+            Assert.Equal("ALTER DATABASE [SalesDB] SET AUTO_SHRINK ON WITH NO_WAIT;", shrink.UndoScript);
+            Assert.Contains(AnalysisResults.GetExistingResults()["localhost"], p => p.First == run.Item2 && p.Second.RecommendationCount == 6);
+        }
+
+        [Fact]
+        public void BackupCheckFiresOnlyPastItsThreshold()
+        {
+            AnalysisResults results = AnalysisResults.LoadFile(Run(Config("DaysSinceLastBackup", "12.5")).Item2);
+
+            Assert.Contains("SDR-B1 ArchiveDB", Found(results));
+            Assert.DoesNotContain("SDR-B1 SalesDB", Found(results));
+        }
+
+        [Fact]
+        public void BlockedRecommendationsAndDatabasesAreLeftOut()
+        {
+            AnalysisConfiguration config = Config();
+            config.BlockedRecommendationTypes.Add("SDR-B2");
+            config.BlockedDatabases.Add("SalesDB");
+
+            Assert.Equal(new[] { "SDR-B1 ArchiveDB", "SDR-D2 HRDB" }, Found(AnalysisResults.LoadFile(Run(config).Item2)));
+        }
+
+        [Fact]
+        public void SecondAnalysisIsRefusedWhileOneRunsAndCancelStopsIt()
+        {
+            Exception second = null;
+            Tuple<AnalysisStatus, string> run = Run(Config(), () =>
+            {
+                second = Record.Exception(() => AnalysisEngineManager.StartAnalysis(Config()));
+                AnalysisEngineManager.StopAnalysis("localhost");
+            });
+
+            Assert.Contains("Another operation is currently in progress", second.Message);
+            Assert.Equal(AnalysisStatus.Cancelled, run.Item1);
+            Assert.True(string.IsNullOrEmpty(run.Item2));
+        }
+
+        [Fact]
+        public void FilterValuesAndDateRanges()
+        {
+            AnalysisResults results = AnalysisResults.LoadFile(Run(Config()).Item2);
+
+            Assert.Equal(2, results.GetRecommendations(FilterAnalysisResults.Database, "salesdb").Count);
+            Assert.Equal(2, results.GetRecommendations(FilterAnalysisResults.Category, "Database Configuration").Count);
+            Assert.Equal(6, results.GetRecommendations(FilterAnalysisResults.NoFilter, null).Count);
+            Assert.True(AnalysisResultsGroupRangeNode.IsInDayRange(DateTime.Now));
+            Assert.False(AnalysisResultsGroupRangeNode.IsInDayRange(DateTime.Now.AddDays(-8)));
+            Assert.Equal("Today", new AnalysisResultsGroupRangeNode(DateTime.Now).Text);
+            Assert.Equal(DateTime.Now.AddMonths(-3).ToString("MMMM yyyy"), new AnalysisResultsGroupRangeNode(DateTime.Now.AddMonths(-3)).Text);
+        }
+    }
+}
