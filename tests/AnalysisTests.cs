@@ -118,9 +118,9 @@ namespace Melretro.SQLdoctor.Tests
         {
             AnalysisResults results = AnalysisResults.LoadFile(Run(Config()).Item2);
 
-            Assert.Equal(2, results.GetRecommendations(FilterAnalysisResults.Database, "salesdb").Count);
-            Assert.Equal(2, results.GetRecommendations(FilterAnalysisResults.Category, "Database Configuration").Count);
-            Assert.Equal(6, results.GetRecommendations(FilterAnalysisResults.NoFilter, null).Count);
+            Assert.Equal(2, results.GetFilterRecommendations(FilterAnalysisResults.Database, "salesdb").Count);
+            Assert.Equal(2, results.GetFilterRecommendations(FilterAnalysisResults.Category, "Database Configuration").Count);
+            Assert.Equal(6, results.GetFilterRecommendations(FilterAnalysisResults.NoFilter, null).Count);
             Assert.True(AnalysisResultsGroupRangeNode.IsInDayRange(DateTime.Now));
             Assert.False(AnalysisResultsGroupRangeNode.IsInDayRange(DateTime.Now.AddDays(-8)));
             Assert.Equal("Today", new AnalysisResultsGroupRangeNode(DateTime.Now).Text);

@@ -40,6 +40,9 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         public List<IRecommendation> Recommendations { get; private set; }
         public List<Exception> Exceptions { get; private set; }
         public AnalysisValues AnalysisValues { get; private set; }
+
+        private readonly Dictionary<int, RecommendationExecutionStatus> _executionStatus = new Dictionary<int, RecommendationExecutionStatus>();
+        private readonly HashSet<int> _flagged = new HashSet<int>();
         public ScheduledTaskType TaskType { get; set; }
         public bool AdHocBatchAnalysis { get; set; }
 
@@ -72,6 +75,7 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         }
 
         /// <summary>Saves the results in a new file, or in the file that they came from; returns the file.</summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public string Save()
         {
             if (_file == null)
@@ -158,8 +162,51 @@ namespace Melretro.SQLdoctor.Common.Recommendations
             }
         }
 
+        /// <summary>How the recommendation's last script ran; null when none ran.</summary>
+        public RecommendationExecutionStatus GetExecutionStatus(IRecommendation r)
+        {
+            RecommendationExecutionStatus status;
+            lock (_executionStatus)
+                return _executionStatus.TryGetValue(Recommendations.IndexOf(r), out status) ? status : null;
+        }
+
+        /// <summary>Records how a recommendation's script ran, in the results file.</summary>
+        public void OptimizationUpdate(RecommendationExecutionStatus status)
+        {
+            int index = Recommendations.IndexOf(status.Recommendation);
+            if (index < 0)
+                return;
+            lock (_executionStatus)
+                _executionStatus[index] = status;
+            if (_file != null)
+                Save();
+        }
+
+        public bool IsFlagged(IRecommendation r)
+        {
+            lock (_flagged)
+                return _flagged.Contains(Recommendations.IndexOf(r));
+        }
+
+        /// <summary>Flags or clears a recommendation, in the results file.</summary>
+        public void SetFlagged(IRecommendation r, bool flagged)
+        {
+            int index = Recommendations.IndexOf(r);
+            lock (_flagged)
+            {
+                if (index < 0 || flagged == _flagged.Contains(index))
+                    return;
+                if (flagged)
+                    _flagged.Add(index);
+                else
+                    _flagged.Remove(index);
+            }
+            if (_file != null)
+                Save();
+        }
+
         /// <summary>The recommendations whose value for the filter is the given one; all of them without a filter.</summary>
-        public List<IRecommendation> GetRecommendations(FilterAnalysisResults filter, string value)
+        public List<IRecommendation> GetFilterRecommendations(FilterAnalysisResults filter, string value)
         {
             if (filter == FilterAnalysisResults.None)
                 return new List<IRecommendation>(Recommendations);

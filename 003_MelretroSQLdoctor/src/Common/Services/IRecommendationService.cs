@@ -2,6 +2,8 @@ using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using Melretro.SQLdoctor.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
 
+using System.Collections.Generic;
+
 namespace Melretro.SQLdoctor.Common.Services
 {
     /// <summary>
@@ -15,5 +17,8 @@ namespace Melretro.SQLdoctor.Common.Services
 
         /// <summary>Starts an analysis on a worker thread.</summary>
         IRecommendationEngine BeginAnalysis(AnalysisConfiguration configuration);
+
+        /// <summary>Starts running the recommendations' optimize (or undo) scripts on a worker thread.</summary>
+        IOptimizationEngine BeginOptimization(OptimizationConfiguration configuration, List<PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IRecommendation> recommendations);
     }
 }

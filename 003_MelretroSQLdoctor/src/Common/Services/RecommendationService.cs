@@ -54,6 +54,13 @@ namespace Melretro.SQLdoctor.Common.Services
             return engine;
         }
 
+        public IOptimizationEngine BeginOptimization(OptimizationConfiguration configuration, System.Collections.Generic.List<PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IRecommendation> recommendations)
+        {
+            var engine = new OptimizationEngine(configuration, recommendations);
+            engine.Start();
+            return engine;
+        }
+
         public IRealTimeEngine GetRealTimeEngine(SqlConnectionInfo connectionInfo)
         {
             return new RealTimeEngine(connectionInfo);

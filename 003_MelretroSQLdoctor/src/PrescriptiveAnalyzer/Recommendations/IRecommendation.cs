@@ -56,3 +56,15 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendat
         string HostName { get; }
     }
 }
+
+namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations
+{
+    /// <summary>Where a recommendation's scripts stand; the values of the list's RecommendationState value list.</summary>
+    public enum OptimizeState
+    {
+        NotOptimized = 0,
+        OptimizedAndKept = 1,
+        OptimizedAndUndone = 2,
+        OptimizationFailed = 3,
+    }
+}

@@ -58,7 +58,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             SubHeadingText = value == null
                                  ? string.Format("{0}: {1} recommendations", header.InstanceName, header.RecommendationCount)
                                  : string.Format("{0}: {1}", ApplicationHelper.GetEnumDescription(filter), value);
-            List<Row> rows = results.GetRecommendations(value == null ? FilterAnalysisResults.None : filter, value).Select(r => new Row(r)).ToList();
+            List<Row> rows = results.GetFilterRecommendations(value == null ? FilterAnalysisResults.None : filter, value).Select(r => new Row(r)).ToList();
             _grid.DataSource = rows;
             if (_grid.DisplayLayout.Bands.Count > 0)
                 _grid.DisplayLayout.Bands[0].Columns["Priority"].SortIndicator = SortIndicator.Descending;
