@@ -39,6 +39,11 @@ namespace Melretro.SQLdoctor.StandardClient
             split.Panel1.Controls.Add(_serverTree);
             split.Panel2.Controls.Add(_viewManager);
             Controls.Add(split);
+            // The server tree's AddServer() and RemoveServer() are called from here.
+            var tools = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
+            tools.Items.Add(new ToolStripButton("Add Server", null, (s, e) => _serverTree.AddServer()));
+            tools.Items.Add(new ToolStripButton("Remove Server", null, (s, e) => _serverTree.RemoveServer()));
+            Controls.Add(tools);
             RestorePlacement();
 
             _serverTree.ServerTreeNodeSelected += _viewManager.ShowView;
