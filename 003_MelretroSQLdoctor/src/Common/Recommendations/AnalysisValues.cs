@@ -1,22 +1,30 @@
 using System;
-using System.Collections.Generic;
 
 namespace Melretro.SQLdoctor.Common.Recommendations
 {
     /// <summary>
-    /// What an analysis measured on the server, by name (for example ServerVersion, DatabaseCount).
+    /// What an analysis measured on the server.
     /// </summary>
     [Serializable]
-    public class AnalysisValues : Dictionary<string, object>
+    public class AnalysisValues
     {
         public AnalysisValues()
         {
+            SnapshotValues = new SnapshotValues();
         }
 
-        protected AnalysisValues(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
-            : base(info, context)
-        {
-        }
+        public SnapshotValues SnapshotValues { get; set; }
+        public int DatabaseCount { get; set; }
+    }
+
+    /// <summary>The server's facts at the time of the analysis.</summary>
+    [Serializable]
+    public class SnapshotValues
+    {
+        public string ProductVersion { get; set; }
+
+        /// <summary>The operating system as @@VERSION names it.</summary>
+        public string WindowsVersion { get; set; }
     }
 
     /// <summary>How an analysis was started.</summary>

@@ -145,12 +145,20 @@ ORDER BY d.name";
             List<DatabaseInfo> databases;
             using (SqlConnection connection = SQLHelper.GetConnection(_config.ConnectionInfo))
             {
-                _values["ServerVersion"] = connection.ServerVersion;
+                using (var command = new SqlCommand("SELECT CONVERT(nvarchar(128), SERVERPROPERTY('ProductVersion')), @@VERSION", connection))
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    reader.Read();
+                    _values.SnapshotValues.ProductVersion = reader.GetString(0);
+                    string version = reader.GetString(1);
+                    int on = version.LastIndexOf(" on ", StringComparison.Ordinal);
+                    _values.SnapshotValues.WindowsVersion = on < 0 ? null : version.Substring(on + 4).Trim();
+                }
                 if (!Step(connecting, 1, "Connected to " + _config.InstanceName))
                     return false;
                 AnalysisStateInfo collecting = Stage(AnalysisStateType.CollectingDatabases, 1);
                 databases = ReadDatabases(connection);
-                _values["DatabaseCount"] = databases.Count;
+                _values.DatabaseCount = databases.Count;
                 if (!Step(collecting, 1, string.Format("{0} databases to analyze", databases.Count)))
                     return false;
             }
@@ -181,6 +189,13 @@ ORDER BY d.name";
                               "Each first connection after the database closed waits while it is opened and its caches are cold.");
                 if (!Step(options, i + 1, "Checked " + db.Name))
                     return false;
+            }
+            // The ranking: the highest priority first.
+            lock (_recommendations)
+            {
+                List<IRecommendation> ranked = _recommendations.OrderByDescending(r => r.ComputedRankFactor).ToList();
+                for (int i = 0; i < ranked.Count; i++)
+                    ((Recommendation)ranked[i]).RankID = i + 1;
             }
             return true;
         }

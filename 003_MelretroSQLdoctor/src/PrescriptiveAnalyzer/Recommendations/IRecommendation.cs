@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Objects;
 
 namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations
 {
@@ -30,6 +32,18 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendat
         float ComputedRankFactor { get; }
         bool IsScriptGeneratorProvider { get; }
         bool IsUndoScriptGeneratorProvider { get; }
+
+        /// <summary>The position in the analysis's ranking, 1 for the first.</summary>
+        int RankID { get; }
+
+        /// <summary>How much the finding applies to this server, 0 to 1.</summary>
+        float Relevance { get; }
+
+        /// <summary>The database objects that the recommendation is about.</summary>
+        IEnumerable<DatabaseObjectName> SourceObjects { get; }
+
+        /// <summary>Where to learn more.</summary>
+        RecommendationLinks Links { get; }
     }
 
     /// <summary>A recommendation about a database.</summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Objects;
 
 namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations
 {
@@ -25,6 +27,11 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendat
         /// <summary>How much it matters, 1 to 5.</summary>
         public int ImpactFactor { get; set; }
 
+        public int RankID { get; set; }
+        public float Relevance { get; set; } = 1;
+        public IEnumerable<DatabaseObjectName> SourceObjects { get; set; }
+        public RecommendationLinks Links { get; set; }
+
         public string OptimizeScript { get; set; }
         public string UndoScript { get; set; }
 
@@ -41,6 +48,39 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendat
         public bool IsUndoScriptGeneratorProvider
         {
             get { return !string.IsNullOrEmpty(UndoScript); }
+        }
+    }
+}
+
+namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations
+{
+    /// <summary>A recommendation about T-SQL: the statement that shows the problem.</summary>
+    [Serializable]
+    public class TSqlRecommendation : Recommendation
+    {
+        public Objects.SqlStatement Sql { get; set; }
+    }
+
+    /// <summary>A page to learn more, for SQL Server versions from MinimumMajorVersion on (0 for all).</summary>
+    [Serializable]
+    public class RecommendationLink
+    {
+        public string Title { get; set; }
+        public string Link { get; set; }
+        public int MinimumMajorVersion { get; set; }
+    }
+
+    [Serializable]
+    public class RecommendationLinks : List<RecommendationLink>
+    {
+        /// <summary>The links that apply to a server of this product version ("15.0.4261.1"; null for any).</summary>
+        public RecommendationLinks Filtered(IRecommendation r, string productVersion, string osVersion)
+        {
+            int major;
+            var result = new RecommendationLinks();
+            bool known = int.TryParse((productVersion ?? string.Empty).Split('.')[0], out major);
+            result.AddRange(FindAll(l => !known || l.MinimumMajorVersion <= major));
+            return result;
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Configuration;
-using Melretro.SQLdoctor.Common.DescriptiveAnalytics;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Controls;
 
@@ -14,7 +13,6 @@ using Melretro.SQLdoctor.StandardClient.Controls;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Melretro.SQLdoctor.StandardClient.Dialogs;
-using Melretro.SQLdoctor.StandardClient.Helpers;
 using Melretro.SQLdoctor.StandardClient.Renderers.ColorTables;
 using Melretro.SQLdoctor.CommonGUI;
 using Melretro.SQLdoctor.CommonGUI.Controls;
@@ -24,7 +22,6 @@ using Melretro.SQLdoctor.CommonGUI.Helpers.ExportHelper;
 using Melretro.SQLdoctor.StandardClient.Native;
 using Melretro.SQLdoctor.StandardClient.GridEntries;
 
-using Melretro.SQLdoctor.Common.Utility;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Objects;
 using System.Text;
