@@ -41,11 +41,16 @@ case "$1" in
     test)
         build
         display
+        # The tests need the stand-in's seed as it starts, so they don't share a running one.
+        if sqlserver_up; then
+            echo "A server already answers on port $SQLSERVER_PORT; stop it before the tests." >&2
+            exit 1
+        fi
         start_sqlserver
         # The tests keep their settings, analyses and logs in a folder of their own.
         export XDG_CONFIG_HOME="$(mktemp -d)" LOCALAPPDATA="$(mktemp -d)"
         mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
-            tests/bin/Debug/SQLdoctor.Tests.dll -noshadow | tee /tmp/sqldoctor-tests.log
+            tests/bin/Debug/SQLdoctor.Tests.dll -noshadow | tee /tmp/sqldoctor-tests.log || true
         status=${PIPESTATUS[0]}
         [ -z "$STARTED_SQLSERVER" ] || kill "$STARTED_SQLSERVER"
         # One plain closing line: "N passed, N failed".
@@ -61,8 +66,8 @@ case "$1" in
         build
         display
         start_sqlserver
-        mono 003_MelretroSQLdoctor/bin/Debug/SQLdoctor.exe
-        status=$?
+        status=0
+        mono 003_MelretroSQLdoctor/bin/Debug/SQLdoctor.exe || status=$?
         [ -z "$STARTED_SQLSERVER" ] || kill "$STARTED_SQLSERVER"
         exit $status ;;
     sqlserver)
