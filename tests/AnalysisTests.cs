@@ -30,13 +30,18 @@ namespace Melretro.SQLdoctor.Tests
             return config;
         }
 
-        /// <summary>Runs an analysis to its end; the final status and the saved file.</summary>
+        /// <summary>
+        /// Runs an analysis to its end; the final status and the saved file. whileRunning is called when the
+        /// engine reports that it started.
+        /// </summary>
         internal static Tuple<AnalysisStatus, string> Run(AnalysisConfiguration config, Action whileRunning = null)
         {
             var done = new ManualResetEvent(false);
             Tuple<AnalysisStatus, string> result = null;
             AnalysisEngineManager.StatusHandler handler = (instance, status, data, file) =>
             {
+                if (status == AnalysisStatus.Started && whileRunning != null)
+                    whileRunning();
                 if (status == AnalysisStatus.Completed || status == AnalysisStatus.Cancelled || status == AnalysisStatus.Error)
                 {
                     result = Tuple.Create(status, file);
@@ -47,8 +52,6 @@ namespace Melretro.SQLdoctor.Tests
             try
             {
                 AnalysisEngineManager.StartAnalysis(config);
-                if (whileRunning != null)
-                    whileRunning();
                 Assert.True(done.WaitOne(30000));
                 // The manager forgets the engine right after it reports the end.
                 Assert.True(SpinWait.SpinUntil(() => !AnalysisEngineManager.IsAnalysisRunning(), 5000));
