@@ -96,6 +96,8 @@ public class Instance
         _db.CreateFunction("DATABASEPROPERTYEX", (string db, string property) => property.Equals("LastGoodCheckDbTime", StringComparison.OrdinalIgnoreCase)
             ? (object?)Scalar("SELECT IFNULL(last_good_checkdb, '1900-01-01 00:00:00.000') FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", db))
             : property.Equals("Status", StringComparison.OrdinalIgnoreCase) ? Scalar("SELECT state_desc FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", db)) : null);
+        // The fixed schema ids of every database.
+        _db.CreateFunction("SCHEMA_NAME", (long id) => id == 1 ? "dbo" : id == 4 ? "sys" : id == 3 ? "INFORMATION_SCHEMA" : null);
         _db.CreateFunction("SUSER_SNAME", () => _current?.Login);
         _db.CreateFunction("SUSER_NAME", () => _current?.Login);
         _db.CreateFunction("HOST_NAME", () => _current?.HostName);

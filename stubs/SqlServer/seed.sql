@@ -132,25 +132,25 @@ INSERT INTO SalesDB.Customers VALUES (1, 'Contoso Ltd', 'Seattle', '2023-02-15 0
 CREATE TABLE SalesDB.Orders (OrderID INT PRIMARY KEY, CustomerID INT, OrderDate DATETIME, Total DECIMAL(18,2));
 INSERT INTO SalesDB.Orders VALUES (10, 1, '2024-01-05 10:00:00', 1520.50), (11, 2, '2024-01-06 12:00:00', 310.00), (12, 1, '2024-02-01 08:45:00', 77.25);
 CREATE VIEW SalesDB.CustomerOrders AS SELECT c.Name, o.OrderID, o.Total FROM Customers c JOIN Orders o ON o.CustomerID = c.CustomerID;
-CREATE TABLE SalesDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_name NVARCHAR(128), create_date DATETIME, definition NVARCHAR(4000));
+CREATE TABLE SalesDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
 INSERT INTO SalesDB.sys_procedures VALUES
- (501, 'GetCustomerOrders', 'dbo', '2023-03-02 10:00:00', 'CREATE PROCEDURE dbo.GetCustomerOrders @CustomerID int AS SELECT * FROM dbo.Orders WHERE CustomerID = @CustomerID'),
- (502, 'AddOrder', 'dbo', '2023-03-02 10:05:00', 'CREATE PROCEDURE dbo.AddOrder @CustomerID int, @Total decimal(18,2) AS INSERT INTO dbo.Orders (CustomerID, Total) VALUES (@CustomerID, @Total)');
-CREATE VIEW SalesDB.sys_tables AS SELECT rowid AS object_id, name, 'dbo' AS schema_name FROM SalesDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
-CREATE VIEW SalesDB.sys_views AS SELECT rowid AS object_id, name, 'dbo' AS schema_name FROM SalesDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';
+ (501, 'GetCustomerOrders', 1, '2023-03-02 10:00:00', 'CREATE PROCEDURE dbo.GetCustomerOrders @CustomerID int AS SELECT * FROM dbo.Orders WHERE CustomerID = @CustomerID'),
+ (502, 'AddOrder', 1, '2023-03-02 10:05:00', 'CREATE PROCEDURE dbo.AddOrder @CustomerID int, @Total decimal(18,2) AS INSERT INTO dbo.Orders (CustomerID, Total) VALUES (@CustomerID, @Total)');
+CREATE VIEW SalesDB.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM SalesDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
+CREATE VIEW SalesDB.sys_views AS SELECT rowid AS object_id, name, 1 AS schema_id FROM SalesDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';
 
 ATTACH DATABASE ':memory:' AS HRDB;
 CREATE TABLE HRDB.Employees (EmployeeID INT PRIMARY KEY, FirstName NVARCHAR(50), LastName NVARCHAR(50), HireDate DATETIME, Salary DECIMAL(18,2));
 INSERT INTO HRDB.Employees VALUES (1, 'Ana', 'Trujillo', '2019-06-01 00:00:00', 72000), (2, 'Hanna', 'Moos', '2021-09-15 00:00:00', 65000);
 CREATE TABLE HRDB.Departments (DepartmentID INT PRIMARY KEY, Name NVARCHAR(60));
 INSERT INTO HRDB.Departments VALUES (1, 'Finance'), (2, 'Engineering');
-CREATE TABLE HRDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_name NVARCHAR(128), create_date DATETIME, definition NVARCHAR(4000));
-INSERT INTO HRDB.sys_procedures VALUES (601, 'GiveRaise', 'dbo', '2023-05-03 09:00:00', 'CREATE PROCEDURE dbo.GiveRaise @EmployeeID int, @Percent float AS UPDATE dbo.Employees SET Salary = Salary * (1 + @Percent / 100) WHERE EmployeeID = @EmployeeID');
-CREATE VIEW HRDB.sys_tables AS SELECT rowid AS object_id, name, 'dbo' AS schema_name FROM HRDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
-CREATE VIEW HRDB.sys_views AS SELECT rowid AS object_id, name, 'dbo' AS schema_name FROM HRDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';
+CREATE TABLE HRDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
+INSERT INTO HRDB.sys_procedures VALUES (601, 'GiveRaise', 1, '2023-05-03 09:00:00', 'CREATE PROCEDURE dbo.GiveRaise @EmployeeID int, @Percent float AS UPDATE dbo.Employees SET Salary = Salary * (1 + @Percent / 100) WHERE EmployeeID = @EmployeeID');
+CREATE VIEW HRDB.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM HRDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
+CREATE VIEW HRDB.sys_views AS SELECT rowid AS object_id, name, 1 AS schema_id FROM HRDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';
 
 ATTACH DATABASE ':memory:' AS ArchiveDB;
 CREATE TABLE ArchiveDB.OrdersArchive (OrderID INT PRIMARY KEY, CustomerID INT, OrderDate DATETIME, Total DECIMAL(18,2));
-CREATE TABLE ArchiveDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_name NVARCHAR(128), create_date DATETIME, definition NVARCHAR(4000));
-CREATE VIEW ArchiveDB.sys_tables AS SELECT rowid AS object_id, name, 'dbo' AS schema_name FROM ArchiveDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
-CREATE VIEW ArchiveDB.sys_views AS SELECT rowid AS object_id, name, 'dbo' AS schema_name FROM ArchiveDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';
+CREATE TABLE ArchiveDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
+CREATE VIEW ArchiveDB.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM ArchiveDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
+CREATE VIEW ArchiveDB.sys_views AS SELECT rowid AS object_id, name, 1 AS schema_id FROM ArchiveDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';

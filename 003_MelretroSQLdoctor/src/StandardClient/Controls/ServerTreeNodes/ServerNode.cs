@@ -21,6 +21,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             SetNodeImage(this, configuration.IsCloudServer ? "DBaaSserver" : "Server");
             HasAnalysisResults = true;
             Nodes.Add(new AnalysisResultsGroupNode());
+            Nodes.Add(new DatabasesGroupNode());
         }
 
         public ServerConfiguration Configuration
@@ -35,7 +36,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         public override SqlConnectionInfo GetConnectionInfo()
         {
-            return _configuration.ConnectionInfo;
+            return _configuration.ConnectionInfo.Clone();
         }
 
         public override IRealTimeEngine GetRealTimeEngine()

@@ -1,0 +1,49 @@
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
+using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
+using Melretro.SQLdoctor.StandardClient.Queries;
+using Xunit;
+
+namespace Melretro.SQLdoctor.Tests
+{
+    /// <summary>
+    /// The live views' queries, read by QueryResourceReader and run against the SQL Server stand-in.
+    /// </summary>
+    public class LiveViewTests
+    {
+        internal static DataTable Run(string queryName, string database = null)
+        {
+            var info = new SqlConnectionInfo("localhost", "sa", ServerTests.Password) { DatabaseName = database };
+            using (SqlConnection connection = SQLHelper.GetConnection(info))
+            using (var adapter = new SqlDataAdapter(QueryResourceReader.GetQuery(queryName, new ServerVersion(connection.ServerVersion), true), connection))
+            {
+                var table = new DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
+        [Fact]
+        public void DatabasesAndTheirFilesAndTables()
+        {
+            DataTable databases = Run("Databases");
+            DataRow sales = databases.Rows.Cast<DataRow>().Single(r => (string)r["Database"] == "SalesDB");
+            Assert.Equal("FULL", sales["Recovery Model"]);
+            Assert.Equal(1536L, System.Convert.ToInt64(sales["Size (MB)"]));
+
+            Assert.Equal(new[] { "SalesDB", "SalesDB_log" }, Run("DatabaseFiles", "SalesDB").Rows.Cast<DataRow>().Select(r => (string)r["File"]));
+
+            var tables = new TablesGroupNode();
+            var database = new DatabaseNode("HRDB");
+            database.Nodes.Clear();
+            database.Nodes.Add(tables);
+            var server = new ServerNode(new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password)));
+            server.Nodes.Add(database);
+            tables.DoForegroundWork(tables.DoBackgroundWork());
+            Assert.Equal(new[] { "dbo.Departments", "dbo.Employees" }, tables.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+        }
+    }
+}
