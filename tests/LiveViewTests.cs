@@ -4,6 +4,7 @@ using System.Linq;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
+using Melretro.SQLdoctor.StandardClient.GridEntries;
 using Melretro.SQLdoctor.StandardClient.Queries;
 using Xunit;
 
@@ -24,6 +25,42 @@ namespace Melretro.SQLdoctor.Tests
                 adapter.Fill(table);
                 return table;
             }
+        }
+
+        [Fact]
+        public void SessionsListTheStandInsConnectionsWithTheirBatch()
+        {
+            var info = new SqlConnectionInfo("localhost", "reader", "Reader#2026") { DatabaseName = "HRDB" };
+            using (SqlConnection other = SQLHelper.GetConnection(info))
+            {
+                var ds = new DataSet();
+                ds.Tables.Add(Run("Sessions"));
+                var sessions = new SessionsViewGridEntryCollection(ds);
+
+                Assert.Contains(sessions, s => s.Database == "HRDB" && s.Status == "sleeping");
+                SessionsViewGridEntry self = sessions.Single(s => s.Status == "running");
+                Assert.Contains("FROM sys.dm_exec_sessions", self.GetBatch());
+                Assert.Equal(20, self.GetSqlHandle().Length);
+            }
+        }
+
+        [Fact]
+        public void WaitsShowTheChangeSinceTheBaseline()
+        {
+            var baseline = new DataSet();
+            baseline.Tables.Add(Run("WaitStats"));
+            var waits = new WaitStatsViewGridEntryCollection(baseline);
+            long before = System.Convert.ToInt64(baseline.Tables[0].Rows.Cast<DataRow>().Single(r => (string)r["Wait Type"] == "ASYNC_NETWORK_IO")["Waiting Tasks Count"]);
+
+            DataTable now = Run("WaitStats");
+            waits.UpdateStats(now);
+
+            long after = System.Convert.ToInt64(now.Rows.Cast<DataRow>().Single(r => (string)r["Wait Type"] == "ASYNC_NETWORK_IO")["Waiting Tasks Count"]);
+            WaitStatsViewGridEntry network = waits.Single(w => w.WaitType == "ASYNC_NETWORK_IO");
+            Assert.True(after > before);
+            Assert.Equal(after - before, network.WaitingTasksCount);
+            Assert.Equal("Network", network.Category);
+            Assert.Equal(0, waits.Single(w => w.WaitType == "CXPACKET").WaitingTasksCount);
         }
 
         [Fact]

@@ -380,6 +380,11 @@ public class Instance
 
         s = ConvertToCast(s);
 
+        // OUTER/CROSS APPLY of a handle function becomes a join on its handle.
+        s = Regex.Replace(s, @"\b(OUTER|CROSS)\s+APPLY\s+main\.\u0001(\d+)\u0002\s*\(\s*([\w\.]+)\s*\)\s*(?:AS\s+)?(\w+)",
+            m => (m.Groups[1].Value.Equals("OUTER", StringComparison.OrdinalIgnoreCase) ? "LEFT JOIN" : "JOIN") + " main." +
+                 literals[int.Parse(m.Groups[2].Value)] + " " + m.Groups[4].Value + " ON " + m.Groups[4].Value + ".sql_handle = " + m.Groups[3].Value, ic);
+
         // TOP n becomes LIMIT n at the end of the statement.
         Match top = Regex.Match(s, @"\bTOP\s*\(?\s*(\d+|@\w+)\s*\)?", ic);
         if (top.Success)
@@ -525,6 +530,22 @@ public class Instance
         return new Column(name, type, isLong);
     }
 
+    /// <summary>Counts a wait that a session had, in sys.dm_os_wait_stats.</summary>
+    public void AddWait(string waitType, long milliseconds)
+    {
+        lock (_lock)
+        {
+            using var cmd = _db.CreateCommand();
+            cmd.CommandText = "UPDATE sys_dm_os_wait_stats SET waiting_tasks_count = waiting_tasks_count + 1, wait_time_ms = wait_time_ms + @ms, " +
+                              "max_wait_time_ms = MAX(max_wait_time_ms, @ms) WHERE wait_type = @w";
+            cmd.Parameters.AddWithValue("@ms", milliseconds);
+            cmd.Parameters.AddWithValue("@w", waitType);
+            cmd.ExecuteNonQuery();
+        }
+    }
+
+    private static byte[] Handle(string text) => System.Security.Cryptography.SHA1.HashData(Encoding.Unicode.GetBytes(text));
+
     /// <summary>Fills the session and request views from the live connections.</summary>
     private void RefreshLiveViews()
     {
@@ -533,13 +554,16 @@ public class Instance
             sessions = _sessions.ToArray();
         using var tx = _db.BeginTransaction();
         using var cmd = _db.CreateCommand();
-        cmd.CommandText = "DELETE FROM sys_dm_exec_sessions; DELETE FROM sys_dm_exec_requests;";
+        cmd.CommandText = "DELETE FROM sys_dm_exec_sessions; DELETE FROM sys_dm_exec_requests; DELETE FROM sys_dm_exec_sql_text;";
         cmd.ExecuteNonQuery();
         foreach (Session s in sessions)
         {
             cmd.Parameters.Clear();
-            cmd.CommandText = "INSERT INTO sys_dm_exec_sessions (session_id, login_time, host_name, program_name, login_name, status, database_id, last_request_start_time, is_user_process) " +
-                "VALUES (@id, @lt, @h, @p, @l, @s, @db, @lb, 1)";
+            cmd.CommandText = "INSERT INTO sys_dm_exec_sessions (session_id, login_time, host_name, program_name, login_name, status, database_id, last_request_start_time, is_user_process, " +
+                "open_transaction_count, cpu_time, total_elapsed_time, reads, writes, logical_reads) VALUES (@id, @lt, @h, @p, @l, @s, @db, @lb, 1, 0, @cpu, @el, @n, 0, @n)";
+            cmd.Parameters.AddWithValue("@cpu", s.BatchMilliseconds);
+            cmd.Parameters.AddWithValue("@el", (long)(DateTime.Now - s.LoginTime).TotalMilliseconds);
+            cmd.Parameters.AddWithValue("@n", s.Batches);
             cmd.Parameters.AddWithValue("@id", s.Spid);
             cmd.Parameters.AddWithValue("@lt", Format(s.LoginTime));
             cmd.Parameters.AddWithValue("@h", s.HostName);
@@ -551,9 +575,13 @@ public class Instance
             cmd.ExecuteNonQuery();
             if (s.Status != "running" && s != _current)
                 continue;
-            cmd.CommandText = "INSERT INTO sys_dm_exec_requests (session_id, start_time, status, command, database_id, blocking_session_id, sql_text) " +
-                "VALUES (@id, @lb, 'running', 'SELECT', @db, 0, @t)";
-            cmd.Parameters.AddWithValue("@t", (object?)s.SqlText ?? DBNull.Value);
+            string text = s.SqlText ?? string.Empty;
+            cmd.CommandText = "INSERT INTO sys_dm_exec_requests (session_id, start_time, status, command, database_id, blocking_session_id, wait_time, " +
+                "open_resultset_count, percent_complete, statement_start_offset, statement_end_offset, sql_handle, plan_handle) " +
+                "VALUES (@id, @lb, 'running', 'SELECT', @db, 0, 0, 1, 0, 0, -1, @sh, @sh); " +
+                "INSERT INTO sys_dm_exec_sql_text (sql_handle, dbid, text) VALUES (@sh, @db, @t)";
+            cmd.Parameters.AddWithValue("@t", text);
+            cmd.Parameters.AddWithValue("@sh", Handle(text));
             cmd.ExecuteNonQuery();
         }
         tx.Commit();

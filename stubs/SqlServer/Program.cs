@@ -74,6 +74,8 @@ public class Session
     public DateTime LoginTime = DateTime.Now, LastBatch = DateTime.Now;
     public string Status = "sleeping", Command = "AWAITING COMMAND";
     public string? SqlText;
+    public int Batches;
+    public long BatchMilliseconds;
     public bool LoggedIn;
 
     public Session(Instance instance, TcpClient client)
@@ -230,7 +232,10 @@ public class Session
             Status = "running";
             Command = "SELECT";
             LastBatch = DateTime.Now;
+            var watch = System.Diagnostics.Stopwatch.StartNew();
             _instance.Execute(this, sql, parameters, t);
+            Batches++;
+            BatchMilliseconds += watch.ElapsedMilliseconds;
         }
         catch (SqlError e)
         {
@@ -247,7 +252,9 @@ public class Session
             t.ReturnStatus(0);
             t.Done(0, 0, 0xFE, 0xE0);
         }
+        var sending = System.Diagnostics.Stopwatch.StartNew();
         _tds.WriteMessage(0x04, t.ToArray());
+        _instance.AddWait("ASYNC_NETWORK_IO", sending.ElapsedMilliseconds);
     }
 
     /// <summary>Answers a cancel. The batch that it cancels has already been answered, so only the acknowledgement is left.</summary>

@@ -67,8 +67,14 @@ INSERT INTO sys_configurations VALUES
  (1576, 'remote admin connections', 0, 1, 0, 0, 0),
  (1579, 'backup compression default', 0, 1, 0, 0, 0);
 
-CREATE TABLE sys_dm_exec_sessions (session_id SMALLINT, login_time DATETIME, host_name NVARCHAR(128), program_name NVARCHAR(128), login_name NVARCHAR(128), status NVARCHAR(30), database_id SMALLINT, last_request_start_time DATETIME, is_user_process BIT);
-CREATE TABLE sys_dm_exec_requests (session_id SMALLINT, start_time DATETIME, status NVARCHAR(30), command NVARCHAR(32), database_id SMALLINT, blocking_session_id SMALLINT, sql_text NVARCHAR(4000));
+-- Live views: filled from the stand-in's connections before each batch.
+CREATE TABLE sys_dm_exec_sessions (session_id SMALLINT, login_time DATETIME, host_name NVARCHAR(128), program_name NVARCHAR(128), login_name NVARCHAR(128),
+ status NVARCHAR(30), database_id SMALLINT, last_request_start_time DATETIME, is_user_process BIT, open_transaction_count INT, cpu_time INT,
+ total_elapsed_time INT, reads BIGINT, writes BIGINT, logical_reads BIGINT);
+CREATE TABLE sys_dm_exec_requests (session_id SMALLINT, start_time DATETIME, status NVARCHAR(30), command NVARCHAR(32), database_id SMALLINT,
+ blocking_session_id SMALLINT, wait_type NVARCHAR(60), wait_time INT, last_wait_type NVARCHAR(60), wait_resource NVARCHAR(256),
+ open_resultset_count INT, percent_complete REAL, statement_start_offset INT, statement_end_offset INT, sql_handle VARBINARY(64), plan_handle VARBINARY(64));
+CREATE TABLE sys_dm_exec_sql_text (sql_handle VARBINARY(64), dbid SMALLINT, text NVARCHAR(4000));
 
 CREATE TABLE sys_dm_os_wait_stats (wait_type NVARCHAR(60), waiting_tasks_count BIGINT, wait_time_ms BIGINT, max_wait_time_ms BIGINT, signal_wait_time_ms BIGINT);
 INSERT INTO sys_dm_os_wait_stats VALUES

@@ -1,4 +1,5 @@
 using System;
+using Melretro.SQLdoctor.Common.Diagnostics.Data.Snapshots.V2;
 
 namespace Melretro.SQLdoctor.Common.Recommendations
 {
@@ -17,15 +18,6 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         public int DatabaseCount { get; set; }
     }
 
-    /// <summary>The server's facts at the time of the analysis.</summary>
-    [Serializable]
-    public class SnapshotValues
-    {
-        public string ProductVersion { get; set; }
-
-        /// <summary>The operating system as @@VERSION names it.</summary>
-        public string WindowsVersion { get; set; }
-    }
 
     /// <summary>How an analysis was started.</summary>
     public enum ScheduledTaskType

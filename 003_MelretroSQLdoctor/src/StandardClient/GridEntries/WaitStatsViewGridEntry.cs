@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Melretro.SQLdoctor.Common.Helpers;
-using Melretro.SQLdoctor.Common.Wait;
 using Melretro.SQLdoctor.Common.Diagnostics.Data.Snapshots.V2;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
 using Melretro.SQLdoctor.Common;

@@ -3,6 +3,7 @@ using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
 using Melretro.SQLdoctor.Common.Configuration;
 using Melretro.SQLdoctor.Common.Services;
+using Melretro.SQLdoctor.StandardClient.Views;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 {
@@ -22,6 +23,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             HasAnalysisResults = true;
             Nodes.Add(new AnalysisResultsGroupNode());
             Nodes.Add(new DatabasesGroupNode());
+            Nodes.Add(new LiveViewNode<SessionsView>("Sessions", "Sessions", InstanceView.Sessions));
+            Nodes.Add(new LiveViewNode<WaitStatsView>("Waits", "Waits", InstanceView.Waits));
         }
 
         public ServerConfiguration Configuration
