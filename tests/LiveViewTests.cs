@@ -64,6 +64,28 @@ namespace Melretro.SQLdoctor.Tests
         }
 
         [Fact]
+        public void QueryPlanStatsCountWhatRanAndOpenTheirDetails()
+        {
+            var info = new SqlConnectionInfo("localhost", "sa", ServerTests.Password);
+            const string probe = "SELECT name FROM sys.databases WHERE name = 'HRDB' -- plan stats probe";
+            for (int i = 0; i < 2; i++)
+                using (SqlConnection connection = SQLHelper.GetConnection(info))
+                using (var command = new SqlCommand(probe, connection))
+                    Assert.Equal("HRDB", command.ExecuteScalar());
+
+            var ds = new DataSet();
+            ds.Tables.Add(Run("QueryPlanStats"));
+            ActiveQueriesViewGridEntry entry = new ActiveQueriesViewGridEntryCollection(ds).Single(e => e.Query == probe);
+            Assert.Equal(2, entry.ExecutionCount);
+            Assert.Equal(2, entry.TotalLogicalReads);
+
+            QueryDetailsDialogGridEntry details = Melretro.SQLdoctor.StandardClient.Dialogs.QueryDetailsDialog.Read(info, entry.GetSqlHandle());
+            Assert.Equal(2, details.ExecutionCount);
+            Assert.Equal("master", details.Database);
+            Assert.Equal(probe, details.GetBatch());
+        }
+
+        [Fact]
         public void DatabasesAndTheirFilesAndTables()
         {
             DataTable databases = Run("Databases");

@@ -18,6 +18,7 @@ public class Instance
     private readonly List<Session> _sessions = new();
     private readonly string _os;
     private Session? _current;
+    private long _rows, _writes;
 
     public string MachineName { get; } = Environment.MachineName;
 
@@ -145,6 +146,9 @@ public class Instance
             try
             {
                 RefreshLiveViews();
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                _rows = 0;
+                _writes = 0;
                 List<string> statements = Split(sql);
                 for (int i = 0; i < statements.Count; i++)
                 {
@@ -160,6 +164,7 @@ public class Instance
                 }
                 if (statements.Count == 0)
                     t.Done(0, 0);
+                RecordStats(session, sql, watch.ElapsedTicks * 1_000_000 / System.Diagnostics.Stopwatch.Frequency);
             }
             finally
             {
@@ -475,10 +480,14 @@ public class Instance
             for (int i = 0; i < reader.FieldCount; i++)
                 rs.Columns.Add(Typed(reader.GetName(i), declared[i], rs.Rows, i));
             t.Result(rs);
+            _rows += rs.Rows.Count;
             t.Done(TokenWriter.DoneCount | TokenWriter.DoneMore, rs.Rows.Count);
         } while (reader.NextResult());
         if (!any)
+        {
+            _writes += Math.Max(0, reader.RecordsAffected);
             t.Done((ushort)(TokenWriter.DoneCount | more), Math.Max(0, reader.RecordsAffected));
+        }
         else
             t.Done(more, 0);
     }
@@ -544,6 +553,27 @@ public class Instance
         }
     }
 
+    /// <summary>Adds a batch that ran to sys.dm_exec_query_stats.</summary>
+    private void RecordStats(Session session, string sql, long microseconds)
+    {
+        using var cmd = _db.CreateCommand();
+        cmd.CommandText = @"INSERT OR IGNORE INTO sys_dm_exec_sql_text (sql_handle, dbid, text) VALUES (@h, @db, @t);
+INSERT INTO sys_dm_exec_query_stats VALUES (@h, @h, 0, -1, 1, @now, @us, @us, @us, @us, @us, @us, @us, @us, @r, @r, @r, @r, @w, @w, @w, @w, 0, 0, 0, 0, 0, 0, 0, 0)
+ON CONFLICT(sql_handle) DO UPDATE SET execution_count = execution_count + 1, last_execution_time = @now,
+ total_worker_time = total_worker_time + @us, last_worker_time = @us, min_worker_time = MIN(min_worker_time, @us), max_worker_time = MAX(max_worker_time, @us),
+ total_elapsed_time = total_elapsed_time + @us, last_elapsed_time = @us, min_elapsed_time = MIN(min_elapsed_time, @us), max_elapsed_time = MAX(max_elapsed_time, @us),
+ total_logical_reads = total_logical_reads + @r, last_logical_reads = @r, min_logical_reads = MIN(min_logical_reads, @r), max_logical_reads = MAX(max_logical_reads, @r),
+ total_logical_writes = total_logical_writes + @w, last_logical_writes = @w, min_logical_writes = MIN(min_logical_writes, @w), max_logical_writes = MAX(max_logical_writes, @w)";
+        cmd.Parameters.AddWithValue("@h", Handle(sql));
+        cmd.Parameters.AddWithValue("@db", DatabaseId(session.Database));
+        cmd.Parameters.AddWithValue("@t", sql);
+        cmd.Parameters.AddWithValue("@now", Format(DateTime.Now));
+        cmd.Parameters.AddWithValue("@us", microseconds);
+        cmd.Parameters.AddWithValue("@r", _rows);
+        cmd.Parameters.AddWithValue("@w", _writes);
+        cmd.ExecuteNonQuery();
+    }
+
     private static byte[] Handle(string text) => System.Security.Cryptography.SHA1.HashData(Encoding.Unicode.GetBytes(text));
 
     /// <summary>Fills the session and request views from the live connections.</summary>
@@ -554,7 +584,7 @@ public class Instance
             sessions = _sessions.ToArray();
         using var tx = _db.BeginTransaction();
         using var cmd = _db.CreateCommand();
-        cmd.CommandText = "DELETE FROM sys_dm_exec_sessions; DELETE FROM sys_dm_exec_requests; DELETE FROM sys_dm_exec_sql_text;";
+        cmd.CommandText = "DELETE FROM sys_dm_exec_sessions; DELETE FROM sys_dm_exec_requests;";
         cmd.ExecuteNonQuery();
         foreach (Session s in sessions)
         {
@@ -579,7 +609,7 @@ public class Instance
             cmd.CommandText = "INSERT INTO sys_dm_exec_requests (session_id, start_time, status, command, database_id, blocking_session_id, wait_time, " +
                 "open_resultset_count, percent_complete, statement_start_offset, statement_end_offset, sql_handle, plan_handle) " +
                 "VALUES (@id, @lb, 'running', 'SELECT', @db, 0, 0, 1, 0, 0, -1, @sh, @sh); " +
-                "INSERT INTO sys_dm_exec_sql_text (sql_handle, dbid, text) VALUES (@sh, @db, @t)";
+                "INSERT OR IGNORE INTO sys_dm_exec_sql_text (sql_handle, dbid, text) VALUES (@sh, @db, @t)";
             cmd.Parameters.AddWithValue("@t", text);
             cmd.Parameters.AddWithValue("@sh", Handle(text));
             cmd.ExecuteNonQuery();

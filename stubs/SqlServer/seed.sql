@@ -74,7 +74,16 @@ CREATE TABLE sys_dm_exec_sessions (session_id SMALLINT, login_time DATETIME, hos
 CREATE TABLE sys_dm_exec_requests (session_id SMALLINT, start_time DATETIME, status NVARCHAR(30), command NVARCHAR(32), database_id SMALLINT,
  blocking_session_id SMALLINT, wait_type NVARCHAR(60), wait_time INT, last_wait_type NVARCHAR(60), wait_resource NVARCHAR(256),
  open_resultset_count INT, percent_complete REAL, statement_start_offset INT, statement_end_offset INT, sql_handle VARBINARY(64), plan_handle VARBINARY(64));
-CREATE TABLE sys_dm_exec_sql_text (sql_handle VARBINARY(64), dbid SMALLINT, text NVARCHAR(4000));
+CREATE TABLE sys_dm_exec_sql_text (sql_handle VARBINARY(64) PRIMARY KEY, dbid SMALLINT, text NVARCHAR(4000));
+-- The batches that the stand-in ran, with what they cost (times in microseconds, reads as rows returned).
+CREATE TABLE sys_dm_exec_query_stats (sql_handle VARBINARY(64) PRIMARY KEY, plan_handle VARBINARY(64), statement_start_offset INT, statement_end_offset INT,
+ execution_count BIGINT, last_execution_time DATETIME,
+ total_worker_time BIGINT, last_worker_time BIGINT, min_worker_time BIGINT, max_worker_time BIGINT,
+ total_elapsed_time BIGINT, last_elapsed_time BIGINT, min_elapsed_time BIGINT, max_elapsed_time BIGINT,
+ total_logical_reads BIGINT, last_logical_reads BIGINT, min_logical_reads BIGINT, max_logical_reads BIGINT,
+ total_logical_writes BIGINT, last_logical_writes BIGINT, min_logical_writes BIGINT, max_logical_writes BIGINT,
+ total_physical_reads BIGINT, last_physical_reads BIGINT, min_physical_reads BIGINT, max_physical_reads BIGINT,
+ total_clr_time BIGINT, last_clr_time BIGINT, min_clr_time BIGINT, max_clr_time BIGINT);
 
 CREATE TABLE sys_dm_os_wait_stats (wait_type NVARCHAR(60), waiting_tasks_count BIGINT, wait_time_ms BIGINT, max_wait_time_ms BIGINT, signal_wait_time_ms BIGINT);
 INSERT INTO sys_dm_os_wait_stats VALUES

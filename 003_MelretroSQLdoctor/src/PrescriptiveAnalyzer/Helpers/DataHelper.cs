@@ -39,6 +39,12 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers
             return value != null && Convert.ToBoolean(value);
         }
 
+        public static DateTime ToDateTime(DataRow row, string column)
+        {
+            object value = Value(row, column);
+            return value == null ? DateTime.MinValue : Convert.ToDateTime(value);
+        }
+
         public static byte[] ToByteArray(DataRow row, string column)
         {
             return Value(row, column) as byte[];

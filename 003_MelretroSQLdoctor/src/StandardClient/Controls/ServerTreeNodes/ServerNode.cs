@@ -25,6 +25,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             Nodes.Add(new DatabasesGroupNode());
             Nodes.Add(new LiveViewNode<SessionsView>("Sessions", "Sessions", InstanceView.Sessions));
             Nodes.Add(new LiveViewNode<WaitStatsView>("Waits", "Waits", InstanceView.Waits));
+            Nodes.Add(new ActiveQueriesNode());
         }
 
         public ServerConfiguration Configuration
