@@ -86,6 +86,31 @@ namespace Melretro.SQLdoctor.Tests
         }
 
         [Fact]
+        public void FailingQueryShowsTheErrorAndTheViewRecoversOnRefresh()
+        {
+            var server = new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("127.0.0.1,1", "sa", ServerTests.Password) { ConnectionTimeout = 3 });
+            Gui.Run(() =>
+            {
+                var node = new ServerNode(server);
+                BaseNode sessions = node.Nodes.OfType<LiveViewNode<Melretro.SQLdoctor.StandardClient.Views.SessionsView>>().Single();
+                using (var form = new System.Windows.Forms.Form())
+                {
+                    var view = (Melretro.SQLdoctor.StandardClient.Views.SessionsView)sessions.GetView(true);
+                    form.Controls.Add(view);
+                    form.Show();
+                    view.SetActiveNode(sessions);
+                    Assert.True(Gui.WaitFor(() => view.Enabled && Gui.All(view).OfType<System.Windows.Forms.Label>().Any(l => l.Visible && l.ForeColor == System.Drawing.Color.Red)));
+
+                    server.ConnectionInfo.InstanceName = "localhost";
+                    view.RefreshView();
+                    Assert.True(Gui.WaitFor(() => view.Enabled && Gui.Find<Infragistics.Win.UltraWinGrid.UltraGrid>(view).Rows.Count > 0));
+                    Assert.DoesNotContain(Gui.All(view).OfType<System.Windows.Forms.Label>(), l => l.Visible && l.ForeColor == System.Drawing.Color.Red);
+                    form.Controls.Remove(view);
+                }
+            });
+        }
+
+        [Fact]
         public void DatabasesAndTheirFilesAndTables()
         {
             DataTable databases = Run("Databases");
