@@ -117,6 +117,12 @@ namespace Melretro.SQLdoctor.StandardClient
         /// <summary>Analyzes the server, showing its progress until it completes.</summary>
         public static void AnalyzeServer(string instance)
         {
+            StartAnalysis(instance, null);
+        }
+
+        /// <summary>Analyzes the server, or the T-SQL batch given for it.</summary>
+        private static void StartAnalysis(string instance, string batch)
+        {
             ServerConfiguration server = CommonSettings.Default.FindServer(instance);
             if (Instance == null || server == null)
                 return;
@@ -127,6 +133,7 @@ namespace Melretro.SQLdoctor.StandardClient
             config.OLTPServer = server.IsTransactionServer;
             config.BlockedRecommendationTypes = server.GetBlockedRecommendationTypes();
             config.BlockedDatabases = server.BlockedDatabases;
+            config.Batch = batch;
             foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
                 config.Settings[property.Name] = Convert.ToString(Settings.Default[property.Name]);
             try
@@ -170,9 +177,20 @@ namespace Melretro.SQLdoctor.StandardClient
             ShowAnalysisResult(instance, file, header);
         }
 
-        /// <summary>Analyzes the T-SQL that the user gives, against the server.</summary>
+        /// <summary>Analyzes the T-SQL that the user gives, for the server; the result opens in the list.</summary>
         public void DiagnoseQueries(string instance)
         {
+            using (var dialog = new DiagnoseQueriesDialog(instance))
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                if (string.IsNullOrWhiteSpace(dialog.Batch))
+                {
+                    ApplicationMessageBox.ShowInfo(this, "Enter the T-SQL to diagnose.");
+                    return;
+                }
+                StartAnalysis(instance, dialog.Batch);
+            }
         }
 
         /// <summary>Opens the server's settings.</summary>

@@ -47,6 +47,9 @@ namespace Melretro.SQLdoctor.Common.Configuration
         /// <summary>The program's settings that the checks read, such as DaysSinceLastBackup.</summary>
         public Dictionary<string, string> Settings { get; private set; }
 
+        /// <summary>T-SQL to analyze instead of the server (Diagnose Queries); null for a server analysis.</summary>
+        public string Batch { get; set; }
+
         /// <summary>The values of the previous analysis of the server.</summary>
         public AnalysisValues Values { get; set; }
 

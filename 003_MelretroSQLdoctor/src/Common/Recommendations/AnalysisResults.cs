@@ -44,7 +44,11 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         private readonly Dictionary<int, RecommendationExecutionStatus> _executionStatus = new Dictionary<int, RecommendationExecutionStatus>();
         private readonly HashSet<int> _flagged = new HashSet<int>();
         public ScheduledTaskType TaskType { get; set; }
-        public bool AdHocBatchAnalysis { get; set; }
+
+        public bool AdHocBatchAnalysis
+        {
+            get { return AnalysisValues != null && AnalysisValues.AdHocBatchAnalysis; }
+        }
 
         /// <summary>The file that the results were saved in or loaded from.</summary>
         public string File

@@ -141,6 +141,8 @@ ORDER BY d.name";
         /// <summary>Runs the checks; false when cancelled.</summary>
         private bool Analyze()
         {
+            if (_config.Batch != null)
+                return AnalyzeBatch();
             AnalysisStateInfo connecting = Stage(AnalysisStateType.Connecting, 1);
             List<DatabaseInfo> databases;
             using (SqlConnection connection = SQLHelper.GetConnection(_config.ConnectionInfo))
@@ -197,6 +199,25 @@ ORDER BY d.name";
                 for (int i = 0; i < ranked.Count; i++)
                     ((Recommendation)ranked[i]).RankID = i + 1;
             }
+            return true;
+        }
+
+        /// <summary>
+        /// Diagnose Queries: parses the T-SQL and reports SELECT * (over temp tables only when the setting
+        /// BP_SelectStarAbuseIncludeTempTables says so) and NOLOCK hints.
+        /// </summary>
+        private bool AnalyzeBatch()
+        {
+            _values.AdHocBatchAnalysis = true;
+            AnalysisStateInfo state = Stage(AnalysisStateType.AnalyzingBatch, 1);
+            bool includeTempTables = string.Equals(_config.Settings.ContainsKey("BP_SelectStarAbuseIncludeTempTables") ? _config.Settings["BP_SelectStarAbuseIncludeTempTables"] : null, "True", StringComparison.OrdinalIgnoreCase);
+            foreach (Recommendation r in BatchAnalyzer.Analyze(_config.Batch, includeTempTables))
+                Add(r);
+            if (!Step(state, 1, "Analyzed the T-SQL"))
+                return false;
+            lock (_recommendations)
+                for (int i = 0; i < _recommendations.Count; i++)
+                    ((Recommendation)_recommendations[i]).RankID = i + 1;
             return true;
         }
 

@@ -13,6 +13,8 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Resources
             { "SDR-B2", "No recent database integrity check" },
             { "SDR-D1", "Database auto-shrink is enabled" },
             { "SDR-D2", "Database auto-close is enabled" },
+            { "SDR-Q1", "SELECT * in a query" },
+            { "SDR-Q2", "NOLOCK table hint" },
         };
 
         /// <summary>The problem that a recommendation id stands for; the id itself when it is unknown.</summary>
