@@ -403,6 +403,7 @@ namespace Infragistics.Win.UltraWinGrid
                 int i = Index;
                 if (i < 0)
                     return;
+                _grid._selectionTouched = true;
                 if (value && !_grid.View.MultiSelect)
                     _grid.View.ClearSelection();
                 _grid.View.Rows[i].Selected = value;
@@ -471,6 +472,7 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly List<UltraGridColumn> _shownColumns = new List<UltraGridColumn>();
         private object _dataSource;
         private bool _inSelection;
+        internal bool _selectionTouched;
 
         public UltraGrid()
         {
@@ -490,6 +492,18 @@ namespace Infragistics.Win.UltraWinGrid
             View.ColumnHeaderMouseClick += ViewColumnHeaderMouseClick;
             View.SelectionChanged += (s, e) => { if (!_inSelection && AfterSelectChange != null) AfterSelectChange(this, new AfterSelectChangeEventArgs()); };
             View.CurrentCellChanged += (s, e) => { if (!_inSelection && AfterRowActivate != null) AfterRowActivate(this, EventArgs.Empty); };
+            // Unlike DataGridView, the grid selects no row by itself: the first row that DataGridView makes current
+            // when it is shown is unselected again, unless a row was selected first.
+            View.HandleCreated += (s, e) => View.BeginInvoke((MethodInvoker)(() =>
+            {
+                if (_selectionTouched)
+                    return;
+                _inSelection = true;
+                View.CurrentCell = null;
+                View.ClearSelection();
+                _inSelection = false;
+            }));
+            View.MouseDown += (s, e) => _selectionTouched = true;
             View.MouseClick += (s, e) => OnMouseClick(e);
             View.MouseDoubleClick += (s, e) => OnMouseDoubleClick(e);
             View.KeyPress += (s, e) => OnKeyPress(e);
@@ -659,6 +673,9 @@ namespace Infragistics.Win.UltraWinGrid
                     RowList.Sort(Band.SortedColumns.Compare);
                 View.RowCount = 0;
                 View.RowCount = RowList.Count;
+                // Unlike DataGridView, the grid selects no row by itself.
+                if (selected.Count == 0)
+                    View.CurrentCell = null;
                 View.ClearSelection();
                 foreach (UltraGridRow row in selected.Where(RowList.Contains))
                     View.Rows[row.Index].Selected = true;

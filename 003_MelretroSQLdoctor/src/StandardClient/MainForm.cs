@@ -104,9 +104,13 @@ namespace Melretro.SQLdoctor.StandardClient
                     DiagnoseQueries(instance);
                     break;
                 case TreeNodeEvent.ServerGeneralSettings:
+                    ShowSettingsDialog(instance, ServerSettingsDialog.Page.General);
+                    break;
                 case TreeNodeEvent.ServerBlockedRecommendations:
+                    ShowSettingsDialog(instance, ServerSettingsDialog.Page.BlockedRecommendations);
+                    break;
                 case TreeNodeEvent.ServerBlockedDatabases:
-                    ShowSettingsDialog(instance);
+                    ShowSettingsDialog(instance, ServerSettingsDialog.Page.BlockedDatabases);
                     break;
                 case TreeNodeEvent.ServerRemove:
                     _serverTree.RemoveServer(instance);
@@ -196,6 +200,20 @@ namespace Melretro.SQLdoctor.StandardClient
         /// <summary>Opens the server's settings.</summary>
         public static void ShowSettingsDialog(string instance)
         {
+            ShowSettingsDialog(instance, ServerSettingsDialog.Page.General);
+        }
+
+        /// <summary>Opens the server's settings on a page; the views hear of a change.</summary>
+        private static void ShowSettingsDialog(string instance, ServerSettingsDialog.Page page)
+        {
+            ServerConfiguration server = CommonSettings.Default.FindServer(instance);
+            if (Instance == null || server == null)
+                return;
+            using (var dialog = new ServerSettingsDialog(server, page))
+            {
+                if (dialog.ShowDialog(Instance) == DialogResult.OK)
+                    Instance._serverTree.ConnectionSettingsChanged(instance);
+            }
         }
 
         /// <summary>Selects the node of the server that shows the view.</summary>
