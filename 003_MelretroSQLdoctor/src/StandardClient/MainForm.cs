@@ -11,6 +11,7 @@ using Melretro.SQLdoctor.StandardClient.Controls;
 using Melretro.SQLdoctor.CommonGUI.Dialogs;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
 using Melretro.SQLdoctor.StandardClient.Dialogs;
+using Melretro.SQLdoctor.StandardClient.Listeners;
 using Melretro.SQLdoctor.StandardClient.Managers;
 using Melretro.SQLdoctor.StandardClient.Properties;
 using Melretro.SQLdoctor.StandardClient.Views;
@@ -51,6 +52,9 @@ namespace Melretro.SQLdoctor.StandardClient
             _viewManager.AddServer += (s, e) => _serverTree.AddServer();
             FormClosed += (s, e) => SavePlacement();
             AnalysisEngineManager.StatusChanged += AnalysisEngineManager_StatusChanged;
+            ScheduledAnalysisListener.ScheduledAnalysisComplete += ScheduledAnalysisListener_ScheduledAnalysisComplete;
+            Disposed += (s, e) => ScheduledAnalysisListener.ScheduledAnalysisComplete -= ScheduledAnalysisListener_ScheduledAnalysisComplete;
+            ScheduledAnalysisListener.Initialize();
             Disposed += (s, e) => AnalysisEngineManager.StatusChanged -= AnalysisEngineManager_StatusChanged;
             Load += (s, e) => split.SplitterDistance = 240;
         }
@@ -152,6 +156,19 @@ namespace Melretro.SQLdoctor.StandardClient
             var dialog = new AnalysisProgressDialog(instance);
             Instance._progress[instance] = dialog;
             dialog.Show(Instance);
+        }
+
+        /// <summary>A scheduled analysis that the service completed joins the server's analyses.</summary>
+        private void ScheduledAnalysisListener_ScheduledAnalysisComplete(ScheduledTaskType t, string instance, string file)
+        {
+            if (IsDisposed)
+                return;
+            if (InvokeRequired)
+            {
+                BeginInvoke((ScheduledAnalysisListener.ScheduledAnalysisCompleteHandler)ScheduledAnalysisListener_ScheduledAnalysisComplete, t, instance, file);
+                return;
+            }
+            _serverTree.AddAnalysisResult(instance, file, AnalysisResults.LoadHeader(file));
         }
 
         private void AnalysisEngineManager_StatusChanged(string instance, AnalysisStatus status, object data, string file)

@@ -5,6 +5,7 @@ using System.Linq;
 
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Recommendations;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations;
 using System.Windows.Forms;
 
 

@@ -82,3 +82,14 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendat
         OptimizationFailed = 3,
     }
 }
+
+namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations
+{
+    /// <summary>A recommendation about a table.</summary>
+    public interface IProvideTableName
+    {
+        string Database { get; }
+        string Schema { get; }
+        string Table { get; }
+    }
+}

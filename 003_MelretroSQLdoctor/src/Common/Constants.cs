@@ -1,0 +1,8 @@
+namespace Melretro.SQLdoctor.Common
+{
+    public static class Constants
+    {
+        /// <summary>The mailslot where the scheduled analysis service announces a completed analysis.</summary>
+        public const string ScheduledAnalaysisMailSlotName = @"\\.\mailslot\Melretro\SQLdoctor\ScheduledAnalysis";
+    }
+}
