@@ -34,6 +34,15 @@ namespace Melretro.SQLdoctor.CommonGUI.Dialogs
             Show(owner, text, exception, ExceptionMessageBoxButtons.OK, ExceptionMessageBoxSymbol.Error);
         }
 
+        /// <summary>An error with the exception's message; its details only when showDetails is set.</summary>
+        public static void ShowError(IWin32Window owner, string text, Exception exception, bool showDetails)
+        {
+            if (showDetails || exception == null)
+                ShowError(owner, text, exception);
+            else
+                ShowError(owner, text + Environment.NewLine + Environment.NewLine + exception.Message);
+        }
+
         public static void ShowInfo(IWin32Window owner, string text)
         {
             Show(owner, text, null, ExceptionMessageBoxButtons.OK, ExceptionMessageBoxSymbol.Information);

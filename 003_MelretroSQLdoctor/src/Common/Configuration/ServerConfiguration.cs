@@ -41,6 +41,9 @@ namespace Melretro.SQLdoctor.Common.Configuration
         /// <summary>Databases that analyses of this server leave out.</summary>
         public List<string> BlockedDatabases { get; set; } = new List<string>();
 
+        /// <summary>The server's own checklist thresholds (-1 where the defaults apply).</summary>
+        public CheckListThresholds CheckListThreshold { get; set; } = new CheckListThresholds();
+
         public List<string> GetBlockedRecommendationTypes()
         {
             return new List<string>(BlockedRecommendations);

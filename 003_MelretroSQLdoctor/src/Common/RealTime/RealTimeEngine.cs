@@ -45,6 +45,97 @@ namespace Melretro.SQLdoctor.Common.RealTime
             return results;
         }
 
+        private const string BackupsQuery = @"
+SELECT d.name, d.recovery_model_desc,
+       (SELECT MAX(b.backup_finish_date) FROM msdb.dbo.backupset b WHERE b.database_name = d.name AND b.type = 'D') AS last_full,
+       (SELECT MAX(b.backup_finish_date) FROM msdb.dbo.backupset b WHERE b.database_name = d.name AND b.type = 'L') AS last_log
+FROM sys.databases d
+WHERE d.name <> 'tempdb'
+ORDER BY d.name;
+SELECT DISTINCT DB_NAME(p.database_id) FROM msdb.dbo.suspect_pages p;";
+
+        private const string RunningJobsQuery = @"
+SELECT j.name
+FROM msdb.dbo.sysjobactivity a
+JOIN msdb.dbo.sysjobs j ON j.job_id = a.job_id
+WHERE a.start_execution_date IS NOT NULL AND a.stop_execution_date IS NULL
+ORDER BY j.name";
+
+        /// <summary>run_status 0 is failed; run_date and run_time are yyyymmdd and hhmmss numbers.</summary>
+        private const string FailedJobsQuery = @"
+SELECT DISTINCT j.name
+FROM msdb.dbo.sysjobhistory h
+JOIN msdb.dbo.sysjobs j ON j.job_id = h.job_id
+WHERE h.step_id = 0 AND h.run_status = 0
+  AND h.run_date * 1000000 + h.run_time >= @since
+ORDER BY j.name";
+
+        public DisasterRecoveryCheckListData GetDisasterRecoveryCheckListData(out Exception exception)
+        {
+            exception = null;
+            try
+            {
+                var data = new DisasterRecoveryCheckListData();
+                using (SqlConnection connection = SQLHelper.GetConnection(_connectionInfo))
+                using (var command = new SqlCommand(BackupsQuery, connection))
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        string name = reader.GetString(0);
+                        data.FullBackups[name] = reader.IsDBNull(2) ? (DateTime?)null : Convert.ToDateTime(reader[2]);
+                        if (string.Equals(Convert.ToString(reader[1]), "FULL", StringComparison.OrdinalIgnoreCase))
+                            data.LogBackups[name] = reader.IsDBNull(3) ? (DateTime?)null : Convert.ToDateTime(reader[3]);
+                    }
+                    reader.NextResult();
+                    while (reader.Read())
+                        data.SuspectPages.Add(reader.GetString(0));
+                }
+                return data;
+            }
+            catch (Exception ex)
+            {
+                exception = ex;
+                return null;
+            }
+        }
+
+        public List<string> GetJobsChecklist(out Exception exception)
+        {
+            return ReadNames(RunningJobsQuery, null, out exception);
+        }
+
+        public List<string> GetRecentFailedJobs(int hours, out Exception exception)
+        {
+            DateTime since = DateTime.Now.AddHours(-hours);
+            long value = (since.Year * 10000L + since.Month * 100 + since.Day) * 1000000L + since.Hour * 10000 + since.Minute * 100 + since.Second;
+            return ReadNames(FailedJobsQuery, new SqlParameter("@since", SqlDbType.BigInt) { Value = value }, out exception);
+        }
+
+        private List<string> ReadNames(string sql, SqlParameter parameter, out Exception exception)
+        {
+            exception = null;
+            try
+            {
+                var names = new List<string>();
+                using (SqlConnection connection = SQLHelper.GetConnection(_connectionInfo))
+                using (var command = new SqlCommand(sql, connection))
+                {
+                    if (parameter != null)
+                        command.Parameters.Add(parameter);
+                    using (SqlDataReader reader = command.ExecuteReader())
+                        while (reader.Read())
+                            names.Add(reader.GetString(0));
+                }
+                return names;
+            }
+            catch (Exception ex)
+            {
+                exception = ex;
+                return null;
+            }
+        }
+
         private static string[] SelectedProperties(string query)
         {
             string list = query.Substring(6, query.IndexOf(" FROM ", StringComparison.OrdinalIgnoreCase) - 6);

@@ -28,6 +28,19 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             Nodes.Add(new ActiveQueriesNode());
         }
 
+        private static readonly object ViewLock = new object();
+        private static ServerOverviewView _view;
+
+        public override BaseView GetView(bool create)
+        {
+            lock (ViewLock)
+            {
+                if (_view == null && create)
+                    _view = new ServerOverviewView();
+                return _view;
+            }
+        }
+
         public ServerConfiguration Configuration
         {
             get { return _configuration; }

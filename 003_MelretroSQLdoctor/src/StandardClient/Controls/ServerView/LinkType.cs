@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 
 using Melretro.SQLdoctor.Common;
-using Melretro.SQLdoctor.Common.NativeMethods;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
 {

@@ -1,0 +1,65 @@
+using System.Windows.Forms;
+using Melretro.SQLdoctor.Common;
+using Melretro.SQLdoctor.Common.Configuration;
+using Melretro.SQLdoctor.StandardClient.Controls.ServerView;
+using Melretro.SQLdoctor.StandardClient.Properties;
+
+namespace Melretro.SQLdoctor.StandardClient.Views
+{
+    /// <summary>
+    /// A server's overview: its checklists, each given the server node as its engine provider, the server and the
+    /// default thresholds. Refresh reads them again.
+    /// </summary>
+    public class ServerOverviewView : BaseView
+    {
+        private readonly DisasterRecoveryChecklist _disasterRecovery = new DisasterRecoveryChecklist { Dock = DockStyle.Top };
+        private readonly SQLJobsChecklist _jobs = new SQLJobsChecklist { Dock = DockStyle.Top };
+
+        public ServerOverviewView()
+        {
+            HeadingImage = Resources.server_32;
+            ShowHeader(true);
+            ShowHeadingTools(HeaderTools.Refresh | HeaderTools.AsOfDate);
+            var panel = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+            panel.Controls.Add(_jobs);
+            panel.Controls.Add(_disasterRecovery);
+            Controls.Add(panel);
+            panel.BringToFront();
+        }
+
+        protected override void BaseNodeChanged()
+        {
+            ServerConfiguration server = CommonSettings.Default.FindServer(GetInstanceName());
+            if (server == null)
+                return;
+            HeadingText = server.InstanceName;
+            SubHeadingText = "Server overview";
+            CheckListThresholds defaults = CheckListThresholds.Defaults;
+            _disasterRecovery.defaultThresholds = defaults;
+            _disasterRecovery.server = server;
+            _disasterRecovery.EngineProvider = _baseNode;
+            _jobs.defaultThresholds = defaults;
+            _jobs.server = server;
+            _jobs.EngineProvider = _baseNode;
+            RefreshView();
+        }
+
+        internal override bool RefreshView()
+        {
+            _disasterRecovery.RefreshData();
+            _jobs.RefreshData();
+            UpdateHeaderAsOfDate();
+            return true;
+        }
+
+        internal override void OnRefreshClicked(object sender, System.EventArgs e)
+        {
+            RefreshView();
+        }
+
+        internal override string GetHelpTopic()
+        {
+            return HelpTopics.ServerHealth;
+        }
+    }
+}
