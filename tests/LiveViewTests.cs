@@ -129,5 +129,32 @@ namespace Melretro.SQLdoctor.Tests
             tables.DoForegroundWork(tables.DoBackgroundWork());
             Assert.Equal(new[] { "dbo.Departments", "dbo.Employees" }, tables.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
         }
-    }
+    
+        [Fact]
+        public void ChecklistsListWhatIsPastTheServersThresholds()
+        {
+            var configuration = new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password));
+            configuration.CheckListThreshold.FullBackupThreshold = 13;
+            configuration.CheckListThreshold.FailedJobsThreshold = 72;
+            Gui.Run(() =>
+            {
+                var node = new ServerNode(configuration);
+                var recovery = new Melretro.SQLdoctor.StandardClient.Controls.ServerView.DisasterRecoveryChecklist();
+                var jobs = new Melretro.SQLdoctor.StandardClient.Controls.ServerView.SQLJobsChecklist();
+                recovery.defaultThresholds = jobs.defaultThresholds = Common.Configuration.CheckListThresholds.Defaults;
+                recovery.server = jobs.server = configuration;
+                recovery.EngineProvider = jobs.EngineProvider = node;
+                recovery.RefreshData();
+                jobs.RefreshData();
+                Assert.True(Gui.WaitFor(() => !Gui.Field<System.ComponentModel.BackgroundWorker>(recovery, "backgroundWorker1").IsBusy && recovery.SuspectPagesCount > 0
+                    && !Gui.Field<System.ComponentModel.BackgroundWorker>(jobs, "backgroundWorker1").IsBusy && jobs.LongJobsCount > 0));
+
+                Assert.Equal(new[] { "ArchiveDB" }, Gui.Field<System.Collections.Generic.List<string>>(recovery, "FullBackupList"));
+                Assert.Contains("SalesDB", Gui.Field<System.Collections.Generic.List<string>>(recovery, "LogBackupList"));
+                Assert.Equal(new[] { "ArchiveDB" }, Gui.Field<System.Collections.Generic.List<string>>(recovery, "SuspectPagesList"));
+                Assert.Equal(new[] { "Index maintenance" }, Gui.Field<System.Collections.Generic.List<string>>(jobs, "LongJobsList"));
+                Assert.Equal(new[] { "Nightly full backup" }, Gui.Field<System.Collections.Generic.List<string>>(jobs, "FailedJobsList"));
+            });
+        }
+}
 }
