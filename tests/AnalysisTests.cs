@@ -83,6 +83,28 @@ namespace Melretro.SQLdoctor.Tests
         }
 
         [Fact]
+        public void AnalysisChecklistReadsTheNewestAnalysisAgainstTheServersThresholds()
+        {
+            Assert.Equal(AnalysisStatus.Completed, Run(Config()).Item1);
+            var server = new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password));
+            server.CheckListThreshold.RecommendationThreshold = 6;
+            Gui.Run(() =>
+            {
+                var checklist = new Melretro.SQLdoctor.StandardClient.Controls.ServerView.SQLdoctorAnalysisChecklist();
+                checklist.defaultThresholds = Common.Configuration.CheckListThresholds.Defaults;
+                checklist.server = server;
+                checklist.Instance = "localhost";
+                checklist.RefreshData();
+
+                Func<string, Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemStatus> status =
+                    name => Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemPanel>(checklist, name).CurrentStatus;
+                Assert.Equal(Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemStatus.Check, status("_panelMostRecentAnalysis"));
+                Assert.Equal(Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemStatus.Check, status("_panelRecommendations"));
+                Assert.Equal(Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemStatus.Warning, status("_panelPriority"));
+            });
+        }
+
+        [Fact]
         public void BackupCheckFiresOnlyPastItsThreshold()
         {
             AnalysisResults results = AnalysisResults.LoadFile(Run(Config("DaysSinceLastBackup", "12.5")).Item2);

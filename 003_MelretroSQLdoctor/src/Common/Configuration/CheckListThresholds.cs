@@ -3,7 +3,7 @@ using System;
 namespace Melretro.SQLdoctor.Common.Configuration
 {
     /// <summary>
-    /// The thresholds of the server overview's checklists. -1 means "not set": the defaults apply.
+    /// The thresholds of the server overview's checklists. -1 (or no priority) means "not set": the defaults apply.
     /// </summary>
     [Serializable]
     public class CheckListThresholds
@@ -21,7 +21,7 @@ namespace Melretro.SQLdoctor.Common.Configuration
         public int NetworkThreshold { get; set; } = NotSet;
         public int FailedJobsThreshold { get; set; } = NotSet;
         public int MostRecentAnalysisThreshold { get; set; } = NotSet;
-        public int PriorityThreshold { get; set; } = NotSet;
+        public string PriorityThreshold { get; set; }
         public int RecommendationThreshold { get; set; } = NotSet;
 
         /// <summary>The thresholds that apply where a server sets none.</summary>
@@ -42,7 +42,7 @@ namespace Melretro.SQLdoctor.Common.Configuration
                     NetworkThreshold = 5,
                     FailedJobsThreshold = 24,
                     MostRecentAnalysisThreshold = 30,
-                    PriorityThreshold = 60,
+                    PriorityThreshold = "High",
                     RecommendationThreshold = 10,
                 };
             }

@@ -63,19 +63,7 @@ namespace Melretro.SQLdoctor.Common.Recommendations
 
         public AnalysisResultsHeader Header
         {
-            get
-            {
-                return new AnalysisResultsHeader
-                {
-                    InstanceName = InstanceName,
-                    AnalysisStartTime = StartTime,
-                    AnalysisCompleteTime = CompleteTime,
-                    RecommendationCount = Recommendations.Count,
-                    HighestPriority = Recommendations.Count == 0 ? 0 : Recommendations.Max(r => r.ComputedRankFactor),
-                    TaskType = TaskType,
-                    AdHocBatchAnalysis = AdHocBatchAnalysis,
-                };
-            }
+            get { return new AnalysisResultsHeader(this); }
         }
 
         /// <summary>Saves the results in a new file, or in the file that they came from; returns the file.</summary>
@@ -97,8 +85,11 @@ namespace Melretro.SQLdoctor.Common.Recommendations
             return _file;
         }
 
+        /// <summary>The results in a file; null for no file.</summary>
         public static AnalysisResults LoadFile(string file)
         {
+            if (string.IsNullOrEmpty(file))
+                return null;
             using (FileStream stream = System.IO.File.OpenRead(file))
             {
                 var formatter = new BinaryFormatter();
@@ -148,6 +139,12 @@ namespace Melretro.SQLdoctor.Common.Recommendations
             if (!GetExistingResults().TryGetValue(instance, out list))
                 return new Pair<string, AnalysisResultsHeader>();
             return list.OrderByDescending(p => p.Second.AnalysisStartTime).First();
+        }
+
+        /// <summary>The file of the newest saved analysis of an instance; null when there is none.</summary>
+        public static string GetMostRecentResultsPath(string instance)
+        {
+            return GetMostRecent(instance).First;
         }
 
         /// <summary>The value that a recommendation has for a filter, such as its database.</summary>

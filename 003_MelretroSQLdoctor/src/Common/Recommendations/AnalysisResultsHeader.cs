@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Melretro.SQLdoctor.Common.Recommendations
 {
@@ -8,6 +9,21 @@ namespace Melretro.SQLdoctor.Common.Recommendations
     [Serializable]
     public class AnalysisResultsHeader
     {
+        public AnalysisResultsHeader()
+        {
+        }
+
+        public AnalysisResultsHeader(AnalysisResults results)
+        {
+            InstanceName = results.InstanceName;
+            AnalysisStartTime = results.StartTime;
+            AnalysisCompleteTime = results.CompleteTime;
+            RecommendationCount = results.Recommendations.Count;
+            HighestPriority = results.Recommendations.Count == 0 ? 0 : results.Recommendations.Max(r => r.ComputedRankFactor);
+            TaskType = results.TaskType;
+            AdHocBatchAnalysis = results.AdHocBatchAnalysis;
+        }
+
         public string InstanceName { get; set; }
         public DateTime AnalysisStartTime { get; set; }
         public DateTime AnalysisCompleteTime { get; set; }

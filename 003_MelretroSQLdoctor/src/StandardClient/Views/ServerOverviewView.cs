@@ -7,13 +7,14 @@ using Melretro.SQLdoctor.StandardClient.Properties;
 namespace Melretro.SQLdoctor.StandardClient.Views
 {
     /// <summary>
-    /// A server's overview: its checklists, each given the server node as its engine provider, the server and the
-    /// default thresholds. Refresh reads them again.
+    /// A server's overview: its checklists, each given the server, the default thresholds and the server node as
+    /// its engine provider (the analysis checklist reads the newest saved analysis instead). Refresh reads them again.
     /// </summary>
     public class ServerOverviewView : BaseView
     {
         private readonly DisasterRecoveryChecklist _disasterRecovery = new DisasterRecoveryChecklist { Dock = DockStyle.Top };
         private readonly SQLJobsChecklist _jobs = new SQLJobsChecklist { Dock = DockStyle.Top };
+        private readonly SQLdoctorAnalysisChecklist _analysis = new SQLdoctorAnalysisChecklist { Dock = DockStyle.Top };
 
         public ServerOverviewView()
         {
@@ -21,6 +22,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             ShowHeader(true);
             ShowHeadingTools(HeaderTools.Refresh | HeaderTools.AsOfDate);
             var panel = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+            panel.Controls.Add(_analysis);
             panel.Controls.Add(_jobs);
             panel.Controls.Add(_disasterRecovery);
             Controls.Add(panel);
@@ -41,6 +43,9 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             _jobs.defaultThresholds = defaults;
             _jobs.server = server;
             _jobs.EngineProvider = _baseNode;
+            _analysis.defaultThresholds = defaults;
+            _analysis.server = server;
+            _analysis.Instance = server.InstanceName;
             RefreshView();
         }
 
@@ -48,6 +53,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
         {
             _disasterRecovery.RefreshData();
             _jobs.RefreshData();
+            _analysis.RefreshData();
             UpdateHeaderAsOfDate();
             return true;
         }

@@ -450,6 +450,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
                     MostRecentAnalysisTime = CurrentAnalysisResultsHeader.AnalysisStartTime.ToShortDateString();
                     RecommendationCount = CurrentAnalysisResultsHeader.RecommendationCount;
                 }
+                UpdatePriorityPanel();
             }
             catch(Exception exc)
             {
