@@ -156,5 +156,20 @@ namespace Melretro.SQLdoctor.Tests
                 Assert.Equal(new[] { "Nightly full backup" }, Gui.Field<System.Collections.Generic.List<string>>(jobs, "FailedJobsList"));
             });
         }
+
+        [Fact]
+        public void DiskAndPerformanceChecklistsReadTheHostAndTheServer()
+        {
+            var node = new ServerNode(new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password)));
+            System.Exception error;
+            Assert.NotEmpty(node.GetRealTimeEngine().GetDiskSpaceChecklist(101, out error));
+            Assert.Empty(node.GetRealTimeEngine().GetDiskSpaceChecklist(0, out error));
+
+            System.Collections.Generic.Dictionary<string, int> values = node.GetRealTimeEngine().GetPerformanceCheckListData(out error);
+            Assert.Null(error);
+            Assert.InRange(values["processor"], 0, 100);
+            Assert.True(values["memory"] > 0);
+            Assert.Equal(0, values["blocking"]);
+        }
 }
 }

@@ -194,6 +194,20 @@ namespace System.Management
             return info.TryGetValue(key, out value) && ulong.TryParse(value, out kb) ? kb : 0;
         }
 
+        private static long[] Numbers(string line)
+        {
+            return line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(long.Parse).ToArray();
+        }
+
+        /// <summary>How much the counters grew in a second, as the formatted performance classes give them.</summary>
+        private static long[] Change(Func<long[]> read)
+        {
+            long[] before = read();
+            System.Threading.Thread.Sleep(1000);
+            long[] after = read();
+            return after.Select((v, i) => v - before[i]).ToArray();
+        }
+
         public static List<Dictionary<string, object>> Get(string className)
         {
             switch (className.ToLowerInvariant())
@@ -210,6 +224,29 @@ namespace System.Management
                             "TotalVisibleMemorySize", Kb(mem, "MemTotal"), "FreePhysicalMemory", Kb(mem, "MemAvailable"),
                             "NumberOfProcesses", (uint)Directory.GetDirectories("/proc").Count(d => Path.GetFileName(d).All(char.IsDigit))),
                     };
+                }
+                case "win32_logicaldisk":
+                    return DriveInfo.GetDrives().Where(d => d.DriveType == DriveType.Fixed && d.IsReady)
+                        .Select(d => Row("DeviceID", d.Name, "DriveType", 3u, "FreeSpace", (ulong)d.AvailableFreeSpace, "Size", (ulong)d.TotalSize)).ToList();
+                case "win32_perfformatteddata_perfos_processor":
+                {
+                    // Busy time over all time, between two reads of /proc/stat's cpu line.
+                    long[] change = Change(() => Numbers(Read("/proc/stat").Split('\n')[0]));
+                    long all = change.Sum(), idle = change[3] + (change.Length > 4 ? change[4] : 0);
+                    return new List<Dictionary<string, object>> { Row("Name", "_Total", "PercentProcessorTime", (ulong)(all == 0 ? 0 : (all - idle) * 100 / all)) };
+                }
+                case "win32_perfformatteddata_tcpip_tcpv4":
+                {
+                    // InSegs + OutSegs and RetransSegs of /proc/net/snmp, per second.
+                    long[] change = Change(() =>
+                    {
+                        string[] tcp = Read("/proc/net/snmp").Split('\n').Where(l => l.StartsWith("Tcp:")).ToArray();
+                        List<string> names = tcp[0].Split(' ').ToList();
+                        long[] values = Numbers(tcp[1]);
+                        Func<string, long> value = n => values[names.IndexOf(n) - 1];
+                        return new[] { value("InSegs") + value("OutSegs"), value("RetransSegs") };
+                    });
+                    return new List<Dictionary<string, object>> { Row("SegmentsPersec", (uint)change[0], "SegmentsRetransmittedPersec", (uint)change[1]) };
                 }
                 default:
                     return null;

@@ -36,7 +36,7 @@ namespace Melretro.SQLdoctor.Common.RealTime
                 return results;
             try
             {
-                results.Data = _connectionInfo.UseRemoteWmi ? QueryWmi(query) : QueryWmiThroughOle(query);
+                results.Data = QueryHost(query);
             }
             catch (Exception ex)
             {
@@ -110,6 +110,60 @@ ORDER BY j.name";
             DateTime since = DateTime.Now.AddHours(-hours);
             long value = (since.Year * 10000L + since.Month * 100 + since.Day) * 1000000L + since.Hour * 10000 + since.Minute * 100 + since.Second;
             return ReadNames(FailedJobsQuery, new SqlParameter("@since", SqlDbType.BigInt) { Value = value }, out exception);
+        }
+
+        public List<string> GetDiskSpaceChecklist(int threshold, out Exception exception)
+        {
+            exception = null;
+            try
+            {
+                var drives = new List<string>();
+                foreach (Dictionary<string, object> disk in QueryHost("SELECT DeviceID, FreeSpace, Size FROM Win32_LogicalDisk WHERE DriveType = '3'"))
+                {
+                    double size = Convert.ToDouble(disk["Size"]);
+                    if (size > 0 && Convert.ToDouble(disk["FreeSpace"]) * 100 / size < threshold)
+                        drives.Add(Convert.ToString(disk["DeviceID"]));
+                }
+                return drives;
+            }
+            catch (Exception ex)
+            {
+                exception = ex;
+                return null;
+            }
+        }
+
+        public Dictionary<string, int> GetPerformanceCheckListData(out Exception exception)
+        {
+            exception = null;
+            try
+            {
+                Dictionary<string, object> cpu = QueryHost("SELECT PercentProcessorTime FROM Win32_PerfFormattedData_PerfOS_Processor WHERE Name = '_Total'")[0];
+                Dictionary<string, object> os = QueryHost("SELECT FreePhysicalMemory FROM Win32_OperatingSystem")[0];
+                Dictionary<string, object> tcp = QueryHost("SELECT SegmentsPersec, SegmentsRetransmittedPersec FROM Win32_PerfFormattedData_Tcpip_TCPv4")[0];
+                double segments = Convert.ToDouble(tcp["SegmentsPersec"]);
+                int blocking;
+                using (SqlConnection connection = SQLHelper.GetConnection(_connectionInfo))
+                using (var command = new SqlCommand("SELECT COUNT(*) FROM sys.dm_exec_requests WHERE blocking_session_id <> 0", connection))
+                    blocking = Convert.ToInt32(command.ExecuteScalar());
+                return new Dictionary<string, int>
+                {
+                    { "processor", Convert.ToInt32(cpu["PercentProcessorTime"]) },
+                    { "memory", (int)(Convert.ToInt64(os["FreePhysicalMemory"]) / 1024) },
+                    { "blocking", blocking },
+                    { "network", segments == 0 ? 0 : (int)(Convert.ToDouble(tcp["SegmentsRetransmittedPersec"]) * 100 / segments) },
+                };
+            }
+            catch (Exception ex)
+            {
+                exception = ex;
+                return null;
+            }
+        }
+
+        private List<Dictionary<string, object>> QueryHost(string query)
+        {
+            return _connectionInfo.UseRemoteWmi ? QueryWmi(query) : QueryWmiThroughOle(query);
         }
 
         private List<string> ReadNames(string sql, SqlParameter parameter, out Exception exception)

@@ -14,6 +14,8 @@ namespace Melretro.SQLdoctor.StandardClient.Views
     {
         private readonly DisasterRecoveryChecklist _disasterRecovery = new DisasterRecoveryChecklist { Dock = DockStyle.Top };
         private readonly SQLJobsChecklist _jobs = new SQLJobsChecklist { Dock = DockStyle.Top };
+        private readonly DiskDrivesChecklist _disks = new DiskDrivesChecklist { Dock = DockStyle.Top };
+        private readonly PerformanceMetricsChecklist _performance = new PerformanceMetricsChecklist { Dock = DockStyle.Top };
         private readonly SQLdoctorAnalysisChecklist _analysis = new SQLdoctorAnalysisChecklist { Dock = DockStyle.Top };
 
         public ServerOverviewView()
@@ -23,6 +25,8 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             ShowHeadingTools(HeaderTools.Refresh | HeaderTools.AsOfDate);
             var panel = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
             panel.Controls.Add(_analysis);
+            panel.Controls.Add(_performance);
+            panel.Controls.Add(_disks);
             panel.Controls.Add(_jobs);
             panel.Controls.Add(_disasterRecovery);
             Controls.Add(panel);
@@ -43,6 +47,12 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             _jobs.defaultThresholds = defaults;
             _jobs.server = server;
             _jobs.EngineProvider = _baseNode;
+            _disks.defaultThresholds = defaults;
+            _disks.server = server;
+            _disks.EngineProvider = _baseNode;
+            _performance.defaultThresholds = defaults;
+            _performance.server = server;
+            _performance.EngineProvider = _baseNode;
             _analysis.defaultThresholds = defaults;
             _analysis.server = server;
             _analysis.Instance = server.InstanceName;
@@ -53,6 +63,8 @@ namespace Melretro.SQLdoctor.StandardClient.Views
         {
             _disasterRecovery.RefreshData();
             _jobs.RefreshData();
+            _disks.RefreshData();
+            _performance.RefreshData();
             _analysis.RefreshData();
             UpdateHeaderAsOfDate();
             return true;
