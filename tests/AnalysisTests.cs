@@ -85,6 +85,8 @@ namespace Melretro.SQLdoctor.Tests
         [Fact]
         public void AnalysisChecklistReadsTheNewestAnalysisAgainstTheServersThresholds()
         {
+            // A checkup that another test saved may start a moment ahead; this analysis must be the newest.
+            SpinWait.SpinUntil(() => AnalysisResults.GetMostRecent("localhost").Second == null || AnalysisResults.GetMostRecent("localhost").Second.AnalysisStartTime < DateTime.Now, 5000);
             Assert.Equal(AnalysisStatus.Completed, Run(Config()).Item1);
             var server = new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password));
             server.CheckListThreshold.RecommendationThreshold = 6;
