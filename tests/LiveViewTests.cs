@@ -171,5 +171,25 @@ namespace Melretro.SQLdoctor.Tests
             Assert.True(values["memory"] > 0);
             Assert.Equal(0, values["blocking"]);
         }
+
+        [Fact]
+        public void LinuxInstanceCollapsesTheHostChecklistsAndReadsNothing()
+        {
+            var configuration = new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password)) { IsLinux = true };
+            Gui.Run(() =>
+            {
+                var disks = new Melretro.SQLdoctor.StandardClient.Controls.ServerView.DiskDrivesChecklist();
+                disks.defaultThresholds = Common.Configuration.CheckListThresholds.Defaults;
+                disks.server = configuration;
+                disks.EngineProvider = new ServerNode(configuration);
+                disks.RefreshData();
+                Assert.True(Gui.WaitFor(() => !Gui.Field<System.ComponentModel.BackgroundWorker>(disks, "backgroundWorker1").IsBusy));
+
+                Assert.False(Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerExplorer.ServerViewHeader>(disks, "serverViewHeader1").Expanded);
+                Assert.Null(Gui.Field<System.Collections.Generic.List<string>>(disks, "DiskDriveList"));
+                Assert.Equal(Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemStatus.Unknown,
+                    Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemPanel>(disks, "panelDiskSpace").CurrentStatus);
+            });
+        }
 }
 }

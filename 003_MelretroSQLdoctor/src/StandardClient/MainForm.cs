@@ -51,6 +51,8 @@ namespace Melretro.SQLdoctor.StandardClient
             _serverTree.NodeMenuEvent += ServerTree_NodeMenuEvent;
             _viewManager.AddServer += (s, e) => _serverTree.AddServer();
             FormClosed += (s, e) => SavePlacement();
+            // The checklists keep their edited thresholds in the servers' configuration.
+            FormClosed += (s, e) => CommonSettings.Default.Save();
             AnalysisEngineManager.StatusChanged += AnalysisEngineManager_StatusChanged;
             ScheduledAnalysisListener.ScheduledAnalysisComplete += ScheduledAnalysisListener_ScheduledAnalysisComplete;
             Disposed += (s, e) => ScheduledAnalysisListener.ScheduledAnalysisComplete -= ScheduledAnalysisListener_ScheduledAnalysisComplete;
