@@ -191,5 +191,22 @@ namespace Melretro.SQLdoctor.Tests
                     Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemPanel>(disks, "panelDiskSpace").CurrentStatus);
             });
         }
+
+        [Fact]
+        public void ServerExplorerCategoryIsReadFromTheHostAndAnUnreachableHostGivesItsError()
+        {
+            var info = new SqlConnectionInfo("localhost", "sa", ServerTests.Password);
+            var node = new ServerNode(new Common.Configuration.ServerConfiguration(info));
+            var results = (Common.RealTime.RealTimeServerDataResults)node.GetRealTimeEngine().GetServerData(PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services.RealTimeServerData.WindowsProcess);
+            var processes = (Common.RealTime.GridData.RealTimeGridDataList)results.Data;
+            Common.RealTime.GridData.RealTimeGridData self = processes.Single(p => p.Key == System.Diagnostics.Process.GetCurrentProcess().Id.ToString());
+            Assert.True(System.Convert.ToUInt32(self["ThreadCount"]) > 1);
+            Assert.Equal(new[] { "ProcessId", "Name", "ThreadCount", "WorkingSetSize" }, processes.GetItemProperties(null).Cast<System.ComponentModel.PropertyDescriptor>().Select(c => c.Name));
+
+            info.WmiConnectionInfo = new WmiConnectionInfo { MachineName = "no-such-host.invalid" };
+            results = (Common.RealTime.RealTimeServerDataResults)new ServerNode(new Common.Configuration.ServerConfiguration(info)).GetRealTimeEngine()
+                .GetServerData(PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services.RealTimeServerData.WindowsProcess);
+            Assert.Contains("RPC server is unavailable", Assert.Single(results.Exceptions).Message);
+        }
 }
 }

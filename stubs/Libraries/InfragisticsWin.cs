@@ -11,7 +11,7 @@ namespace Infragistics.Win
     public enum UIElementBorderStyle { Default, None, Solid }
     public enum GradientStyle { Default, None, Vertical, Horizontal }
     public enum GradientAlignment { Default, Element, Client, Form }
-    public enum TextTrimming { Default, None, Character, Word }
+    public enum TextTrimming { Default, None, Character, Word, EllipsisCharacter }
     public enum HeaderStyle { Default, Standard, WindowsXPCommand }
     public enum ValueListDisplayStyle { Default, DisplayText, Picture, DisplayTextAndPicture }
     public enum TextFlowDirection { Horizontal, Vertical }

@@ -194,6 +194,19 @@ namespace System.Management
             return info.TryGetValue(key, out value) && ulong.TryParse(value, out kb) ? kb : 0;
         }
 
+        /// <summary>The processors of /proc/cpuinfo, each as its fields.</summary>
+        private static List<Dictionary<string, string>> CpuInfo()
+        {
+            return Read("/proc/cpuinfo").Split(new[] { "\n\n" }, StringSplitOptions.RemoveEmptyEntries).Select(block => block.Split('\n')
+                .Select(l => l.Split(new[] { ':' }, 2)).Where(p => p.Length == 2).GroupBy(p => p[0].Trim()).ToDictionary(g => g.Key, g => g.First()[1].Trim())).ToList();
+        }
+
+        private static string Value(Dictionary<string, string> fields, string name)
+        {
+            string value;
+            return fields.TryGetValue(name, out value) ? value : string.Empty;
+        }
+
         private static long[] Numbers(string line)
         {
             return line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(long.Parse).ToArray();
@@ -227,7 +240,7 @@ namespace System.Management
                 }
                 case "win32_logicaldisk":
                     return DriveInfo.GetDrives().Where(d => d.DriveType == DriveType.Fixed && d.IsReady)
-                        .Select(d => Row("DeviceID", d.Name, "DriveType", 3u, "FreeSpace", (ulong)d.AvailableFreeSpace, "Size", (ulong)d.TotalSize)).ToList();
+                        .Select(d => Row("DeviceID", d.Name, "DriveType", 3u, "FileSystem", d.DriveFormat, "FreeSpace", (ulong)d.AvailableFreeSpace, "Size", (ulong)d.TotalSize)).ToList();
                 case "win32_perfformatteddata_perfos_processor":
                 {
                     // Busy time over all time, between two reads of /proc/stat's cpu line.
@@ -248,6 +261,62 @@ namespace System.Management
                     });
                     return new List<Dictionary<string, object>> { Row("SegmentsPersec", (uint)change[0], "SegmentsRetransmittedPersec", (uint)change[1]) };
                 }
+                case "win32_computersystem":
+                    return new List<Dictionary<string, object>>
+                    {
+                        Row("Name", Environment.MachineName, "Manufacturer", Read("/sys/class/dmi/id/sys_vendor"), "Model", Read("/sys/class/dmi/id/product_name"),
+                            "NumberOfProcessors", (uint)CpuInfo().Select(c => c.ContainsKey("physical id") ? c["physical id"] : "0").Distinct().Count(),
+                            "NumberOfLogicalProcessors", (uint)Environment.ProcessorCount, "TotalPhysicalMemory", Kb(MemInfo(), "MemTotal") * 1024),
+                    };
+                case "win32_diskdrive":
+                    return Directory.GetDirectories("/sys/block").Where(d => File.Exists(Path.Combine(d, "device/model")) || Directory.Exists(Path.Combine(d, "device")))
+                        .Select(d => Row("DeviceID", Path.GetFileName(d), "Model", Read(Path.Combine(d, "device/model")), "Size", ulong.Parse("0" + Read(Path.Combine(d, "size"))) * 512)).ToList();
+                case "win32_processor":
+                    return CpuInfo().GroupBy(c => c.ContainsKey("physical id") ? c["physical id"] : "0").Select(g => Row("DeviceID", "CPU" + g.Key,
+                        "Name", Value(g.First(), "model name"), "NumberOfCores", uint.Parse("0" + Value(g.First(), "cpu cores")), "NumberOfLogicalProcessors", (uint)g.Count(),
+                        "CurrentClockSpeed", (uint)double.Parse("0" + Value(g.First(), "cpu MHz"), System.Globalization.CultureInfo.InvariantCulture))).ToList();
+                case "win32_perfrawdata_perfos_processor":
+                    // The cpu lines of /proc/stat in 100 ns units, as the raw counters count; USER_HZ is 100.
+                    return Read("/proc/stat").Split('\n').Where(l => l.StartsWith("cpu")).Select(l =>
+                    {
+                        long[] n = Numbers(l);
+                        long idle = n[3] + (n.Length > 4 ? n[4] : 0);
+                        string name = l.Split(' ')[0].Substring(3);
+                        return Row("Name", name.Length == 0 ? "_Total" : name, "PercentProcessorTime", (ulong)(n.Sum() - idle) * 100000, "PercentIdleTime", (ulong)idle * 100000);
+                    }).ToList();
+                case "win32_networkadapter":
+                    return Directory.GetDirectories("/sys/class/net").Select(d => Row("DeviceID", Read(Path.Combine(d, "ifindex")), "Name", Path.GetFileName(d),
+                        "MACAddress", Read(Path.Combine(d, "address")).ToUpperInvariant().Replace('-', ':'), "Speed", (ulong)Math.Max(0, long.Parse("0" + Read(Path.Combine(d, "speed")).TrimStart('-'))) * 1000000)).ToList();
+                case "win32_process":
+                    return Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)).Select(d =>
+                    {
+                        // /proc/<pid>/stat: pid (comm) state ...; the fields after the name count from 3.
+                        string stat = Read(Path.Combine(d, "stat"));
+                        int close = stat.LastIndexOf(')');
+                        if (close < 0)
+                            return null;
+                        string[] f = stat.Substring(close + 2).Split(' ');
+                        return Row("ProcessId", uint.Parse(Path.GetFileName(d)), "Name", stat.Substring(stat.IndexOf('(') + 1, close - stat.IndexOf('(') - 1),
+                            "ThreadCount", uint.Parse(f[17]), "WorkingSetSize", ulong.Parse(f[21]) * 4096);
+                    }).Where(r => r != null).ToList();
+                case "win32_diskpartition":
+                    return Read("/proc/partitions").Split('\n').Skip(2).Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                        .Where(f => f.Length == 4).Select(f => Row("Name", f[3], "Size", ulong.Parse(f[2]) * 1024)).ToList();
+                case "win32_perfrawdata_perfos_memory":
+                {
+                    Dictionary<string, string> mem = MemInfo();
+                    return new List<Dictionary<string, object>>
+                    {
+                        Row("Name", null, "AvailableBytes", Kb(mem, "MemAvailable") * 1024, "CommittedBytes", Kb(mem, "Committed_AS") * 1024, "CacheBytes", Kb(mem, "Cached") * 1024),
+                    };
+                }
+                case "win32_physicalmemory":
+                    // The memory modules can't be read without privileges; the memory is given as one.
+                    return new List<Dictionary<string, object>> { Row("Tag", "Physical Memory 0", "Capacity", Kb(MemInfo(), "MemTotal") * 1024) };
+                case "win32_cachememory":
+                    return Directory.GetDirectories("/sys/devices/system/cpu/cpu0/cache", "index*").Select((d, i) => Row("DeviceID", "Cache Memory " + i,
+                        "Purpose", "L" + Read(Path.Combine(d, "level")) + " " + Read(Path.Combine(d, "type")), "Level", uint.Parse("0" + Read(Path.Combine(d, "level"))) + 2,
+                        "InstalledSize", uint.Parse("0" + Read(Path.Combine(d, "size")).TrimEnd('K')))).ToList();
                 default:
                     return null;
             }

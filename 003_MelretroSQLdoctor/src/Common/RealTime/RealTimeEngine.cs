@@ -6,6 +6,7 @@ using System.Management;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
+using Melretro.SQLdoctor.Common.RealTime.GridData;
 
 namespace Melretro.SQLdoctor.Common.RealTime
 {
@@ -19,6 +20,17 @@ namespace Melretro.SQLdoctor.Common.RealTime
         private static readonly Dictionary<RealTimeServerData, string> Queries = new Dictionary<RealTimeServerData, string>
         {
             { RealTimeServerData.WmiServiceState, "SELECT CSName, Caption, Status FROM Win32_OperatingSystem" },
+            { RealTimeServerData.ComputerSystem, "SELECT Name, Manufacturer, Model, NumberOfProcessors, NumberOfLogicalProcessors, TotalPhysicalMemory FROM Win32_ComputerSystem" },
+            { RealTimeServerData.LogicalDisk, "SELECT DeviceID, FileSystem, FreeSpace, Size FROM Win32_LogicalDisk" },
+            { RealTimeServerData.DiskDrive, "SELECT DeviceID, Model, Size FROM Win32_DiskDrive" },
+            { RealTimeServerData.Processor, "SELECT DeviceID, Name, NumberOfCores, NumberOfLogicalProcessors, CurrentClockSpeed FROM Win32_Processor" },
+            { RealTimeServerData.PerfRawDataPerfOSProcessor, "SELECT Name, PercentProcessorTime, PercentIdleTime FROM Win32_PerfRawData_PerfOS_Processor" },
+            { RealTimeServerData.NetworkAdapter, "SELECT DeviceID, Name, MACAddress, Speed FROM Win32_NetworkAdapter" },
+            { RealTimeServerData.WindowsProcess, "SELECT ProcessId, Name, ThreadCount, WorkingSetSize FROM Win32_Process" },
+            { RealTimeServerData.DiskPartitionInformation, "SELECT Name, Size FROM Win32_DiskPartition" },
+            { RealTimeServerData.PerfRawDataPerfOSMemory, "SELECT Name, AvailableBytes, CommittedBytes, CacheBytes FROM Win32_PerfRawData_PerfOS_Memory" },
+            { RealTimeServerData.PhysicalMemory, "SELECT Tag, Capacity FROM Win32_PhysicalMemory" },
+            { RealTimeServerData.CPUCache, "SELECT DeviceID, Purpose, Level, InstalledSize FROM Win32_CacheMemory" },
         };
 
         private readonly SqlConnectionInfo _connectionInfo;
@@ -36,7 +48,7 @@ namespace Melretro.SQLdoctor.Common.RealTime
                 return results;
             try
             {
-                results.Data = QueryHost(query);
+                results.Data = new RealTimeGridDataList(SelectedProperties(query), QueryHost(query));
             }
             catch (Exception ex)
             {

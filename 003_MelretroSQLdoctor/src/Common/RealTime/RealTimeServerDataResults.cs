@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
 
 namespace Melretro.SQLdoctor.Common.RealTime
 {

@@ -5,8 +5,8 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services
     /// </summary>
     public interface IRealTimeEngine
     {
-        /// <summary>The rows of one category of host data (a Melretro.SQLdoctor.Common.RealTime.RealTimeServerData).</summary>
-        object GetServerData(Melretro.SQLdoctor.Common.RealTime.RealTimeServerData category);
+        /// <summary>The rows of one category of host data (a Melretro.SQLdoctor.Common.RealTime.RealTimeServerDataResults).</summary>
+        object GetServerData(RealTimeServerData category);
 
         /// <summary>Backups and suspect pages; null with the exception when they can't be read.</summary>
         DisasterRecoveryCheckListData GetDisasterRecoveryCheckListData(out System.Exception exception);

@@ -1,14 +1,16 @@
 using System.Windows.Forms;
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Configuration;
+using Melretro.SQLdoctor.StandardClient.Controls.ServerExplorer;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerView;
 using Melretro.SQLdoctor.StandardClient.Properties;
 
 namespace Melretro.SQLdoctor.StandardClient.Views
 {
     /// <summary>
-    /// A server's overview: its checklists, each given the server, the default thresholds and the server node as
-    /// its engine provider (the analysis checklist reads the newest saved analysis instead). Refresh reads them again.
+    /// A server's overview: its checklists and the server explorer, each given the server, the default thresholds
+    /// and the server node as its engine provider (the analysis checklist reads the newest saved analysis instead).
+    /// Refresh reads the checklists again.
     /// </summary>
     public class ServerOverviewView : BaseView
     {
@@ -17,6 +19,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
         private readonly DiskDrivesChecklist _disks = new DiskDrivesChecklist { Dock = DockStyle.Top };
         private readonly PerformanceMetricsChecklist _performance = new PerformanceMetricsChecklist { Dock = DockStyle.Top };
         private readonly SQLdoctorAnalysisChecklist _analysis = new SQLdoctorAnalysisChecklist { Dock = DockStyle.Top };
+        private readonly ServerExplorerControl _explorer = new ServerExplorerControl { Dock = DockStyle.Top, AutoSize = true };
 
         public ServerOverviewView()
         {
@@ -24,6 +27,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             ShowHeader(true);
             ShowHeadingTools(HeaderTools.Refresh | HeaderTools.AsOfDate);
             var panel = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+            panel.Controls.Add(_explorer);
             panel.Controls.Add(_analysis);
             panel.Controls.Add(_performance);
             panel.Controls.Add(_disks);
@@ -56,6 +60,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             _analysis.defaultThresholds = defaults;
             _analysis.server = server;
             _analysis.Instance = server.InstanceName;
+            _explorer.EngineProvider = _baseNode;
             RefreshView();
         }
 

@@ -1,4 +1,4 @@
-namespace Melretro.SQLdoctor.Common.RealTime
+namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services
 {
     /// <summary>
     /// The categories of real-time data about a server's host that the real-time engine reads from WMI.
@@ -6,29 +6,29 @@ namespace Melretro.SQLdoctor.Common.RealTime
     public enum RealTimeServerData
     {
         Idle,
+        HealthProperties,
+        ServiceProperties,
+        PerfProcClockInfo,
+        PerfNetTCPv4,
+        PerfNetServer,
+        PerfNetWorkstation,
+        PerfDiskPhysicalDisk,
+        PerfOSMemory,
+        PerfOSProcessInformation,
+        PerfOSSwapFile,
+        PerfNetNetworkInterface,
+        PerfTcpSummary,
         WmiServiceState,
         ComputerSystem,
         CPUCache,
         DiskDrive,
         DiskPartitionInformation,
-        HealthProperties,
         LogicalDisk,
         NetworkAdapter,
-        PerfDiskPhysicalDisk,
-        PerfNetNetworkInterface,
-        PerfNetServer,
-        PerfNetTCPv4,
-        PerfNetWorkstation,
-        PerfOSMemory,
-        PerfOSProcessInformation,
-        PerfOSSwapFile,
-        PerfProcClockInfo,
         PerfRawDataPerfOSMemory,
         PerfRawDataPerfOSProcessor,
-        PerfTcpSummary,
         PhysicalMemory,
         Processor,
-        ServiceProperties,
         WindowsProcess,
     }
 }
