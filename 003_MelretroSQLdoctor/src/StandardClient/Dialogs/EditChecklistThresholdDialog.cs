@@ -15,25 +15,30 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
 
         public EditChecklistThresholdDialog()
         {
-            Text = "Edit Threshold";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            ShowInTaskbar = false;
-            MinimizeBox = MaximizeBox = false;
-            ClientSize = new Size(340, 130);
+            ArrangeDialog(this, _text, _value, _units);
+        }
+
+        /// <summary>The threshold dialogs' layout: the text, the row of editors, OK and Cancel.</summary>
+        internal static void ArrangeDialog(Form dialog, Label text, params Control[] editors)
+        {
+            dialog.Text = "Edit Threshold";
+            dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
+            dialog.StartPosition = FormStartPosition.CenterParent;
+            dialog.ShowInTaskbar = false;
+            dialog.MinimizeBox = dialog.MaximizeBox = false;
+            dialog.ClientSize = new Size(340, 130);
             var row = new FlowLayoutPanel { Dock = DockStyle.Fill, Padding = new Padding(6) };
-            row.Controls.Add(_value);
-            row.Controls.Add(_units);
+            row.Controls.AddRange(editors);
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
             var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
             var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
             buttons.Controls.Add(cancel);
             buttons.Controls.Add(ok);
-            Controls.Add(row);
-            Controls.Add(_text);
-            Controls.Add(buttons);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            dialog.Controls.Add(row);
+            dialog.Controls.Add(text);
+            dialog.Controls.Add(buttons);
+            dialog.AcceptButton = ok;
+            dialog.CancelButton = cancel;
         }
 
         public int Threshold

@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Melretro.SQLdoctor.StandardClient.Dialogs
@@ -13,24 +12,7 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
 
         public EditChecklistThresholdListDialog()
         {
-            Text = "Edit Threshold";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            ShowInTaskbar = false;
-            MinimizeBox = MaximizeBox = false;
-            ClientSize = new Size(340, 130);
-            var row = new FlowLayoutPanel { Dock = DockStyle.Fill, Padding = new Padding(6) };
-            row.Controls.Add(_values);
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
-            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            buttons.Controls.Add(cancel);
-            buttons.Controls.Add(ok);
-            Controls.Add(row);
-            Controls.Add(_text);
-            Controls.Add(buttons);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            EditChecklistThresholdDialog.ArrangeDialog(this, _text, _values);
         }
 
         public string Threshold
