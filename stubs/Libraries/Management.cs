@@ -1,5 +1,5 @@
 // Stand-in for WMI (System.Management) on a monitored server's host, which Mono doesn't provide. It answers the WQL
-// queries of SQLdoctor's real-time engine from this machine's /proc, uname and disks; another machine can't be
+// queries of SQLdoctor's real-time engine from this machine's /proc, /sys and disks; another machine can't be
 // reached, as WMI on a host that doesn't answer RPC.
 using System;
 using System.Collections;
