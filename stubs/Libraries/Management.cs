@@ -286,7 +286,7 @@ namespace System.Management
                     }).ToList();
                 case "win32_networkadapter":
                     return Directory.GetDirectories("/sys/class/net").Select(d => Row("DeviceID", Read(Path.Combine(d, "ifindex")), "Name", Path.GetFileName(d),
-                        "MACAddress", Read(Path.Combine(d, "address")).ToUpperInvariant().Replace('-', ':'), "Speed", (ulong)Math.Max(0, long.Parse("0" + Read(Path.Combine(d, "speed")).TrimStart('-'))) * 1000000)).ToList();
+                        "MACAddress", Read(Path.Combine(d, "address")).ToUpperInvariant().Replace('-', ':'), "Speed", (ulong)Math.Max(0L, long.TryParse(Read(Path.Combine(d, "speed")), out long mbps) ? mbps : 0) * 1000000)).ToList();
                 case "win32_process":
                     return Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)).Select(d =>
                     {
@@ -314,6 +314,8 @@ namespace System.Management
                     // The memory modules can't be read without privileges; the memory is given as one.
                     return new List<Dictionary<string, object>> { Row("Tag", "Physical Memory 0", "Capacity", Kb(MemInfo(), "MemTotal") * 1024) };
                 case "win32_cachememory":
+                    if (!Directory.Exists("/sys/devices/system/cpu/cpu0/cache"))
+                        return new List<Dictionary<string, object>>();
                     return Directory.GetDirectories("/sys/devices/system/cpu/cpu0/cache", "index*").Select((d, i) => Row("DeviceID", "Cache Memory " + i,
                         "Purpose", "L" + Read(Path.Combine(d, "level")) + " " + Read(Path.Combine(d, "type")), "Level", uint.Parse("0" + Read(Path.Combine(d, "level"))) + 2,
                         "InstalledSize", uint.Parse("0" + Read(Path.Combine(d, "size")).TrimEnd('K')))).ToList();
