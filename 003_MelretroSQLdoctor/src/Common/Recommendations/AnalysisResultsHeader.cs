@@ -9,10 +9,6 @@ namespace Melretro.SQLdoctor.Common.Recommendations
     [Serializable]
     public class AnalysisResultsHeader
     {
-        public AnalysisResultsHeader()
-        {
-        }
-
         public AnalysisResultsHeader(AnalysisResults results)
         {
             InstanceName = results.InstanceName;

@@ -33,14 +33,5 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                 foreach (string item in items)
                     _list.Items.Add(item);
         }
-
-        public IEnumerable<string> Items
-        {
-            get
-            {
-                foreach (ListViewItem item in _list.Items)
-                    yield return item.Text;
-            }
-        }
     }
 }
