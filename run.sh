@@ -11,14 +11,16 @@ build() {
     dotnet build SQLdoctor.slnx -nologo -v q -clp:ErrorsOnly
 }
 
-# A display for the Windows Forms programs: Xvfb when none is set.
+# A display for the Windows Forms programs: Xvfb on a free display when none is set or it doesn't answer.
 display() {
-    if [ -z "$DISPLAY" ]; then
-        export DISPLAY=:${XVFB_DISPLAY:-99}
-        if ! xdpyinfo >/dev/null 2>&1 && ! [ -e /tmp/.X11-unix/X${DISPLAY#:} ]; then
-            Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 &
-            sleep 1
-        fi
+    if [ -z "$DISPLAY" ] || ! xdpyinfo >/dev/null 2>&1; then
+        local number="$(mktemp)"
+        # Xvfb writes its display's number once it is ready.
+        Xvfb -displayfd 3 -screen 0 1280x1024x24 3>"$number" >/dev/null 2>&1 &
+        STARTED_XVFB=$!
+        for _ in $(seq 300); do [ -s "$number" ] && break; sleep 0.1; done
+        export DISPLAY=":$(head -n 1 "$number")"
+        xdpyinfo >/dev/null || { echo "Xvfb did not start." >&2; exit 1; }
     fi
 }
 
@@ -49,10 +51,11 @@ case "$1" in
         start_sqlserver
         # The tests keep their settings, analyses and logs in a folder of their own.
         export XDG_CONFIG_HOME="$(mktemp -d)" LOCALAPPDATA="$(mktemp -d)"
-        mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
+        timeout 3600 mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
             tests/bin/Debug/SQLdoctor.Tests.dll -noshadow | tee /tmp/sqldoctor-tests.log || true
         status=${PIPESTATUS[0]}
         [ -z "$STARTED_SQLSERVER" ] || kill "$STARTED_SQLSERVER"
+        [ -z "$STARTED_XVFB" ] || kill "$STARTED_XVFB"
         # One plain closing line: "N passed, N failed".
         sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/sqldoctor-tests.log |
             { read -r total errors failed skipped; echo "tests: $((total - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"; }

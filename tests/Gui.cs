@@ -26,10 +26,21 @@ namespace Melretro.SQLdoctor.Tests
         {
             var ready = new ManualResetEvent(false);
             Control invoker = null;
+            Exception failure = null;
             var thread = new Thread(() =>
             {
-                invoker = new Control();
-                invoker.CreateControl();
+                try
+                {
+                    invoker = new Control();
+                    invoker.CreateControl();
+                }
+                catch (Exception ex)
+                {
+                    // No display: every test fails at once rather than waiting here.
+                    failure = ex;
+                    ready.Set();
+                    return;
+                }
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) => AnswerDialogs();
                 timer.Start();
@@ -39,6 +50,8 @@ namespace Melretro.SQLdoctor.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.WaitOne();
+            if (failure != null)
+                throw failure;
             Invoker = invoker;
         }
 
