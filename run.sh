@@ -72,6 +72,7 @@ case "$1" in
         status=0
         mono 003_MelretroSQLdoctor/bin/Debug/SQLdoctor.exe || status=$?
         [ -z "$STARTED_SQLSERVER" ] || kill "$STARTED_SQLSERVER"
+        [ -z "$STARTED_XVFB" ] || kill "$STARTED_XVFB"
         exit $status ;;
     sqlserver)
         shift
