@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Data.SqlClient;
 using System.Threading;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.State;
 using Melretro.SQLdoctor.Common.Configuration;
 using Melretro.SQLdoctor.Common.Recommendations;
 using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
+using Melretro.SQLdoctor.StandardClient.GridEntries;
+using Melretro.SQLdoctor.StandardClient.Views;
 using Melretro.SQLdoctor.StandardClient.Managers;
 using Xunit;
 
@@ -138,20 +143,83 @@ namespace Melretro.SQLdoctor.Tests
             Assert.Contains("Another operation is currently in progress", second.Message);
             Assert.Equal(AnalysisStatus.Cancelled, run.Item1);
             Assert.True(string.IsNullOrEmpty(run.Item2));
+
+            // A cancel that fails the running query is still a cancel.
+            var unreachable = new AnalysisConfiguration(new SqlConnectionInfo("127.0.0.1,1", "sa", ServerTests.Password));
+            run = Run(unreachable, () => AnalysisEngineManager.StopAnalysis("127.0.0.1,1"));
+            Assert.Equal(AnalysisStatus.Cancelled, run.Item1);
+            Assert.True(string.IsNullOrEmpty(run.Item2));
         }
 
         [Fact]
-        public void FilterValuesAndDateRanges()
+        public void SessionTSqlIsFoundWithItsApplicationUserAndHostAndEachFiltersTheList()
         {
-            AnalysisResults results = AnalysisResults.LoadFile(Run(Config()).Item2);
+            string file;
+            using (var client = new SqlConnection("Data Source=localhost;User ID=reader;Password=Reader#2026;Initial Catalog=SalesDB;Application Name=OrdersApp;Pooling=false"))
+            {
+                client.Open();
+                new SqlCommand("SELECT * FROM dbo.Orders WITH (NOLOCK)", client).ExecuteNonQuery();
+                file = Run(Config()).Item2;
+            }
+            AnalysisResults results = AnalysisResults.LoadFile(file);
+            IRecommendation nolock = results.Recommendations.Single(r => r.ID == "SDR-Q2");
+            Assert.Equal("SalesDB", ((IProvideDatabase)nolock).Database);
+            Assert.NotEmpty(nolock.AdditionalConsiderations);
+            Assert.NotEmpty(nolock.Links);
 
-            Assert.Equal(2, results.GetFilterRecommendations(FilterAnalysisResults.Database, "salesdb").Count);
-            Assert.Equal(2, results.GetFilterRecommendations(FilterAnalysisResults.Category, "Database Configuration").Count);
-            Assert.Equal(6, results.GetFilterRecommendations(FilterAnalysisResults.NoFilter, null).Count);
-            Assert.True(AnalysisResultsGroupRangeNode.IsInDayRange(DateTime.Now));
-            Assert.False(AnalysisResultsGroupRangeNode.IsInDayRange(DateTime.Now.AddDays(-8)));
-            Assert.Equal("Today", new AnalysisResultsGroupRangeNode(DateTime.Now).Text);
-            Assert.Equal(DateTime.Now.AddMonths(-3).ToString("MMMM yyyy"), new AnalysisResultsGroupRangeNode(DateTime.Now.AddMonths(-3)).Text);
+            Gui.Run(() =>
+            {
+                var node = new AnalysisResultNode(file, results.Header);
+                new TreeView().Nodes.Add(node);
+                var expected = new Dictionary<FilterAnalysisResults, string>
+                {
+                    { FilterAnalysisResults.Application, "OrdersApp" },
+                    { FilterAnalysisResults.User, "reader" },
+                    { FilterAnalysisResults.Host, Environment.MachineName },
+                };
+                foreach (AnalysisResultsFilteredGroupNode group in node.Nodes.OfType<AnalysisResultsFilteredGroupNode>().Where(g => expected.ContainsKey(g.GetAnalysisResultFilter())))
+                {
+                    group.DoForegroundWork(group.DoBackgroundWork());
+                    var value = (AnalysisResultsFilteredNode)group.Nodes.Cast<TreeNode>().Single();
+                    Assert.Equal(expected[group.GetAnalysisResultFilter()] + " (2)", value.Text);
+                    var view = new AnalysisResultView();
+                    view.SetActiveNode(value);
+                    UltraGrid grid = Gui.Find<UltraGrid>(view);
+                    Assert.True(Gui.WaitFor(() => grid.Enabled && grid.Rows.Count == 2));
+                }
+            });
+        }
+
+        [Fact]
+        public void DateNodesListOnlyTheirAnalyses()
+        {
+            var today = new AnalysisResults("DateRanges", DateTime.Now, DateTime.Now, null, null, null);
+            var older = new AnalysisResults("DateRanges", DateTime.Now.AddDays(-40), DateTime.Now.AddDays(-40), null, null, null);
+            string[] files = { today.Save(), older.Save() };
+            try
+            {
+                Gui.Run(() =>
+                {
+                    var server = new ServerNode(new ServerConfiguration(new SqlConnectionInfo("DateRanges", "sa", ServerTests.Password)));
+                    new TreeView().Nodes.Add(server);
+                    var all = (AnalysisResultsGroupNode)server.Nodes[0];
+                    all.DoForegroundWork(all.DoBackgroundWork());
+                    foreach (AnalysisResultsGroupRangeNode range in all.Nodes)
+                    {
+                        var view = new AnalysisResultsGroupView();
+                        view.SetActiveNode(range);
+                        Assert.Equal(range.Text, view.HeadingText);
+                        var listed = Gui.Field<AnalysisResultsGridEntryCollection>(view, "_entries");
+                        Assert.Equal(range.IsDayRange ? files[0] : files[1], listed.Single().GetFileName());
+                    }
+                    Assert.Equal(new[] { "Today", DateTime.Now.AddDays(-40).ToString("MMMM yyyy") }, all.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                });
+            }
+            finally
+            {
+                foreach (string file in files)
+                    System.IO.File.Delete(file);
+            }
         }
     }
 }

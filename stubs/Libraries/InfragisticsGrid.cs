@@ -467,7 +467,19 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGrid : Control, ISupportInitialize
     {
-        internal readonly DataGridView View = new DataGridView();
+        internal readonly DataGridView View = new GridView();
+
+        /// <summary>Hands Enter on as a KeyPress, as UltraGrid does, instead of moving to the next row.</summary>
+        private class GridView : DataGridView
+        {
+            protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+            {
+                if (keyData != Keys.Enter)
+                    return base.ProcessCmdKey(ref msg, keyData);
+                OnKeyPress(new KeyPressEventArgs('\r'));
+                return true;
+            }
+        }
         internal readonly List<UltraGridRow> RowList = new List<UltraGridRow>();
         private readonly List<UltraGridColumn> _shownColumns = new List<UltraGridColumn>();
         private object _dataSource;

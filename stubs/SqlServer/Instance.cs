@@ -584,7 +584,7 @@ ON CONFLICT(sql_handle) DO UPDATE SET execution_count = execution_count + 1, las
             sessions = _sessions.ToArray();
         using var tx = _db.BeginTransaction();
         using var cmd = _db.CreateCommand();
-        cmd.CommandText = "DELETE FROM sys_dm_exec_sessions; DELETE FROM sys_dm_exec_requests;";
+        cmd.CommandText = "DELETE FROM sys_dm_exec_sessions; DELETE FROM sys_dm_exec_requests; DELETE FROM sys_dm_exec_connections;";
         cmd.ExecuteNonQuery();
         foreach (Session s in sessions)
         {
@@ -603,15 +603,17 @@ ON CONFLICT(sql_handle) DO UPDATE SET execution_count = execution_count + 1, las
             cmd.Parameters.AddWithValue("@db", DatabaseId(s.Database));
             cmd.Parameters.AddWithValue("@lb", Format(s.LastBatch));
             cmd.ExecuteNonQuery();
-            if (s.Status != "running" && s != _current)
-                continue;
             string text = s.SqlText ?? string.Empty;
-            cmd.CommandText = "INSERT INTO sys_dm_exec_requests (session_id, start_time, status, command, database_id, blocking_session_id, wait_time, " +
-                "open_resultset_count, percent_complete, statement_start_offset, statement_end_offset, sql_handle, plan_handle) " +
-                "VALUES (@id, @lb, 'running', 'SELECT', @db, 0, 0, 1, 0, 0, -1, @sh, @sh); " +
-                "INSERT OR IGNORE INTO sys_dm_exec_sql_text (sql_handle, dbid, text) VALUES (@sh, @db, @t)";
             cmd.Parameters.AddWithValue("@t", text);
             cmd.Parameters.AddWithValue("@sh", Handle(text));
+            cmd.CommandText = "INSERT INTO sys_dm_exec_connections (session_id, most_recent_sql_handle) VALUES (@id, @sh); " +
+                "INSERT OR IGNORE INTO sys_dm_exec_sql_text (sql_handle, dbid, text) VALUES (@sh, @db, @t)";
+            cmd.ExecuteNonQuery();
+            if (s.Status != "running" && s != _current)
+                continue;
+            cmd.CommandText = "INSERT INTO sys_dm_exec_requests (session_id, start_time, status, command, database_id, blocking_session_id, wait_time, " +
+                "open_resultset_count, percent_complete, statement_start_offset, statement_end_offset, sql_handle, plan_handle) " +
+                "VALUES (@id, @lb, 'running', 'SELECT', @db, 0, 0, 1, 0, 0, -1, @sh, @sh)";
             cmd.ExecuteNonQuery();
         }
         tx.Commit();

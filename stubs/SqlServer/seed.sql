@@ -74,6 +74,7 @@ CREATE TABLE sys_dm_exec_sessions (session_id SMALLINT, login_time DATETIME, hos
 CREATE TABLE sys_dm_exec_requests (session_id SMALLINT, start_time DATETIME, status NVARCHAR(30), command NVARCHAR(32), database_id SMALLINT,
  blocking_session_id SMALLINT, wait_type NVARCHAR(60), wait_time INT, last_wait_type NVARCHAR(60), wait_resource NVARCHAR(256),
  open_resultset_count INT, percent_complete REAL, statement_start_offset INT, statement_end_offset INT, sql_handle VARBINARY(64), plan_handle VARBINARY(64));
+CREATE TABLE sys_dm_exec_connections (session_id SMALLINT, most_recent_sql_handle VARBINARY(64));
 CREATE TABLE sys_dm_exec_sql_text (sql_handle VARBINARY(64) PRIMARY KEY, dbid SMALLINT, text NVARCHAR(4000));
 -- The batches that the stand-in ran, with what they cost (times in microseconds, reads as rows returned).
 CREATE TABLE sys_dm_exec_query_stats (sql_handle VARBINARY(64) PRIMARY KEY, plan_handle VARBINARY(64), statement_start_offset INT, statement_end_offset INT,

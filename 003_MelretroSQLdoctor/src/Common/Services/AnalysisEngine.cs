@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
@@ -16,8 +17,8 @@ namespace Melretro.SQLdoctor.Common.Services
 {
     /// <summary>
     /// Analyzes a server on a worker thread: reads its databases, their backup and integrity-check history and
-    /// their options, and makes a recommendation for each check that fails. Reports each stage through the
-    /// configuration's AnalysisStatusChanged.
+    /// their options, and the T-SQL that its sessions sent last, and makes a recommendation for each check that
+    /// fails. Reports each stage through the configuration's AnalysisStatusChanged.
     /// </summary>
     internal class AnalysisEngine : IRecommendationEngine
     {
@@ -29,6 +30,14 @@ FROM sys.databases d
 WHERE d.name <> 'tempdb' AND d.state_desc = 'ONLINE'
 ORDER BY d.name";
 
+        // The T-SQL that each session sent last, with who sent it; SQLdoctor's own sessions are left out.
+        private const string SessionsQuery = @"
+SELECT s.program_name, s.login_name, s.host_name, DB_NAME(s.database_id), t.text
+FROM sys.dm_exec_connections c
+JOIN sys.dm_exec_sessions s ON s.session_id = c.session_id
+CROSS APPLY sys.dm_exec_sql_text(c.most_recent_sql_handle) t
+WHERE ISNULL(s.program_name, '') <> @application";
+
         private class DatabaseInfo
         {
             public string Name;
@@ -36,6 +45,15 @@ ORDER BY d.name";
             public bool AutoClose;
             public DateTime? LastFullBackup;
             public DateTime? LastGoodCheckDb;
+        }
+
+        private class SessionBatch
+        {
+            public string Application;
+            public string User;
+            public string Host;
+            public string Database;
+            public string Text;
         }
 
         private readonly AnalysisConfiguration _config;
@@ -130,6 +148,11 @@ ORDER BY d.name";
                 else
                     _config.FireAnalysisStatusChanged(AnalysisStatus.Cancelled, null);
             }
+            catch (Exception) when (_cancel)
+            {
+                // Cancelling the running command fails it; that is the cancel, not an error.
+                _config.FireAnalysisStatusChanged(AnalysisStatus.Cancelled, null);
+            }
             catch (Exception ex)
             {
                 lock (_exceptions)
@@ -145,6 +168,7 @@ ORDER BY d.name";
                 return AnalyzeBatch();
             AnalysisStateInfo connecting = Stage(AnalysisStateType.Connecting, 1);
             List<DatabaseInfo> databases;
+            List<SessionBatch> sessions;
             using (SqlConnection connection = SQLHelper.GetConnection(_config.ConnectionInfo))
             {
                 using (var command = new SqlCommand("SELECT CONVERT(nvarchar(128), SERVERPROPERTY('ProductVersion')), @@VERSION", connection))
@@ -163,6 +187,7 @@ ORDER BY d.name";
                 _values.DatabaseCount = databases.Count;
                 if (!Step(collecting, 1, string.Format("{0} databases to analyze", databases.Count)))
                     return false;
+                sessions = ReadSessions(connection);
             }
 
             double backupDays = Setting("DaysSinceLastBackup", 1);
@@ -192,6 +217,32 @@ ORDER BY d.name";
                 if (!Step(options, i + 1, "Checked " + db.Name))
                     return false;
             }
+
+            AnalysisStateInfo tsql = Stage(AnalysisStateType.AnalyzingBatch, sessions.Count);
+            for (int i = 0; i < sessions.Count; i++)
+            {
+                SessionBatch session = sessions[i];
+                List<Recommendation> found;
+                try
+                {
+                    found = BatchAnalyzer.Analyze(session.Text, IncludeTempTables);
+                }
+                catch (InvalidDataException)
+                {
+                    // T-SQL that doesn't parse has nothing to report.
+                    found = new List<Recommendation>();
+                }
+                foreach (TSqlRecommendation r in found)
+                {
+                    r.ApplicationName = session.Application;
+                    r.UserName = session.User;
+                    r.HostName = session.Host;
+                    r.Database = session.Database;
+                    Add(r);
+                }
+                if (!Step(tsql, i + 1, "Analyzed the T-SQL of " + session.Application))
+                    return false;
+            }
             // The ranking: the highest priority first.
             lock (_recommendations)
             {
@@ -210,8 +261,7 @@ ORDER BY d.name";
         {
             _values.AdHocBatchAnalysis = true;
             AnalysisStateInfo state = Stage(AnalysisStateType.AnalyzingBatch, 1);
-            bool includeTempTables = string.Equals(_config.Settings.ContainsKey("BP_SelectStarAbuseIncludeTempTables") ? _config.Settings["BP_SelectStarAbuseIncludeTempTables"] : null, "True", StringComparison.OrdinalIgnoreCase);
-            foreach (Recommendation r in BatchAnalyzer.Analyze(_config.Batch, includeTempTables))
+            foreach (Recommendation r in BatchAnalyzer.Analyze(_config.Batch, IncludeTempTables))
                 Add(r);
             if (!Step(state, 1, "Analyzed the T-SQL"))
                 return false;
@@ -219,6 +269,33 @@ ORDER BY d.name";
                 for (int i = 0; i < _recommendations.Count; i++)
                     ((Recommendation)_recommendations[i]).RankID = i + 1;
             return true;
+        }
+
+        /// <summary>SELECT * over temp tables is reported only when the setting BP_SelectStarAbuseIncludeTempTables says so.</summary>
+        private bool IncludeTempTables
+        {
+            get { return string.Equals(_config.Settings.ContainsKey("BP_SelectStarAbuseIncludeTempTables") ? _config.Settings["BP_SelectStarAbuseIncludeTempTables"] : null, "True", StringComparison.OrdinalIgnoreCase); }
+        }
+
+        private List<SessionBatch> ReadSessions(SqlConnection connection)
+        {
+            var result = new List<SessionBatch>();
+            using (var command = new SqlCommand(SessionsQuery, connection))
+            {
+                command.Parameters.AddWithValue("@application", SqlConnectionInfo.ApplicationName);
+                using (SqlDataReader reader = (_command = command).ExecuteReader())
+                    while (reader.Read())
+                        result.Add(new SessionBatch
+                        {
+                            Application = reader[0] as string,
+                            User = reader[1] as string,
+                            Host = reader[2] as string,
+                            Database = reader[3] as string,
+                            Text = reader[4] as string ?? string.Empty,
+                        });
+            }
+            _command = null;
+            return result.Where(b => !_config.BlockedDatabases.Contains(b.Database, StringComparer.OrdinalIgnoreCase)).ToList();
         }
 
         private List<DatabaseInfo> ReadDatabases(SqlConnection connection)
@@ -253,6 +330,8 @@ ORDER BY d.name";
             if (_config.BlockedRecommendationTypes.Contains(r.ID, StringComparer.OrdinalIgnoreCase))
                 return;
             r.ProblemExplanationText = r.ProblemExplanationText ?? SQLdoctorResources.GetDescription(r.ID);
+            r.AdditionalConsiderations = SQLdoctorResources.GetConsiderations(r.ID);
+            r.Links = SQLdoctorResources.GetLinks(r.ID);
             lock (_recommendations)
                 _recommendations.Add(r);
         }

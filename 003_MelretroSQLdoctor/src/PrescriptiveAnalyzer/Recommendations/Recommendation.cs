@@ -54,11 +54,17 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendat
 
 namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations
 {
-    /// <summary>A recommendation about T-SQL: the statement that shows the problem.</summary>
+    /// <summary>
+    /// A recommendation about T-SQL: the statement that shows the problem, and for T-SQL that a session sent, the
+    /// session's application, user and host.
+    /// </summary>
     [Serializable]
-    public class TSqlRecommendation : Recommendation
+    public class TSqlRecommendation : Recommendation, IProvideApplicationName, IProvideUserName, IProvideHostName
     {
         public Objects.SqlStatement Sql { get; set; }
+        public string ApplicationName { get; set; }
+        public string UserName { get; set; }
+        public string HostName { get; set; }
     }
 
     /// <summary>A page to learn more, for SQL Server versions from MinimumMajorVersion on (0 for all).</summary>

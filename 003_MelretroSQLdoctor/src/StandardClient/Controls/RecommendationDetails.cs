@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations;
@@ -43,6 +44,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
             if (!string.IsNullOrEmpty(r.AdditionalConsiderations))
                 text.AppendLine("When is this not a problem?").AppendLine(r.AdditionalConsiderations).AppendLine();
             text.AppendLine("Recommendation:").AppendLine(r.RecommendationText);
+            if (r.Links != null && r.Links.Count > 0)
+                text.AppendLine().AppendLine("Learn more about:").AppendLine(string.Join("\n", r.Links.Select(l => l.Title + " (" + l.Link + ")")));
             RecommendationExecutionStatus status = AnalysisResults == null ? null : AnalysisResults.GetExecutionStatus(r);
             if (status != null)
             {

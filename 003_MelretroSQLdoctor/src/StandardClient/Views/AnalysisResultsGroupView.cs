@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Melretro.SQLdoctor.Common.Recommendations;
+using Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes;
 using Melretro.SQLdoctor.StandardClient.GridEntries;
 using Melretro.SQLdoctor.StandardClient.Properties;
 using Wintellect.PowerCollections;
@@ -37,17 +38,24 @@ namespace Melretro.SQLdoctor.StandardClient.Views
         protected override void BaseNodeChanged()
         {
             string instance = GetInstanceName();
+            var range = _baseNode as AnalysisResultsGroupRangeNode;
+            HeadingText = range == null ? "All Analyses" : range.Text;
             SubHeadingText = instance;
             List<Pair<string, AnalysisResultsHeader>> list;
             _entries = new AnalysisResultsGridEntryCollection();
             if (AnalysisResults.GetExistingResults().TryGetValue(instance, out list))
-                _entries.AddRange(list.OrderByDescending(p => p.Second.AnalysisStartTime).Select(p => new AnalysisResultsGridEntry(p.First, p.Second)));
+                _entries.AddRange(list.Where(p => range == null || range.IsWithinRange(p.Second.AnalysisStartTime))
+                    .OrderByDescending(p => p.Second.AnalysisStartTime).Select(p => new AnalysisResultsGridEntry(p.First, p.Second)));
             _grid.DataSource = _entries;
         }
 
         internal override void AddAnalysisResult(string instance, string file, AnalysisResultsHeader header)
         {
-            if (!string.Equals(instance, GetInstanceName(), StringComparison.OrdinalIgnoreCase))
+            // The group node and its range node both hand on a new analysis; it is listed once, where its date fits.
+            var range = _baseNode as AnalysisResultsGroupRangeNode;
+            if (!string.Equals(instance, GetInstanceName(), StringComparison.OrdinalIgnoreCase)
+                || (range != null && !range.IsWithinRange(header.AnalysisStartTime))
+                || _entries.Any(e => string.Equals(e.GetFileName(), file, StringComparison.OrdinalIgnoreCase)))
                 return;
             _entries.Insert(0, new AnalysisResultsGridEntry(file, header));
             _grid.DataSource = new AnalysisResultsGridEntryCollection(_entries);
