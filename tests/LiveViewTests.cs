@@ -193,6 +193,46 @@ namespace Melretro.SQLdoctor.Tests
         }
 
         [Fact]
+        public void SecondServersOverviewShowsNothingOfTheFirst()
+        {
+            Assert.Equal(PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.State.AnalysisStatus.Completed, AnalysisTests.Run(AnalysisTests.Config()).Item1);
+            var first = new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password));
+            var second = new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("127.0.0.1,1433", "sa", ServerTests.Password)) { IsLinux = true };
+            Common.CommonSettings.Default.AddServer(first);
+            Common.CommonSettings.Default.AddServer(second);
+            try
+            {
+                Gui.Run(() =>
+                {
+                    var view = new Melretro.SQLdoctor.StandardClient.Views.ServerOverviewView();
+                    var disks = Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.DiskDrivesChecklist>(view, "_disks");
+                    var performance = Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.PerformanceMetricsChecklist>(view, "_performance");
+                    var analysis = Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.SQLdoctorAnalysisChecklist>(view, "_analysis");
+                    System.Func<bool> loaded = () => !Gui.Field<System.ComponentModel.BackgroundWorker>(disks, "backgroundWorker1").IsBusy
+                                                     && !Gui.Field<System.ComponentModel.BackgroundWorker>(performance, "backgroundWorker1").IsBusy;
+                    System.Func<object[]> shown = () => new object[]
+                    {
+                        Gui.Field<Common.Recommendations.AnalysisResultsHeader>(analysis, "CurrentAnalysisResultsHeader"),
+                        Gui.Field<System.Collections.Generic.List<string>>(disks, "DiskDriveList"),
+                        Gui.Field<System.Collections.Generic.Dictionary<string, int>>(performance, "values"),
+                    };
+
+                    view.SetActiveNode(new ServerNode(first));
+                    Assert.True(Gui.WaitFor(loaded));
+                    Assert.DoesNotContain(null, shown());
+                    view.SetActiveNode(new ServerNode(second));
+                    Assert.True(Gui.WaitFor(loaded));
+                    Assert.Equal(new object[3], shown());
+                });
+            }
+            finally
+            {
+                Common.CommonSettings.Default.RemoveServer("localhost");
+                Common.CommonSettings.Default.RemoveServer("127.0.0.1,1433");
+            }
+        }
+
+        [Fact]
         public void ServerExplorerCategoryIsReadFromTheHostAndAnUnreachableHostGivesItsError()
         {
             var info = new SqlConnectionInfo("localhost", "sa", ServerTests.Password);

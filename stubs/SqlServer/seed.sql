@@ -131,7 +131,9 @@ INSERT INTO msdb.sysjobs VALUES
  ('8C1D2E3F-4A5B-4C6D-8E7F-9A0B1C2D3E02', 'Index maintenance', 1, 'Rebuilds fragmented indexes', '2023-02-20 09:30:00'),
  ('1A2B3C4D-5E6F-4A7B-8C9D-0E1F2A3B4C03', 'Purge archive', 0, 'Deletes archived rows older than ten years', '2021-12-01 12:00:00');
 CREATE TABLE msdb.sysjobactivity (session_id INT, job_id UNIQUEIDENTIFIER, start_execution_date DATETIME, stop_execution_date DATETIME);
-INSERT INTO msdb.sysjobactivity VALUES (1, '8C1D2E3F-4A5B-4C6D-8E7F-9A0B1C2D3E02', datetime('now', 'localtime', '-5 hours'), NULL);
+-- Index maintenance runs past its usual 2h10m; the full backup, 5 minutes in, is within its usual 21 minutes.
+INSERT INTO msdb.sysjobactivity VALUES (1, '8C1D2E3F-4A5B-4C6D-8E7F-9A0B1C2D3E02', datetime('now', 'localtime', '-5 hours'), NULL),
+ (1, '5E2F1A3C-7B44-4C1D-9A51-0D6E7F8A9B01', datetime('now', 'localtime', '-5 minutes'), NULL);
 CREATE TABLE msdb.sysjobhistory (instance_id INT PRIMARY KEY, job_id UNIQUEIDENTIFIER, step_id INT, step_name NVARCHAR(128), message NVARCHAR(4000), run_status INT, run_date INT, run_time INT, run_duration INT);
 INSERT INTO msdb.sysjobhistory VALUES
  (1, '5E2F1A3C-7B44-4C1D-9A51-0D6E7F8A9B01', 0, '(Job outcome)', 'The job succeeded.', 1,

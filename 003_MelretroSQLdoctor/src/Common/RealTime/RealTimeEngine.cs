@@ -66,11 +66,18 @@ WHERE d.name <> 'tempdb'
 ORDER BY d.name;
 SELECT DISTINCT DB_NAME(p.database_id) FROM msdb.dbo.suspect_pages p;";
 
+        /// <summary>
+        /// The running jobs that have run longer than the average run_duration (hhmmss) of their completed runs.
+        /// </summary>
         private const string RunningJobsQuery = @"
 SELECT j.name
 FROM msdb.dbo.sysjobactivity a
 JOIN msdb.dbo.sysjobs j ON j.job_id = a.job_id
 WHERE a.start_execution_date IS NOT NULL AND a.stop_execution_date IS NULL
+  AND DATEDIFF(second, a.start_execution_date, GETDATE()) >
+      (SELECT AVG(h.run_duration / 10000 * 3600 + h.run_duration / 100 % 100 * 60 + h.run_duration % 100)
+       FROM msdb.dbo.sysjobhistory h
+       WHERE h.job_id = a.job_id AND h.step_id = 0)
 ORDER BY j.name";
 
         /// <summary>run_status 0 is failed; run_date and run_time are yyyymmdd and hhmmss numbers.</summary>

@@ -44,21 +44,23 @@ namespace Melretro.SQLdoctor.StandardClient.Views
                 return;
             HeadingText = server.InstanceName;
             SubHeadingText = "Server overview";
+            // A checklist's threshold setters start its refresh: the engine and the server are set first, so that
+            // the refresh reads this server and not the one shown before.
             CheckListThresholds defaults = CheckListThresholds.Defaults;
-            _disasterRecovery.defaultThresholds = defaults;
-            _disasterRecovery.server = server;
             _disasterRecovery.EngineProvider = _baseNode;
-            _jobs.defaultThresholds = defaults;
-            _jobs.server = server;
+            _disasterRecovery.server = server;
+            _disasterRecovery.defaultThresholds = defaults;
             _jobs.EngineProvider = _baseNode;
-            _disks.defaultThresholds = defaults;
-            _disks.server = server;
+            _jobs.server = server;
+            _jobs.defaultThresholds = defaults;
             _disks.EngineProvider = _baseNode;
-            _performance.defaultThresholds = defaults;
-            _performance.server = server;
+            _disks.server = server;
+            _disks.defaultThresholds = defaults;
             _performance.EngineProvider = _baseNode;
-            _analysis.defaultThresholds = defaults;
+            _performance.server = server;
+            _performance.defaultThresholds = defaults;
             _analysis.server = server;
+            _analysis.defaultThresholds = defaults;
             _analysis.Instance = server.InstanceName;
             _explorer.EngineProvider = _baseNode;
             RefreshView();

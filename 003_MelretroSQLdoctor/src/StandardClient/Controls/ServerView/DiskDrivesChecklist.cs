@@ -410,7 +410,13 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
                 // RefreshData checks it before starting. DataException is set here and read on the
                 // UI thread after completion.
                 this.DiskDriveList = EngineProvider.GetRealTimeEngine().GetDiskSpaceChecklist(this.DiskSpaceThreshold, out this.DataException);
-            }            
+            }
+            else
+            {
+                // The overview is shared by every server: nothing of the server shown before is kept.
+                this.DiskDriveList = null;
+                this.DataException = null;
+            }
             // A null list leaves the disk panel in Unknown status.
             this.HasValidData = (this.DiskDriveList != null);
         }

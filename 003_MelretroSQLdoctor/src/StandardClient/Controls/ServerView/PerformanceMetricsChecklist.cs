@@ -492,6 +492,12 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
                     // server is Linux.
                     values = EngineProvider.GetRealTimeEngine().GetPerformanceCheckListData(out DataException);
             }
+            else
+            {
+                // The overview is shared by every server: nothing of the server shown before is kept.
+                values = null;
+                DataException = null;
+            }
         }
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)

@@ -488,10 +488,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
             AnalysisFile = AnalysisResults.GetMostRecentResultsPath(Instance);
 
             AnalysisResults results = AnalysisResults.LoadFile(AnalysisFile);
-            if (results != null)
-            {
-                CurrentAnalysisResultsHeader = new AnalysisResultsHeader(results);
-            }
+            CurrentAnalysisResultsHeader = results == null ? null : new AnalysisResultsHeader(results);
         }
 
         private void UpdateWarningCount()
