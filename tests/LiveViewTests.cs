@@ -61,6 +61,8 @@ namespace Melretro.SQLdoctor.Tests
             Assert.Equal(after - before, network.WaitingTasksCount);
             Assert.Equal("Network", network.Category);
             Assert.Equal(0, waits.Single(w => w.WaitType == "CXPACKET").WaitingTasksCount);
+            // A wait type that had no waits yet is listed, so that its change shows once it has some.
+            Assert.Contains(waits, w => w.WaitType == "THREADPOOL");
         }
 
         [Fact]
@@ -120,14 +122,19 @@ namespace Melretro.SQLdoctor.Tests
 
             Assert.Equal(new[] { "SalesDB", "SalesDB_log" }, Run("DatabaseFiles", "SalesDB").Rows.Cast<DataRow>().Select(r => (string)r["File"]));
 
-            var tables = new TablesGroupNode();
-            var database = new DatabaseNode("HRDB");
-            database.Nodes.Clear();
-            database.Nodes.Add(tables);
             var server = new ServerNode(new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password)));
-            server.Nodes.Add(database);
-            tables.DoForegroundWork(tables.DoBackgroundWork());
-            Assert.Equal(new[] { "dbo.Departments", "dbo.Employees" }, tables.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+            System.Func<string, DatabaseObjectsGroupNode, string[]> expand = (name, group) =>
+            {
+                var database = new DatabaseNode(name);
+                database.Nodes.Clear();
+                database.Nodes.Add(group);
+                server.Nodes.Add(database);
+                group.DoForegroundWork(group.DoBackgroundWork());
+                return group.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text).ToArray();
+            };
+            Assert.Equal(new[] { "dbo.Departments", "dbo.Employees" }, expand("HRDB", new TablesGroupNode()));
+            Assert.Empty(expand("master", new TablesGroupNode()));
+            Assert.Empty(expand("master", new StoredProceduresGroupNode()));
         }
     
         [Fact]

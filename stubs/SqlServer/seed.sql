@@ -97,7 +97,8 @@ INSERT INTO sys_dm_os_wait_stats VALUES
  ('SOS_SCHEDULER_YIELD', 902113, 450122, 22, 449870),
  ('ASYNC_NETWORK_IO', 55120, 380441, 2210, 3302),
  ('RESOURCE_SEMAPHORE', 210, 91200, 12033, 12),
- ('LAZYWRITER_SLEEP', 402331, 401122331, 1022, 3221);
+ ('LAZYWRITER_SLEEP', 402331, 401122331, 1022, 3221),
+ ('THREADPOOL', 0, 0, 0, 0);
 
 CREATE TABLE sys_dm_os_performance_counters (object_name NVARCHAR(128), counter_name NVARCHAR(128), instance_name NVARCHAR(128), cntr_value BIGINT, cntr_type INT);
 INSERT INTO sys_dm_os_performance_counters VALUES
@@ -142,6 +143,18 @@ INSERT INTO msdb.sysjobhistory VALUES
     CAST(strftime('%Y%m%d', 'now', 'localtime', '-1 days') AS INT), 10000, 133),
  (3, '8C1D2E3F-4A5B-4C6D-8E7F-9A0B1C2D3E02', 0, '(Job outcome)', 'The job succeeded.', 1,
     CAST(strftime('%Y%m%d', 'now', 'localtime', '-7 days') AS INT), 230000, 21044);
+
+-- The system databases' catalog views: their tables (master's are the server's views above, so it lists none), no procedures.
+ATTACH DATABASE ':memory:' AS tempdb;
+ATTACH DATABASE ':memory:' AS model;
+CREATE VIEW main.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys!_%' ESCAPE '!';
+CREATE TABLE main.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
+CREATE VIEW msdb.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM msdb.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys!_%' ESCAPE '!';
+CREATE TABLE msdb.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
+CREATE VIEW tempdb.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM tempdb.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys!_%' ESCAPE '!';
+CREATE TABLE tempdb.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
+CREATE VIEW model.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM model.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys!_%' ESCAPE '!';
+CREATE TABLE model.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
 
 -- User databases: a few tables, views and procedures each. sys_tables and sys_views read SQLite's own catalog.
 ATTACH DATABASE ':memory:' AS SalesDB;

@@ -5,5 +5,4 @@ SELECT wait_type AS [Wait Type],
        max_wait_time_ms AS [Max Wait Time],
        signal_wait_time_ms AS [Signal Wait Time]
 FROM sys.dm_os_wait_stats
-WHERE waiting_tasks_count > 0
 ORDER BY wait_time_ms DESC
