@@ -42,12 +42,14 @@ case "$1" in
         build ;;
     test)
         build
-        display
-        # The tests need the stand-in's seed as it starts, so they don't share a running one.
+        # The tests need the stand-in's seed as it starts, so they don't share a running one; they connect to
+        # localhost, port 1433.
+        SQLSERVER_PORT=1433
         if sqlserver_up; then
             echo "A server already answers on port $SQLSERVER_PORT; stop it before the tests." >&2
             exit 1
         fi
+        display
         start_sqlserver
         # The tests keep their settings, analyses and logs in a folder of their own.
         export XDG_CONFIG_HOME="$(mktemp -d)" LOCALAPPDATA="$(mktemp -d)"

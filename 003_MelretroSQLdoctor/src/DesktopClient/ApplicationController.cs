@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BBS.TracerX;
+using TracerX;
 
 using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Services;

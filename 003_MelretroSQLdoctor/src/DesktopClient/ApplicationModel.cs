@@ -13,7 +13,7 @@ using Melretro.SQLdoctor.Common.Services;
 using Melretro.SQLdoctor.DesktopClient.Helpers;
 using Microsoft.ExceptionMessageBox;
 using Microsoft.Win32.SafeHandles;
-using BBS.TracerX;
+using TracerX;
 using Wintellect.PowerCollections;
 
 namespace Melretro.SQLdoctor.DesktopClient
