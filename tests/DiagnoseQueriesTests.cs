@@ -61,7 +61,7 @@ namespace Melretro.SQLdoctor.Tests
                     ServerTree tree;
                     using (MainForm form = ServerTests.OpenMainForm(out tree))
                         form.DiagnoseQueries("localhost");
-                }, Gui.On<DiagnoseQueriesDialog>(d => { d.Batch = "   "; d.DialogResult = System.Windows.Forms.DialogResult.OK; }),
+                }, Gui.On<DiagnoseQueriesDialog>(d => { Gui.Field<System.Windows.Forms.TextBox>(d, "_batch").Text = "   "; d.DialogResult = System.Windows.Forms.DialogResult.OK; }),
                    Gui.Press("OK", "Enter the T-SQL to diagnose.", seen));
             }
             finally

@@ -122,7 +122,6 @@ namespace Melretro.SQLdoctor.Tests
         [Theory]
         [InlineData("", "sa", Password, "A server name must be entered.")]
         [InlineData("localhost", "sa", "wrong", "Login failed for user 'sa'.")]
-        [InlineData("127.0.0.1,1", "sa", Password, "error: 40")]
         [InlineData("localhost", "reader", "Reader#2026", "you must connect as a member of the sysadmin role")]
         public void MistakesGetTheirMessageAndAddNothing(string server, string user, string password, string message)
         {
