@@ -11,7 +11,7 @@ public class Instance
 {
     /// <summary>Catalog views that belong to a database rather than to the server.</summary>
     private static readonly HashSet<string> DatabaseViews = new(StringComparer.OrdinalIgnoreCase)
-        { "tables", "views", "procedures", "objects", "columns", "indexes", "schemas", "database_files", "partitions" };
+        { "tables", "procedures" };
 
     private readonly SqliteConnection _db = new("Data Source=:memory:");
     private readonly object _lock = new();
@@ -90,52 +90,21 @@ public class Instance
             "InstanceName" => null,
             _ => (object?)Scalar("SELECT value FROM sys_serverproperties WHERE name = @n", ("@n", name)),
         });
-        _db.CreateFunction("DB_NAME", () => _current?.Database);
         _db.CreateFunction("DB_NAME", (long id) => (object?)Scalar("SELECT name FROM sys_databases WHERE database_id = @i", ("@i", id)));
         _db.CreateFunction("DB_ID", () => (long)DatabaseId(_current?.Database ?? "master"));
-        _db.CreateFunction("DB_ID", (string name) => (long)DatabaseId(name));
         _db.CreateFunction("DATABASEPROPERTYEX", (string db, string property) => property.Equals("LastGoodCheckDbTime", StringComparison.OrdinalIgnoreCase)
-            ? (object?)Scalar("SELECT IFNULL(last_good_checkdb, '1900-01-01 00:00:00.000') FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", db))
-            : property.Equals("Status", StringComparison.OrdinalIgnoreCase) ? Scalar("SELECT state_desc FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", db)) : null);
-        // The fixed schema ids of every database.
-        _db.CreateFunction("SCHEMA_NAME", (long id) => id == 1 ? "dbo" : id == 4 ? "sys" : id == 3 ? "INFORMATION_SCHEMA" : null);
-        _db.CreateFunction("SUSER_SNAME", () => _current?.Login);
-        _db.CreateFunction("SUSER_NAME", () => _current?.Login);
-        _db.CreateFunction("HOST_NAME", () => _current?.HostName);
-        _db.CreateFunction("APP_NAME", () => _current?.ProgramName);
+            ? (object?)Scalar("SELECT IFNULL(last_good_checkdb, '1900-01-01 00:00:00.000') FROM sys_databases WHERE name = @n COLLATE NOCASE", ("@n", db)) : null);
+        // Every object of the seed is in dbo.
+        _db.CreateFunction("SCHEMA_NAME", (long id) => id == 1 ? "dbo" : null);
         _db.CreateFunction("IS_SRVROLEMEMBER", (string role) => role.Equals("sysadmin", StringComparison.OrdinalIgnoreCase) && _current?.Sysadmin == true ? 1L : 0L);
         _db.CreateFunction("GETDATE", () => Format(DateTime.Now));
-        _db.CreateFunction("GETUTCDATE", () => Format(DateTime.UtcNow));
-        _db.CreateFunction("NEWID", () => Guid.NewGuid().ToString().ToUpperInvariant());
-        _db.CreateFunction("DATEDIFF", (string unit, object? a, object? b) => a == null || b == null ? null : (object)DateDiff(unit, ToDate(a), ToDate(b)));
-        _db.CreateFunction("DATEADD", (string unit, long n, object? d) => d == null ? null : Format(DateAdd(unit, n, ToDate(d))));
+        // In seconds, the unit that SQLdoctor asks for.
+        _db.CreateFunction("DATEDIFF", (string unit, object? a, object? b) => a == null || b == null ? null : (object)(long)Math.Floor((ToDate(b) - ToDate(a)).TotalSeconds));
     }
 
     public static string Format(DateTime t) => t.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 
     private static DateTime ToDate(object v) => v is string s ? DateTime.Parse(s, CultureInfo.InvariantCulture) : new DateTime(1900, 1, 1).AddDays(Convert.ToDouble(v));
-
-    private static long DateDiff(string unit, DateTime a, DateTime b) => unit.ToLowerInvariant() switch
-    {
-        "year" or "yy" or "yyyy" => b.Year - a.Year,
-        "month" or "mm" or "m" => (b.Year - a.Year) * 12 + b.Month - a.Month,
-        "day" or "dd" or "d" => (long)(b.Date - a.Date).TotalDays,
-        "hour" or "hh" => (long)(new DateTime(b.Year, b.Month, b.Day, b.Hour, 0, 0) - new DateTime(a.Year, a.Month, a.Day, a.Hour, 0, 0)).TotalHours,
-        "minute" or "mi" or "n" => (long)Math.Floor((b - a).TotalMinutes),
-        "second" or "ss" or "s" => (long)Math.Floor((b - a).TotalSeconds),
-        _ => (long)(b - a).TotalMilliseconds,
-    };
-
-    private static DateTime DateAdd(string unit, long n, DateTime d) => unit.ToLowerInvariant() switch
-    {
-        "year" or "yy" or "yyyy" => d.AddYears((int)n),
-        "month" or "mm" or "m" => d.AddMonths((int)n),
-        "day" or "dd" or "d" => d.AddDays(n),
-        "hour" or "hh" => d.AddHours(n),
-        "minute" or "mi" or "n" => d.AddMinutes(n),
-        "second" or "ss" or "s" => d.AddSeconds(n),
-        _ => d.AddMilliseconds(n),
-    };
 
     /// <summary>Runs a batch for a session, writing its results and errors as tokens.</summary>
     public void Execute(Session session, string sql, Dictionary<string, object?> parameters, TokenWriter t)
@@ -245,32 +214,16 @@ public class Instance
     {
         string s = statement.Trim();
         Match m;
-        if ((m = Regex.Match(s, @"^USE\s+\[?([^\]\s]+)\]?$", RegexOptions.IgnoreCase)).Success)
-        {
-            string db = CanonicalDatabase(m.Groups[1].Value);
-            if (db.Length == 0)
-                throw new SqlError(911, $"Database '{m.Groups[1].Value}' does not exist. Make sure that the name is entered correctly.");
-            t.EnvChange(1, db, session.Database);
-            session.Database = db;
-            t.Done(more, 0);
-            return;
-        }
-        if (Regex.IsMatch(s, @"^SET\s+(NOCOUNT|ANSI_\w+|QUOTED_IDENTIFIER|ARITHABORT|CONCAT_NULL_YIELDS_NULL|DEADLOCK_PRIORITY|LOCK_TIMEOUT|TRANSACTION\s+ISOLATION|TEXTSIZE|LANGUAGE|DATEFORMAT|XACT_ABORT|NUMERIC_ROUNDABORT|IMPLICIT_TRANSACTIONS|CURSOR_CLOSE_ON_COMMIT|STATISTICS)\b", RegexOptions.IgnoreCase))
-        {
-            t.Done(more, 0);
-            return;
-        }
         if ((m = Regex.Match(s, @"^ALTER\s+DATABASE\s+\[?([^\]\s]+)\]?\s+SET\s+(\w+)\s*(?:=\s*)?(\w+)?", RegexOptions.IgnoreCase)).Success)
         {
             AlterDatabase(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value);
             t.Done(more, 0);
             return;
         }
-        if ((m = Regex.Match(s, @"^(?:EXEC(?:UTE)?\s+)?(?:master\.(?:dbo|sys)\.)?sp_configure(?:\s+N?'([^']*)'(?:\s*,\s*(\d+|@\w+))?)?$", RegexOptions.IgnoreCase)).Success)
+        if ((m = Regex.Match(s, @"^(?:EXEC(?:UTE)?\s+)?sp_configure\s+N?'([^']*)'\s*,\s*(\d+|@\w+)$", RegexOptions.IgnoreCase)).Success)
         {
-            string? v = m.Groups[2].Success ? m.Groups[2].Value : null;
-            long? value = v == null ? null : v.StartsWith('@') ? Convert.ToInt64(parameters.GetValueOrDefault(v)) : long.Parse(v);
-            Configure(m.Groups[1].Success ? m.Groups[1].Value : null, value, t, more);
+            string v = m.Groups[2].Value;
+            Configure(m.Groups[1].Value, v.StartsWith('@') ? Convert.ToInt64(parameters.GetValueOrDefault(v)) : long.Parse(v), t, more);
             return;
         }
         if (Regex.IsMatch(s, @"^RECONFIGURE(\s+WITH\s+OVERRIDE)?$", RegexOptions.IgnoreCase))
@@ -309,21 +262,15 @@ public class Instance
         cmd.ExecuteNonQuery();
     }
 
-    private void Configure(string? name, long? value, TokenWriter t, ushort more)
+    private void Configure(string name, long value, TokenWriter t, ushort more)
     {
         bool advanced = Scalar("SELECT value_in_use FROM sys_configurations WHERE name = 'show advanced options'") == "1";
-        string where = "(is_advanced = 0 OR @adv = 1)" + (name == null ? "" : " AND name = @n COLLATE NOCASE");
-        if (name != null && Scalar($"SELECT COUNT(*) FROM sys_configurations WHERE {where}", ("@adv", advanced ? 1 : 0), ("@n", name)) == "0")
+        const string where = "(is_advanced = 0 OR @adv = 1) AND name = @n COLLATE NOCASE";
+        if (Scalar($"SELECT COUNT(*) FROM sys_configurations WHERE {where}", ("@adv", advanced ? 1 : 0), ("@n", name)) == "0")
             throw new SqlError(15123, $"The configuration option '{name}' does not exist, or it may be an advanced option.");
-        var p = new Dictionary<string, object?> { ["@adv"] = advanced ? 1 : 0, ["@n"] = name };
-        if (value == null)
-        {
-            Run($"SELECT name, minimum, maximum, CAST(value AS INT) AS config_value, CAST(value_in_use AS INT) AS run_value FROM sys_configurations WHERE {where} ORDER BY name", p, t, more);
-            return;
-        }
-        p["@v"] = value.Value;
+        var p = new Dictionary<string, object?> { ["@adv"] = advanced ? 1 : 0, ["@n"] = name, ["@v"] = value };
         Run($"UPDATE sys_configurations SET value = @v WHERE {where}", p, t, 0x1);
-        string current = Scalar("SELECT value_in_use FROM sys_configurations WHERE name = @n COLLATE NOCASE", ("@n", name!));
+        string current = Scalar("SELECT value_in_use FROM sys_configurations WHERE name = @n COLLATE NOCASE", ("@n", name));
         t.Message(false, 15457, 0, $"Configuration option '{name}' changed from {current} to {value}. Run the RECONFIGURE statement to install.", MachineName);
         t.Done(more, 0);
     }
@@ -362,12 +309,9 @@ public class Instance
         string s = code.ToString();
         const RegexOptions ic = RegexOptions.IgnoreCase;
         s = Regex.Replace(s, @"@@VERSION\b", _ => Hold("'" + VersionString.Replace("'", "''") + "'"), ic);
-        s = Regex.Replace(s, @"@@SPID\b", session.Spid.ToString(), ic);
-        s = Regex.Replace(s, @"@@SERVERNAME\b", _ => Hold("'" + MachineName + "'"), ic);
         s = Regex.Replace(s, @"\bWITH\s*\(\s*NOLOCK\s*\)", "", ic);
         s = Regex.Replace(s, @"\bISNULL\s*\(", "IFNULL(", ic);
-        s = Regex.Replace(s, @"\bLEN\s*\(", "LENGTH(", ic);
-        s = Regex.Replace(s, @"\b(DATEDIFF|DATEADD)\s*\(\s*(\w+)\s*,", m => m.Groups[1].Value + "(" + Hold("'" + m.Groups[2].Value + "'") + ",", ic);
+        s = Regex.Replace(s, @"\b(DATEDIFF)\s*\(\s*(\w+)\s*,", m => m.Groups[1].Value + "(" + Hold("'" + m.Groups[2].Value + "'") + ",", ic);
 
         // Names: db.schema.object, db..object, sys.view and dbo.object.
         const string id = "(\\u0001\\d+\\u0002|[A-Za-z_#][\\w#$]*)";

@@ -56,16 +56,7 @@ INSERT INTO sys_master_files VALUES
 CREATE TABLE sys_configurations (configuration_id INT, name NVARCHAR(35), minimum INT, maximum INT, value INT, value_in_use INT, is_advanced BIT);
 INSERT INTO sys_configurations VALUES
  (518, 'show advanced options', 0, 1, 0, 0, 0),
- (16388, 'Ole Automation Procedures', 0, 1, 0, 0, 1),
- (1544, 'max server memory (MB)', 128, 2147483647, 2147483647, 2147483647, 1),
- (1543, 'min server memory (MB)', 0, 2147483647, 0, 0, 1),
- (1539, 'max degree of parallelism', 0, 32767, 0, 0, 1),
- (1538, 'cost threshold for parallelism', 0, 32767, 5, 5, 1),
- (1581, 'optimize for ad hoc workloads', 0, 1, 0, 0, 1),
- (16390, 'xp_cmdshell', 0, 1, 0, 0, 1),
- (1562, 'clr enabled', 0, 1, 0, 0, 0),
- (1576, 'remote admin connections', 0, 1, 0, 0, 0),
- (1579, 'backup compression default', 0, 1, 0, 0, 0);
+ (16388, 'Ole Automation Procedures', 0, 1, 0, 0, 1);
 
 -- Live views: filled from the stand-in's connections before each batch.
 CREATE TABLE sys_dm_exec_sessions (session_id SMALLINT, login_time DATETIME, host_name NVARCHAR(128), program_name NVARCHAR(128), login_name NVARCHAR(128),
@@ -99,19 +90,6 @@ INSERT INTO sys_dm_os_wait_stats VALUES
  ('RESOURCE_SEMAPHORE', 210, 91200, 12033, 12),
  ('LAZYWRITER_SLEEP', 402331, 401122331, 1022, 3221),
  ('THREADPOOL', 0, 0, 0, 0);
-
-CREATE TABLE sys_dm_os_performance_counters (object_name NVARCHAR(128), counter_name NVARCHAR(128), instance_name NVARCHAR(128), cntr_value BIGINT, cntr_type INT);
-INSERT INTO sys_dm_os_performance_counters VALUES
- ('SQLServer:Buffer Manager', 'Page life expectancy', '', 1843, 65792),
- ('SQLServer:Buffer Manager', 'Buffer cache hit ratio', '', 9812, 537003264),
- ('SQLServer:Buffer Manager', 'Buffer cache hit ratio base', '', 10000, 1073939712),
- ('SQLServer:General Statistics', 'User Connections', '', 12, 65792),
- ('SQLServer:General Statistics', 'Processes blocked', '', 1, 65792),
- ('SQLServer:Memory Manager', 'Total Server Memory (KB)', '', 6291456, 65792),
- ('SQLServer:Memory Manager', 'Target Server Memory (KB)', '', 8388608, 65792),
- ('SQLServer:SQL Statistics', 'Batch Requests/sec', '', 1822033, 272696576),
- ('SQLServer:Databases', 'Log File(s) Used Size (KB)', 'SalesDB', 402113, 65792),
- ('SQLServer:Databases', 'Percent Log Used', 'SalesDB', 61, 65792);
 
 -- msdb: backup history, suspect pages and SQL Agent jobs.
 ATTACH DATABASE ':memory:' AS msdb;
@@ -156,19 +134,17 @@ CREATE TABLE tempdb.sys_procedures (object_id INT, name NVARCHAR(128), schema_id
 CREATE VIEW model.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM model.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys!_%' ESCAPE '!';
 CREATE TABLE model.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
 
--- User databases: a few tables, views and procedures each. sys_tables and sys_views read SQLite's own catalog.
+-- User databases: a few tables and procedures each. sys_tables reads SQLite's own catalog.
 ATTACH DATABASE ':memory:' AS SalesDB;
 CREATE TABLE SalesDB.Customers (CustomerID INT PRIMARY KEY, Name NVARCHAR(100), City NVARCHAR(60), CreatedOn DATETIME);
 INSERT INTO SalesDB.Customers VALUES (1, 'Contoso Ltd', 'Seattle', '2023-02-15 09:00:00'), (2, 'Fabrikam Inc', 'Denver', '2023-03-01 14:30:00'), (3, 'Northwind Traders', 'Boston', '2023-04-11 11:12:00');
 CREATE TABLE SalesDB.Orders (OrderID INT PRIMARY KEY, CustomerID INT, OrderDate DATETIME, Total DECIMAL(18,2));
 INSERT INTO SalesDB.Orders VALUES (10, 1, '2024-01-05 10:00:00', 1520.50), (11, 2, '2024-01-06 12:00:00', 310.00), (12, 1, '2024-02-01 08:45:00', 77.25);
-CREATE VIEW SalesDB.CustomerOrders AS SELECT c.Name, o.OrderID, o.Total FROM Customers c JOIN Orders o ON o.CustomerID = c.CustomerID;
 CREATE TABLE SalesDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
 INSERT INTO SalesDB.sys_procedures VALUES
  (501, 'GetCustomerOrders', 1, '2023-03-02 10:00:00', 'CREATE PROCEDURE dbo.GetCustomerOrders @CustomerID int AS SELECT * FROM dbo.Orders WHERE CustomerID = @CustomerID'),
  (502, 'AddOrder', 1, '2023-03-02 10:05:00', 'CREATE PROCEDURE dbo.AddOrder @CustomerID int, @Total decimal(18,2) AS INSERT INTO dbo.Orders (CustomerID, Total) VALUES (@CustomerID, @Total)');
 CREATE VIEW SalesDB.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM SalesDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
-CREATE VIEW SalesDB.sys_views AS SELECT rowid AS object_id, name, 1 AS schema_id FROM SalesDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';
 
 ATTACH DATABASE ':memory:' AS HRDB;
 CREATE TABLE HRDB.Employees (EmployeeID INT PRIMARY KEY, FirstName NVARCHAR(50), LastName NVARCHAR(50), HireDate DATETIME, Salary DECIMAL(18,2));
@@ -178,10 +154,8 @@ INSERT INTO HRDB.Departments VALUES (1, 'Finance'), (2, 'Engineering');
 CREATE TABLE HRDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
 INSERT INTO HRDB.sys_procedures VALUES (601, 'GiveRaise', 1, '2023-05-03 09:00:00', 'CREATE PROCEDURE dbo.GiveRaise @EmployeeID int, @Percent float AS UPDATE dbo.Employees SET Salary = Salary * (1 + @Percent / 100) WHERE EmployeeID = @EmployeeID');
 CREATE VIEW HRDB.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM HRDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
-CREATE VIEW HRDB.sys_views AS SELECT rowid AS object_id, name, 1 AS schema_id FROM HRDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';
 
 ATTACH DATABASE ':memory:' AS ArchiveDB;
 CREATE TABLE ArchiveDB.OrdersArchive (OrderID INT PRIMARY KEY, CustomerID INT, OrderDate DATETIME, Total DECIMAL(18,2));
 CREATE TABLE ArchiveDB.sys_procedures (object_id INT, name NVARCHAR(128), schema_id INT, create_date DATETIME, definition NVARCHAR(4000));
 CREATE VIEW ArchiveDB.sys_tables AS SELECT rowid AS object_id, name, 1 AS schema_id FROM ArchiveDB.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sys_%';
-CREATE VIEW ArchiveDB.sys_views AS SELECT rowid AS object_id, name, 1 AS schema_id FROM ArchiveDB.sqlite_master WHERE type = 'view' AND name NOT LIKE 'sys_%';

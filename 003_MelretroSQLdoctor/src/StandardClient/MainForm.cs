@@ -138,9 +138,6 @@ namespace Melretro.SQLdoctor.StandardClient
                 return;
             server.ConnectionInfo.AllowAsynchronousCommands = true;
             var config = new AnalysisConfiguration(server.ConnectionInfo);
-            config.EnableOleAutomation = server.EnableOleAutomation;
-            config.ProductionServer = server.IsProductionServer;
-            config.OLTPServer = server.IsTransactionServer;
             config.BlockedRecommendationTypes = server.GetBlockedRecommendationTypes();
             config.BlockedDatabases = server.BlockedDatabases;
             config.Batch = batch;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.State;
-using Melretro.SQLdoctor.Common.Recommendations;
 
 namespace Melretro.SQLdoctor.Common.Configuration
 {
@@ -30,14 +29,6 @@ namespace Melretro.SQLdoctor.Common.Configuration
             get { return ConnectionInfo.InstanceName; }
         }
 
-        public bool EnableOleAutomation { get; set; }
-        public bool ProductionServer { get; set; }
-        public bool OLTPServer { get; set; }
-
-        /// <summary>Only this database is analyzed, when it is set.</summary>
-        public string FilterDatabaseName { get; set; }
-        public string FilterApplicationName { get; set; }
-
         /// <summary>Recommendation ids that are not reported.</summary>
         public List<string> BlockedRecommendationTypes { get; set; }
 
@@ -49,9 +40,6 @@ namespace Melretro.SQLdoctor.Common.Configuration
 
         /// <summary>T-SQL to analyze instead of the server (Diagnose Queries); null for a server analysis.</summary>
         public string Batch { get; set; }
-
-        /// <summary>The values of the previous analysis of the server.</summary>
-        public AnalysisValues Values { get; set; }
 
         public Guid GetRequestId()
         {

@@ -42,7 +42,7 @@ namespace Melretro.SQLdoctor.Common.RealTime
 
         public object GetServerData(RealTimeServerData category)
         {
-            var results = new RealTimeServerDataResults(category);
+            var results = new RealTimeServerDataResults();
             string query;
             if (!Queries.TryGetValue(category, out query))
                 return results;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Services;
 
 namespace Melretro.SQLdoctor.Common.RealTime
 {
@@ -9,13 +8,11 @@ namespace Melretro.SQLdoctor.Common.RealTime
     /// </summary>
     public class RealTimeServerDataResults
     {
-        public RealTimeServerDataResults(RealTimeServerData category)
+        public RealTimeServerDataResults()
         {
-            Category = category;
             Exceptions = new List<Exception>();
         }
 
-        public RealTimeServerData Category { get; private set; }
         public object Data { get; set; }
         public List<Exception> Exceptions { get; private set; }
     }

@@ -15,7 +15,6 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         }
 
         public SnapshotValues SnapshotValues { get; set; }
-        public int DatabaseCount { get; set; }
 
         /// <summary>Whether the analysis was of T-SQL that the user gave (Diagnose Queries).</summary>
         public bool AdHocBatchAnalysis { get; set; }

@@ -20,12 +20,9 @@ namespace Melretro.SQLdoctor.Common.Recommendations
         public Exception OptimizationException { get; set; }
     }
 
-    /// <summary>The execution states as the recommendation list shows them (its RecommendationState value list).</summary>
+    /// <summary>The execution state of a failed script, as the recommendation list shows it (OptimizeState).</summary>
     public static class RecommendationExecutionStates
     {
-        public const int NotOptimized = 0;
-        public const int Optimized = 1;
-        public const int Undone = 2;
-        public const int Error = 3;
+        public const int Error = (int)OptimizeState.OptimizationFailed;
     }
 }

@@ -184,7 +184,6 @@ WHERE ISNULL(s.program_name, '') <> @application";
                     return false;
                 AnalysisStateInfo collecting = Stage(AnalysisStateType.CollectingDatabases, 1);
                 databases = ReadDatabases(connection);
-                _values.DatabaseCount = databases.Count;
                 if (!Step(collecting, 1, string.Format("{0} databases to analyze", databases.Count)))
                     return false;
                 sessions = ReadSessions(connection);
@@ -318,11 +317,8 @@ WHERE ISNULL(s.program_name, '') <> @application";
                 }
             }
             _command = null;
-            // Blocked databases are left out, and only the filter database when there is one.
-            return result.Where(d => !_config.BlockedDatabases.Contains(d.Name, StringComparer.OrdinalIgnoreCase)
-                                     && (string.IsNullOrEmpty(_config.FilterDatabaseName)
-                                         || string.Equals(d.Name, _config.FilterDatabaseName, StringComparison.OrdinalIgnoreCase)))
-                         .ToList();
+            // Blocked databases are left out.
+            return result.Where(d => !_config.BlockedDatabases.Contains(d.Name, StringComparer.OrdinalIgnoreCase)).ToList();
         }
 
         private void Add(Recommendation r)

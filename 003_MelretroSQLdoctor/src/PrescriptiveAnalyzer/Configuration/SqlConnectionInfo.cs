@@ -37,7 +37,6 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configurati
         public string UserName { get; set; }
         public string Password { get; set; }
         public string DatabaseName { get; set; }
-        public int ConnectionTimeout { get; set; }
         public bool AllowAsynchronousCommands { get; set; }
 
         /// <summary>WMI data comes from WMI on the host (true), or through OLE Automation in SQL Server (false).</summary>
@@ -69,8 +68,6 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configurati
                     builder.InitialCatalog = DatabaseName;
                 if (AllowAsynchronousCommands)
                     builder.AsynchronousProcessing = true;
-                if (ConnectionTimeout > 0)
-                    builder.ConnectTimeout = ConnectionTimeout;
                 return builder.ConnectionString;
             }
         }

@@ -27,8 +27,6 @@ namespace Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers
         }
 
         public int Major { get { return Part(0); } }
-        public int Minor { get { return Part(1); } }
-        public int Build { get { return Part(2); } }
 
         public bool IsSupported { get { return Major >= 9; } }
 

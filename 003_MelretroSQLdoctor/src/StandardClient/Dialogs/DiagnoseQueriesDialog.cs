@@ -36,7 +36,6 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
         public string Batch
         {
             get { return _batch.Text; }
-            set { _batch.Text = value; }
         }
     }
 }

@@ -32,7 +32,6 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
         public string TextInput
         {
             get { return _text.Text; }
-            set { _text.Text = value; }
         }
     }
 }

@@ -37,10 +37,5 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                                                           .Select(r => "-- " + r.FindingText + "\r\n" + r.Sql.Script));
             }
         }
-
-        public string Sql
-        {
-            get { return _sql.Text; }
-        }
     }
 }

@@ -1,12 +1,11 @@
 using System.IO;
-using System.Reflection;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Helpers;
 
 namespace Melretro.SQLdoctor.StandardClient.Queries
 {
     /// <summary>
-    /// Reads the T-SQL queries that ship embedded in the program (Queries\*.sql). A query can have a variant for a
-    /// SQL Server version, named Name.Major.sql (as Sessions.9.sql); the newest one the server has is taken.
+    /// Reads the T-SQL queries that ship embedded in the program (Queries\*.sql); one query serves every supported
+    /// SQL Server version.
     /// </summary>
     public static class QueryResourceReader
     {
@@ -17,25 +16,12 @@ namespace Melretro.SQLdoctor.StandardClient.Queries
         {
             if (string.IsNullOrEmpty(name))
                 return string.Empty;
-            Assembly assembly = typeof(QueryResourceReader).Assembly;
-            for (int major = version == null ? 0 : version.Major; major >= 9; major--)
+            using (Stream stream = typeof(QueryResourceReader).Assembly.GetManifestResourceStream(Prefix + name + ".sql"))
             {
-                string text = Read(assembly, Prefix + name + "." + major + ".sql");
-                if (text != null)
-                    return text;
-            }
-            string query = Read(assembly, Prefix + name + ".sql");
-            if (query == null && required)
-                throw new FileNotFoundException("There is no query named " + name + ".");
-            return query ?? string.Empty;
-        }
-
-        private static string Read(Assembly assembly, string resource)
-        {
-            using (Stream stream = assembly.GetManifestResourceStream(resource))
-            {
+                if (stream == null && required)
+                    throw new FileNotFoundException("There is no query named " + name + ".");
                 if (stream == null)
-                    return null;
+                    return string.Empty;
                 using (var reader = new StreamReader(stream))
                     return reader.ReadToEnd();
             }

@@ -41,11 +41,6 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             }
         }
 
-        public ServerConfiguration Configuration
-        {
-            get { return _configuration; }
-        }
-
         public override string GetInstanceName()
         {
             return _configuration.InstanceName;
