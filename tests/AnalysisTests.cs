@@ -191,6 +191,27 @@ namespace Melretro.SQLdoctor.Tests
         }
 
         [Fact]
+        public void SelectedRecommendationStaysSelectedWhenTheSortedListIsRefreshed()
+        {
+            string file = Run(Config()).Item2;
+            Gui.Run(() =>
+            {
+                var view = new AnalysisResultView();
+                view.SetActiveNode(new AnalysisResultNode(file, AnalysisResults.LoadFile(file).Header));
+                UltraGrid grid = Gui.Find<UltraGrid>(view);
+                Assert.True(Gui.WaitFor(() => grid.Enabled && grid.Rows.Count == 6));
+                var list = (System.Collections.IList)grid.DataSource;
+                UltraGridRow row = grid.Rows.First(r => list.IndexOf(r.ListObject) != r.Index);
+                row.Selected = true;
+                grid.Refresh();
+
+                Assert.Same(row.ListObject, grid.Selected.Rows.Single().ListObject);
+                Assert.Same(((RecommendationListGridEntry)row.ListObject).GetRecommendation(),
+                            Gui.Find<Melretro.SQLdoctor.StandardClient.Controls.RecommendationDetails>(view).Recommendation);
+            });
+        }
+
+        [Fact]
         public void DateNodesListOnlyTheirAnalyses()
         {
             var today = new AnalysisResults("DateRanges", DateTime.Now, DateTime.Now, null, null, null);

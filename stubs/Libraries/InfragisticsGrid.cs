@@ -648,6 +648,7 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Makes a row for each item of the list, keeping the rows of items that are still there.</summary>
         private void ReloadRows(IList list)
         {
+            List<UltraGridRow> selected = Selected.Rows.ToList();
             var old = new Dictionary<object, UltraGridRow>(new ReferenceComparer());
             foreach (UltraGridRow row in RowList)
                 old[row.ListObject] = row;
@@ -664,7 +665,7 @@ namespace Infragistics.Win.UltraWinGrid
                     RowList.Add(row);
                 }
             }
-            ApplySort();
+            ApplySort(selected);
         }
 
         /// <summary>Re-reads the bound list, for a list that was changed in place.</summary>
@@ -675,9 +676,9 @@ namespace Infragistics.Win.UltraWinGrid
             base.Refresh();
         }
 
-        internal void ApplySort()
+        internal void ApplySort(List<UltraGridRow> selected = null)
         {
-            List<UltraGridRow> selected = Selected.Rows.ToList();
+            selected = selected ?? Selected.Rows.ToList();
             _inSelection = true;
             try
             {
