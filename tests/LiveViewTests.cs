@@ -213,19 +213,24 @@ namespace Melretro.SQLdoctor.Tests
                     var analysis = Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.SQLdoctorAnalysisChecklist>(view, "_analysis");
                     System.Func<bool> loaded = () => !Gui.Field<System.ComponentModel.BackgroundWorker>(disks, "backgroundWorker1").IsBusy
                                                      && !Gui.Field<System.ComponentModel.BackgroundWorker>(performance, "backgroundWorker1").IsBusy;
+                    System.Func<string, Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemStatus> status =
+                        panel => Gui.Field<Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemPanel>(panel == "panelDiskSpace" ? (object)disks : performance, panel).CurrentStatus;
                     System.Func<object[]> shown = () => new object[]
                     {
-                        Gui.Field<Common.Recommendations.AnalysisResultsHeader>(analysis, "CurrentAnalysisResultsHeader"),
-                        Gui.Field<System.Collections.Generic.List<string>>(disks, "DiskDriveList"),
-                        Gui.Field<System.Collections.Generic.Dictionary<string, int>>(performance, "values"),
+                        Gui.Field<Common.Recommendations.AnalysisResultsHeader>(analysis, "CurrentAnalysisResultsHeader") != null,
+                        disks.DiskSpaceCount, performance.CPUUsage, performance.Memory, performance.Blocking, performance.Network,
+                        status("panelDiskSpace"), status("panelCPU"), status("panelMemory"), status("panelBlocking"), status("panelNetwork"),
                     };
 
                     view.SetActiveNode(new ServerNode(first));
                     Assert.True(Gui.WaitFor(loaded));
-                    Assert.DoesNotContain(null, shown());
+                    object[] firstShown = shown();
+                    var unknown = Melretro.SQLdoctor.StandardClient.Controls.ServerView.CheckListItemStatus.Unknown;
+                    Assert.True((bool)firstShown[0] && (int)firstShown[3] > 0);
+                    Assert.DoesNotContain(unknown, firstShown.Skip(6));
                     view.SetActiveNode(new ServerNode(second));
                     Assert.True(Gui.WaitFor(loaded));
-                    Assert.Equal(new object[3], shown());
+                    Assert.Equal(new object[] { false, 0, 0, 0, 0, 0, unknown, unknown, unknown, unknown, unknown }, shown());
                 });
             }
             finally

@@ -423,12 +423,9 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (this.HasValidData)
-            {
-                // Setting DiskSpaceCount repaints the panel. When the data is not valid, the count
-                // keeps its previous value.
-                this.DiskSpaceCount = this.DiskDriveList.Count;
-            }
+            // Setting DiskSpaceCount repaints the panel. When the data is not valid, the count
+            // goes back to its default.
+            this.DiskSpaceCount = this.HasValidData ? this.DiskDriveList.Count : DiskSpaceCountDefault;
             this.serverViewHeader1.Loading = false;
             if (this.DataException == null)
                 ClearChecklistException();

@@ -503,7 +503,14 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
         private void backgroundWorker1_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             if (values == null)
+            {
+                // Without data the figures go back to their defaults, shown with Unknown status.
                 HasValidData = false;
+                CPUUsage = CPU_UsageDefault;
+                Memory = MemoryDefault;
+                Blocking = BlockingDefault;
+                Network = NetworkDefault;
+            }
             else
             {
                 HasValidData = true;
