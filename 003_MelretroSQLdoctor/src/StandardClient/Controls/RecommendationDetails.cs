@@ -1,8 +1,11 @@
+using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations;
+using Melretro.SQLdoctor.Common;
 using Melretro.SQLdoctor.Common.Recommendations;
 
 namespace Melretro.SQLdoctor.StandardClient.Controls
@@ -18,6 +21,17 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
         public RecommendationDetails()
         {
             Controls.Add(_text);
+            _text.LinkClicked += (s, e) =>
+            {
+                try
+                {
+                    using (Process.Start(e.LinkText)) { }
+                }
+                catch (Exception ex)
+                {
+                    ExceptionLogger.Log("RecommendationDetails link Exception: ", ex);
+                }
+            };
         }
 
         public string Instance { get; set; }
