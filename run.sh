@@ -15,8 +15,9 @@ build() {
 display() {
     if [ -z "$DISPLAY" ] || ! xdpyinfo >/dev/null 2>&1; then
         local number="$(mktemp)"
-        # Xvfb writes its display's number once it is ready.
-        Xvfb -displayfd 3 -screen 0 1280x1024x24 3>"$number" >/dev/null 2>&1 &
+        # Xvfb writes its display's number once it is ready. -noreset: a reset when its last client leaves
+        # would refuse a client that connects in that moment.
+        Xvfb -displayfd 3 -noreset -screen 0 1280x1024x24 3>"$number" >/dev/null 2>&1 &
         STARTED_XVFB=$!
         for _ in $(seq 300); do [ -s "$number" ] && break; sleep 0.1; done
         export DISPLAY=":$(head -n 1 "$number")"
