@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Configuration;
 using Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations;
@@ -20,7 +21,7 @@ namespace Melretro.SQLdoctor.Tests
     {
         private static readonly ServerConfiguration Server = new ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password));
 
-        private static void Optimize(AnalysisResults results, IRecommendation r, bool undo)
+        private static void Optimize(AnalysisResults results, IRecommendation r, bool undo, Action whileQueued = null)
         {
             var finished = new ManualResetEvent(false);
             OptimizationEngineManager.StatusHandler handler = (instance, status, data) =>
@@ -31,7 +32,13 @@ namespace Melretro.SQLdoctor.Tests
             OptimizationEngineManager.StatusChanged += handler;
             try
             {
-                OptimizationEngineManager.Optimize(Server, results, r, undo);
+                // The manager's lock is held until whileQueued has run, so the request stays queued until then.
+                lock (typeof(OptimizationEngineManager).GetField("_lock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+                {
+                    OptimizationEngineManager.Optimize(Server, results, r, undo);
+                    if (whileQueued != null)
+                        whileQueued();
+                }
                 Assert.True(finished.WaitOne(30000));
             }
             finally
@@ -59,7 +66,8 @@ namespace Melretro.SQLdoctor.Tests
             IRecommendation shrink = results.Recommendations.Single(r => r.ID == "SDR-D1");
             Assert.True(AutoShrink("SalesDB"));
 
-            Optimize(results, shrink, false);
+            // A second request, made while the first one is queued, is refused at once.
+            Optimize(results, shrink, false, () => Assert.Throws<ApplicationException>(() => OptimizationEngineManager.Optimize(Server, results, shrink, false)));
 
             Assert.False(AutoShrink("SalesDB"));
             AnalysisResults saved = AnalysisResults.LoadFile(file);

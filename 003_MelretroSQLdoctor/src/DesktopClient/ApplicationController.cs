@@ -38,6 +38,8 @@ namespace Melretro.SQLdoctor.DesktopClient
         // Engine to handle optimizations
         private object _lockOptimizationEngine = new object();
         private IOptimizationEngine _activeOptimizationEngine;
+        // Set while a requested optimization waits for its pool thread to store its engine.
+        private bool _optimizationQueued;
 
         //Stores active recommendation viewers
         private Dictionary<IRecommendation, Form> _recommendationViewers;
@@ -417,16 +419,17 @@ namespace Melretro.SQLdoctor.DesktopClient
         {
             lock(_lockOptimizationEngine)
             {
-                if (_activeOptimizationEngine != null &&
-                    _activeOptimizationEngine.IsRunning())
+                if (_optimizationQueued || (_activeOptimizationEngine != null &&
+                    _activeOptimizationEngine.IsRunning()))
                 {
                     // Callers on the UI thread must be ready for this exception when a previous
-                    // optimization engine still reports running.
+                    // optimization is still queued or its engine still reports running.
                     throw new ApplicationException("An optimization is currently in progress.  Please wait for it to complete.");
                 }
+                // Marked under the same lock as the check, so a second call made before the pool
+                // thread stores the engine is refused too.
+                _optimizationQueued = true;
             }
-            // The busy check and this queueing are not under one lock, so two calls close together
-            // can both pass the check; the engine field is only set later on the pool thread.
             System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(OptimizeThread),new OptimizeThreadParms(config, l));
         }
 
@@ -442,7 +445,8 @@ namespace Melretro.SQLdoctor.DesktopClient
                 return;
 
             // ConnectionInfo is null when no configuration or no connection info was passed, and
-            // then no optimization starts and the engine field is left as it was.
+            // then no optimization starts, the engine field is left as it was and the queued mark
+            // is cleared.
             if (parms.ConnectionInfo != null)
             {
                 IRecommendationService svc = RecommendationServicesFactory.GetService<IRecommendationService>();
@@ -459,7 +463,15 @@ namespace Melretro.SQLdoctor.DesktopClient
                 {
                     // Same ordering rule as for analysis: callbacks raised from BeginOptimization
                     // block on this lock until the new engine is stored.
+                    _optimizationQueued = false;
                     _activeOptimizationEngine = svc.BeginOptimization(optimizationConfig, parms.Recommendations);
+                }
+            }
+            else
+            {
+                lock (_lockOptimizationEngine)
+                {
+                    _optimizationQueued = false;
                 }
             }
         }

@@ -64,6 +64,8 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
             public IOptimizationEngine Engine;
             public AnalysisResults Results;
             public OptimizationConfiguration Configuration;
+            // Set by Optimize until the worker stores the engine of the request it queued.
+            public Boolean Queued;
 
             #endregion
         }
@@ -125,9 +127,9 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
                     // runs.
                     if (!_map.TryGetValue(optConfig.InstanceName, out mapEntry))
                         _map.Add(optConfig.InstanceName, mapEntry = new MapEntry());
-                    // The running check is repeated under the lock because Optimize only checks
-                    // before queuing, so two requests for one instance can both pass that first
-                    // check.
+                    mapEntry.Queued = false;
+                    // The running check is repeated under the lock; Optimize refuses a second
+                    // request while this one is queued, so it is not expected to fire.
                     if (mapEntry.Engine != null && mapEntry.Engine.IsRunning())
                         throw new ApplicationException("Another operation is currently in progress.  Please wait for it to complete.");
                     mapEntry.Results = parms.Results;
@@ -181,9 +183,13 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
                 {
                 MapEntry mapEntry;
                 // Early check on the caller's thread so a busy instance gives an immediate error.
-                // An instance with no entry yet counts as idle.
-                if (_map.TryGetValue(config.InstanceName, out mapEntry) && mapEntry != null && mapEntry.Engine != null && mapEntry.Engine.IsRunning())
+                // An instance with no entry yet counts as idle; one whose request is still queued
+                // counts as busy, and this request is marked queued under the same lock.
+                if (_map.TryGetValue(config.InstanceName, out mapEntry) && mapEntry != null && (mapEntry.Queued || mapEntry.Engine != null && mapEntry.Engine.IsRunning()))
                     throw new ApplicationException("Another operation is currently in progress.  Please wait for it to complete.");
+                if (mapEntry == null)
+                    _map[config.InstanceName] = mapEntry = new MapEntry();
+                mapEntry.Queued = true;
                 }
 
             // The engine is started off the calling thread so the UI stays responsive.
