@@ -62,6 +62,27 @@ namespace Melretro.SQLdoctor.Tests
             Assert.Equal(0, waits.Single(w => w.WaitType == "CXPACKET").WaitingTasksCount);
             // A wait type that had no waits yet is listed, so that its change shows once it has some.
             Assert.Contains(waits, w => w.WaitType == "THREADPOOL");
+
+            // The view: Refresh while its first load, which takes the baseline, still runs, and another view shown
+            // before the loads end.
+            Gui.Run(() =>
+            {
+                var node = new ServerNode(new Common.Configuration.ServerConfiguration(new SqlConnectionInfo("localhost", "sa", ServerTests.Password)));
+                BaseNode waitsNode = node.Nodes.OfType<LiveViewNode<Melretro.SQLdoctor.StandardClient.Views.WaitStatsView>>().Single();
+                using (var form = new System.Windows.Forms.Form())
+                {
+                    var view = (Melretro.SQLdoctor.StandardClient.Views.WaitStatsView)waitsNode.GetView(true);
+                    form.Controls.Add(view);
+                    form.Show();
+                    view.SetActiveNode(waitsNode);
+                    view.RefreshView();
+                    view.ViewHide();
+                    Assert.True(Gui.WaitFor(() => view.Enabled && Gui.Find<Infragistics.Win.UltraWinGrid.UltraGrid>(view).Rows.Count > 0));
+                    view.ViewShow();
+                    Assert.True(Gui.Find<System.Windows.Forms.ToolStrip>(view).Enabled);
+                    form.Controls.Remove(view);
+                }
+            });
         }
 
         [Fact]

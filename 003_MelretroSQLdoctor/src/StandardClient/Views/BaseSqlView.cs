@@ -298,9 +298,12 @@ namespace Melretro.SQLdoctor.StandardClient.Views
 
                 // A request arrived while the worker was busy, so this result is dropped and the
                 // latest request is started in its place. Loading stays visible and the panel
-                // stays disabled until a run completes with no request waiting.
+                // stays disabled until a run completes with no request waiting. Setup data that is
+                // dropped this way is fetched again by the latest request.
                 if (_pendingCmd != null)
                 {
+                    if (e.Result is InitializerSet)
+                        _pendingCmd.InitializerQueryName = GetEmbeddedInitializerQueryName();
                     workerSql.RunWorkerAsync(_pendingCmd);
                     _pendingCmd = null;
                     return;

@@ -270,9 +270,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             heading.MaximumSize = new System.Drawing.Size(width, height);
 
             // keep reducing the font size until the heading fits the available space
-            while (width < TextRenderer.MeasureText(heading.Text, new System.Drawing.Font(heading.Font.FontFamily,
-                                                                                                   heading.Font.Size,
-                                                                                                   heading.Font.Style)).Width)
+            while (width < TextRenderer.MeasureText(heading.Text, heading.Font).Width)
             {
                 // Each pass drops the font by half a point until the text fits, e.g. a 15.75pt
                 // heading tries 15.25, 14.75 and so on. Empty text measures zero wide, so the loop
@@ -390,9 +388,10 @@ namespace Melretro.SQLdoctor.StandardClient.Views
 			// was brought to the front so it still shows.
 			Enabled = !show;
 
-			// The header spinner and label only change while both the header and its tool strip
-			// are visible.
-			if (HeaderPanel.Visible && HeaderToolStrip.Visible)
+			// The header spinner and label are only shown while both the header and its tool strip
+			// are visible; they are always stopped and the strip enabled again when loading ends,
+			// even in a view hidden meanwhile.
+			if (!show || (HeaderPanel.Visible && HeaderToolStrip.Visible))
 			{
                 HeaderLoadingCircle.Visible = show;
                 HeaderLoadingCircle.LoadingCircleControl.Active = show;
