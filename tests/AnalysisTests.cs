@@ -214,8 +214,8 @@ namespace Melretro.SQLdoctor.Tests
         [Fact]
         public void DateNodesListOnlyTheirAnalyses()
         {
-            var today = new AnalysisResults("DateRanges", DateTime.Now, DateTime.Now, null, null, null);
-            var older = new AnalysisResults("DateRanges", DateTime.Now.AddDays(-40), DateTime.Now.AddDays(-40), null, null, null);
+            var today = new AnalysisResults("DateRanges", DateTime.Now, DateTime.Now.AddMinutes(10), null, null, null);
+            var older = new AnalysisResults("DateRanges", DateTime.Now.AddDays(-40), DateTime.Now.AddDays(-40).AddMinutes(9), null, null, null);
             string[] files = { today.Save(), older.Save() };
             try
             {
@@ -234,6 +234,13 @@ namespace Melretro.SQLdoctor.Tests
                         Assert.Equal(range.IsDayRange ? files[0] : files[1], listed.Single().GetFileName());
                     }
                     Assert.Equal(new[] { "Today", DateTime.Now.AddDays(-40).ToString("MMMM yyyy") }, all.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                    // Sorted by duration, 9:00 comes before 10:00.
+                    var allView = new AnalysisResultsGroupView();
+                    allView.SetActiveNode(all);
+                    UltraGrid grid = Gui.Find<UltraGrid>(allView);
+                    grid.DisplayLayout.Bands[0].Columns["Duration"].SortIndicator = SortIndicator.Ascending;
+                    Assert.Equal(new[] { files[1], files[0] }, grid.Rows.Select(r => ((AnalysisResultsGridEntry)r.ListObject).GetFileName()));
                 });
             }
             finally

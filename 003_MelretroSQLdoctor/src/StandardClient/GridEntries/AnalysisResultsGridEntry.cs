@@ -85,7 +85,7 @@ namespace Melretro.SQLdoctor.StandardClient.GridEntries
         }
     }
 
-    class CustomTimeSpan
+    class CustomTimeSpan : IComparable
     {
         private TimeSpan _ts;
 
