@@ -103,33 +103,35 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 					if ((System.Xml.XmlNodeType.Element == s.NodeType))
 					{
 						// Element names are matched case-sensitively, and each value is kept as
-						// raw inner XML text, so click counts stay strings.
+						// raw inner XML text, so click counts stay strings. ReadInnerXml leaves the
+						// reader on the node after the element, so that node is looked at next
+						// without another Read.
 						switch(s.Name)
 						{
 						case "short_url":
 							{
 								this.short_urlField = s.ReadInnerXml();
-								break;
+								continue;
 							}
 						case "global_hash":
 							{
 								this.global_hashField = s.ReadInnerXml();
-								break;
+								continue;
 							}
 						case "user_clicks":
 							{
 								this.user_clicksField = s.ReadInnerXml();
-								break;
+								continue;
 							}
 						case "user_hash":
 							{
 								this.user_hashField = s.ReadInnerXml();
-								break;
+								continue;
 							}
 						case "global_clicks":
 							{
 								this.global_clicksField = s.ReadInnerXml();
-								break;
+								continue;
 							}
 						}
 					}
@@ -162,7 +164,7 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 		public BitlyClicksResponse GetClicksForShortUrl(System.String shortUrl)
         {
 			// Surrounding whitespace is trimmed from shortUrl, so it must not be null.
-			System.Object result = this.BitlyRequest(string.Format("http://api.bit.ly/v3/clicks?login={0}&apiKey={1}&shortUrl={2}&format=xml", (System.Object)this._login, (System.Object)this._apiKey, (System.Object)shortUrl.Trim()));
+			System.Object result = this.BitlyRequest(string.Format("https://api.bit.ly/v3/clicks?login={0}&apiKey={1}&shortUrl={2}&format=xml", (System.Object)System.Uri.EscapeDataString(this._login), (System.Object)System.Uri.EscapeDataString(this._apiKey), (System.Object)System.Uri.EscapeDataString(shortUrl.Trim())));
 			// Null when the reply held no clicks element.
 			return (result as BitlyClicksResponse);
 		}
@@ -189,7 +191,9 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 			System.String statusCode = string.Empty;
 			System.String statusMessage = string.Empty;
 			System.Object result = null;
-			while (response.Read())
+			// ReadInnerXml leaves the reader on the node after the element, so those cases continue
+			// without another Read.
+			while (!response.EOF)
 			{
 				if ((System.Xml.XmlNodeType.Element == response.NodeType))
 				{
@@ -203,7 +207,7 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 					case "status_txt":
 					{
 						statusMessage = response.ReadInnerXml();
-						break;
+						continue;
 					}
 					case "clicks":
 						{
@@ -212,6 +216,7 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 						}
 					}
 				}
+				response.Read();
 			}
 			// Any status other than exactly "200", including a reply with no status_code element
 			// at all, throws even if click data was parsed.
