@@ -190,7 +190,9 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
                 // When nothing is included every root must be Unchecked or Indeterminate and every
                 // set empty. An Indeterminate root with an empty set counts as nothing too,
                 // because no name can match it.
-                return ! this.IncludesEverything && applicationFilter.Count == 0 &&
+                return ApplicationsRoot != CheckState.Checked && UsersRoot != CheckState.Checked &&
+                    HostsRoot != CheckState.Checked && DatabasesRoot != CheckState.Checked &&
+                    applicationFilter.Count == 0 &&
                     databaseFilter.Count == 0 && userFilter.Count == 0 &&
                     hostFilter.Count == 0;
             }
@@ -484,10 +486,10 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
         /// if the given database matches the filter.</returns>
         public bool MatchesDatabase(string db)
         {
-            // Unlike the name matchers, a null db is passed straight to ContainsKey when the root
-            // is Indeterminate, and the dictionary throws on a null key.
+            // Under an Indeterminate root a null db matches nothing, since no listed database
+            // has a null name.
             return (this.DatabasesRoot != CheckState.Indeterminate ||
-                databaseFilter.ContainsKey(db));
+                (db != null && databaseFilter.ContainsKey(db)));
         }
 
         /// <summary>
