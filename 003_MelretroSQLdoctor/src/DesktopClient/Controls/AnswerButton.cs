@@ -49,7 +49,7 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
 		protected override void OnMouseEnter(EventArgs e)
 		{
 			// OnMouseEnter sets MouseOver even while a button is held; the move handler sets it
-			// too, so a move during a press ends the pressed look.
+			// only from Normal, so a move during a press keeps the pressed look.
 			_buttonState = ButtonState.MouseOver;
 			Invalidate(false);
 			base.OnMouseEnter (e);
@@ -85,7 +85,7 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
 		/// <param name="e">Arguments detailing the event.</param>
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
-			if (_buttonState != ButtonState.MouseOver)
+			if (_buttonState == ButtonState.Normal)
 			{
 				_buttonState = ButtonState.MouseOver;
 				Invalidate(false);
@@ -249,10 +249,12 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
 				bounds.Width = bounds.Width - 1;
 				bounds.Height = bounds.Height - 1;
 
-				StringFormat strFormat = new StringFormat();
+				using (StringFormat strFormat = new StringFormat())
+				{
 				strFormat.Trimming = StringTrimming.EllipsisWord;
 
 				graphics.DrawString(_answerText, Font, textBrush, bounds, strFormat);
+				}
 			}
 		}
 

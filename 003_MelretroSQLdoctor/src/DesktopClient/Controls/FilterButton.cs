@@ -232,19 +232,20 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
             {
                 Rectangle bounds = ClientRectangle;
 
-                StringFormat strFormat = new StringFormat();
+                // The text is drawn in a font built from the control's Font for this paint only;
+                // only the style changes. Hover underlines the text only while the button is
+                // unchecked, and both states are bold.
+                using (StringFormat strFormat = new StringFormat())
+                using (Font font = ((_buttonState == ButtonState.MouseOver) && (_isChecked == false)) ? new Font(Font, FontStyle.Bold | FontStyle.Underline) : new Font(Font, FontStyle.Bold))
+                {
                 strFormat.Alignment = StringAlignment.Center;
                 strFormat.LineAlignment = StringAlignment.Center;
                 strFormat.Trimming = StringTrimming.EllipsisWord;
 
-                // This replaces the control's Font property on every paint; the new font is built
-                // from the current one and only the style changes. Hover underlines the text only
-                // while the button is unchecked, and both states are bold.
-                Font = ((_buttonState == ButtonState.MouseOver) && (_isChecked == false)) ? new Font(Font, FontStyle.Bold | FontStyle.Underline) : new Font(Font, FontStyle.Bold);
-
                 // The text is centred on both axes over the full client rectangle and trimmed at a
                 // word with an ellipsis when it does not fit.
-                graphics.DrawString(_filterText, Font, textBrush, bounds, strFormat);
+                graphics.DrawString(_filterText, font, textBrush, bounds, strFormat);
+                }
             }
         }
 

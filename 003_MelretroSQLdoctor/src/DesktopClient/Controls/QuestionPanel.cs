@@ -185,14 +185,20 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
                 // Each corner arc uses a square of side 2 × radius, and the angles pick the
                 // quarter of it. Here 270 with a sweep of 90 is the top-right corner. With the
                 // default radius of 5 that square is 10 by 10.
+                // A radius of 0 adds no arcs, since GDI+ refuses an arc of zero size; the lines
+                // then meet in square corners.
+                if (_bubbleCornerRadius > 0)
                 path.AddArc(rc.Width - (_bubbleCornerRadius * 2), _pointerHeight, _bubbleCornerRadius * 2,
                                    _bubbleCornerRadius * 2, 270, 90);
                 path.AddLine(rc.Width, _bubbleCornerRadius + _pointerHeight, rc.Width, rc.Height - (_bubbleCornerRadius * 2));
+                if (_bubbleCornerRadius > 0)
                 path.AddArc(rc.Width - (_bubbleCornerRadius * 2), rc.Height - (_bubbleCornerRadius * 2), _bubbleCornerRadius * 2,
                                    _bubbleCornerRadius * 2, 0, 90);
                 path.AddLine(rc.Width - (_bubbleCornerRadius * 2), rc.Height, _bubbleCornerRadius, rc.Height);
+                if (_bubbleCornerRadius > 0)
                 path.AddArc(0, rc.Height - (_bubbleCornerRadius * 2), (_bubbleCornerRadius * 2), (_bubbleCornerRadius * 2), 90, 90);
                 path.AddLine(0, rc.Height - (_bubbleCornerRadius * 2), 0, _bubbleCornerRadius + _pointerHeight);
+                if (_bubbleCornerRadius > 0)
                 path.AddArc(0, _pointerHeight, (_bubbleCornerRadius * 2), (_bubbleCornerRadius * 2), 180, 90);
                 // Closing the figure joins the last arc back to the starting point (radius,
                 // PointerHeight).
@@ -206,7 +212,7 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
                 // The fill is drawn first so the border stroke lies on top of its edge.
                 if (_showBubbleBorder)
                 {
-                    using (Pen p = new Pen(_bubbleBorderColor))
+                    using (Pen p = new Pen(_bubbleBorderColor, _bubbleBorderWidth))
                     {
                         e.Graphics.DrawPath(p, path);
                     }
