@@ -425,11 +425,15 @@ namespace Melretro.SQLdoctor.DesktopClient
                             // Read is a blocking call and waits for client to write to the pipe.
                             int bytesRead = stream.Read(readBuffer, 0, readBuffer.Length);
                             Log.DebugFormat("Received {0} byte mail message", bytesRead);
-                            if (bytesRead <= 0 || _externalEventSignaled == null)
+                            if (bytesRead <= 0)
                             {
                                 Log.Error("Read negative length from mailslot");
                                 break;
                             }
+                            // A notification that arrives before anyone subscribes is dropped,
+                            // and reading goes on.
+                            if (_externalEventSignaled == null)
+                                continue;
 
                             // process the message
                             try

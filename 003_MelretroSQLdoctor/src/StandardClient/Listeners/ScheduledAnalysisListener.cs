@@ -108,6 +108,10 @@ namespace Melretro.SQLdoctor.StandardClient.Listeners
                         {
                             int nBytesRead = fs.Read(buf, 0, buf.Length);
                             Log.DebugFormat("Received {0} byte mail message", nBytesRead);
+                            // A message that arrives while nobody listens is dropped, and reading
+                            // goes on.
+                            if (nBytesRead > 0 && ScheduledAnalysisComplete == null)
+                                continue;
                             if (nBytesRead > 0 && ScheduledAnalysisComplete != null)
                             {
                                 try
