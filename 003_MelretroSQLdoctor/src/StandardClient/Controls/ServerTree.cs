@@ -380,8 +380,12 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
                                		treeServers.Visible = true;
                                	};
 
-            // Invoke runs the update on the control's thread and waits until it finishes.
-            this.Invoke(mi);
+            // The update runs on the control's thread; Invoke waits until it finishes. A control
+            // disposed meanwhile has no handle, so the update runs here and returns at once.
+            if (InvokeRequired)
+                this.Invoke(mi);
+            else
+                mi();
         }
 
         /// <summary>
@@ -463,9 +467,9 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
         /// </summary>
         private void treeServers_BeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
-            // The selection is cancelled when a listener returns false. With no listener, every
-            // selection is allowed.
-            e.Cancel = !NotifyTreeNodeSelected(e.Node as BaseNode);
+            // The selection is cancelled when a listener returns false. With no listener, or while
+            // the servers load, every selection is allowed.
+            e.Cancel = !NodeSelected(e.Node as BaseNode);
         }
 
         #endregion

@@ -176,9 +176,9 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                 return;
             }
 
-            // A null result leaves the list without local instances; the refresh in DropDown
-            // checks for that.
-            _localServers = e.Result as List<string>;
+            // A failed search or a null result leaves the list without local instances; the
+            // refresh in DropDown checks for that. Result rethrows a failed search's error.
+            _localServers = e.Error == null ? e.Result as List<string> : null;
             _refreshServers = true;
 
             if (comboServerName.DroppedDown)
@@ -410,6 +410,9 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                     {
                         comboServerName.SelectedIndex = 0;
                     }
+                    // The list is rebuilt once after the search; later openings keep the entries
+                    // browsed for and the one chosen.
+                    _refreshServers = false;
                 }
 
                 if (!comboServerName.Items.Contains(_browse))

@@ -196,9 +196,8 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
         {
             // This function returns on OK or Cancel, so we return OK if true.
             _hWndParent = parent;
-            // A null parent throws here when Handle is read. The IntPtr overload accepts
-            // IntPtr.Zero instead.
-            bool ok = ShowDialog(parent.Handle);
+            // A null parent shows an unowned prompt, as IntPtr.Zero does for the IntPtr overload.
+            bool ok = ShowDialog(parent == null ? IntPtr.Zero : parent.Handle);
             return (ok ? DialogResult.OK : DialogResult.Cancel);
         }
         #endregion

@@ -82,8 +82,11 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
         {
             string str = string.Empty;
             
-            foreach (KeyValuePair<string, MapEntry> entry in ActiveEngines)
-                str = entry.Key.ToString();
+            lock (_lock)
+            {
+                foreach (KeyValuePair<string, MapEntry> entry in ActiveEngines)
+                    str = entry.Key.ToString();
+            }
             
             return str;
         }

@@ -141,6 +141,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerExplorer
         {
             _resultsGrid.DataSource = null;
             _loadNeeded = true;
+            _setSortColumn = true;
         }
 
         /// <summary>This function is called to kick-off a new load.</summary>
@@ -301,8 +302,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerExplorer
             else
             {
                 MergeResults(r.Data);
-                // The default sort is applied only on the first successful load. Later refreshes
-                // keep whatever sort the user picked.
+                // The default sort is applied only on the first successful load of a category.
+                // Later refreshes keep whatever sort the user picked.
                 if (_setSortColumn)
                 {
                     _setSortColumn = false;

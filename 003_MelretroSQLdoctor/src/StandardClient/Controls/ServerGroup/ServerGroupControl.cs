@@ -84,8 +84,11 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerGroup
         private void ClearAndRefresh()
         {
             // Both the panel and the dictionary must be emptied; if only the panel were cleared,
-            // AddServer would find the old entries and reuse thumbnails no longer shown.
+            // AddServer would find the old entries and reuse thumbnails no longer shown. The
+            // removed thumbnails are disposed.
             flowlayout.Controls.Clear();
+            foreach (ServerThumbnail thumbnail in _thumbnails.Values)
+                thumbnail.Dispose();
             _thumbnails.Clear();
             RefreshThumbnails();
         }

@@ -13,8 +13,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerGroup {
 
         private void ServerChanged() {
             analysisSummary.ServerConfiguration = _sc;
-            Title = _sc.InstanceName;
-            lblInstance.Text = _sc.InstanceName;
+            Title = _sc != null ? _sc.InstanceName : string.Empty;
+            lblInstance.Text = Title;
            
             if (_sc != null && _sc.IsCloudServer)
                 picServerOverview.Image = global::Melretro.SQLdoctor.StandardClient.Properties.Resources.DBaaSserver_32; 

@@ -123,7 +123,10 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
                 {
                     var ars = GetAnalysisResults();
                     // Copies the fields of _ar, which the GetAnalysisResults call just above has
-                    // loaded, under the name the user typed.
+                    // loaded, under the name the user typed; results that could not be loaded
+                    // leave nothing to save.
+                    if (ars == null)
+                        return;
                     ars = new Common.Recommendations.AnalysisResults(dlg.TextInput,
                                                      _ar.StartTime,
                                                      _ar.CompleteTime,

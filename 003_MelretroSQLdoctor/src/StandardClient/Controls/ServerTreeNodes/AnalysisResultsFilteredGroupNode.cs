@@ -122,13 +122,13 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         }
 
         /// <summary>
-        /// Assumes o is the Pair from DoBackgroundWork; the placeholder is replaced and the flag
+        /// o is the Pair from DoBackgroundWork, or null; the placeholder is replaced and the flag
         /// cleared before children are added.
         /// </summary>
         public override void DoForegroundWork(object o)
         {
-            var data = ((Pair<Dictionary<string, int>, Dictionary<string, float>>)o).First;
-            var priorityMap = ((Pair<Dictionary<string, int>, Dictionary<string, float>>)o).Second;
+            var data = o == null ? null : ((Pair<Dictionary<string, int>, Dictionary<string, float>>)o).First;
+            var priorityMap = o == null ? null : ((Pair<Dictionary<string, int>, Dictionary<string, float>>)o).Second;
 
             Text = ApplicationHelper.GetEnumDescription(_filter);
             Nodes.Clear();
