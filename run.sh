@@ -67,7 +67,7 @@ case "$1" in
         shift
         build
         display
-        exec mono 001_MelretroSQLdoctorUpdate/bin/Debug/SQLdoctorUpdate.exe "$@" ;;
+        exec mono SQLdoctorUpdate/bin/Debug/SQLdoctorUpdate.exe "$@" ;;
     sqldoctor)
         build
         display

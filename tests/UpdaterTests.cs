@@ -30,7 +30,7 @@ namespace Melretro.SQLdoctor.Tests
         private int RunUpdater(params string[] args)
         {
             string root = Paths.Root;
-            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(root, "001_MelretroSQLdoctorUpdate", "bin", "Debug", "SQLdoctorUpdate.exe") + "\" " + string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")));
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(root, "SQLdoctorUpdate", "bin", "Debug", "SQLdoctorUpdate.exe") + "\" " + string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")));
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["PATH"] = Path.Combine(root, "stubs", "msiexec") + ":" + Environment.GetEnvironmentVariable("PATH");
             psi.EnvironmentVariables["MSI_COMPONENT_REGISTRY"] = Path.Combine(folder, "components");

@@ -68,9 +68,9 @@ namespace Melretro.SQLdoctor.Update
                 // Wait for it to finish
                 msiProcess.WaitForExit();
             }
-            catch (Exception saEx)
+            catch (Exception ex)
             {
-                string sMessage = "Failed to start the install process: " + saEx.Message;
+                string sMessage = "Failed to start the install process: " + ex.Message;
 
                 // Exception messages may or may not end in a period; this keeps exactly one before
                 // the appended sentence.
@@ -91,15 +91,15 @@ namespace Melretro.SQLdoctor.Update
             if (string.IsNullOrEmpty(path))
                 path = Path.Combine(sqlDoctorDir, "SQLdoctor.exe");
 
-            ProcessStartInfo psi2 = new ProcessStartInfo(path, string.Empty);
+            ProcessStartInfo restartInfo = new ProcessStartInfo(path, string.Empty);
             // Shell execute lets the tool start without being a child that shares this helper's
             // elevated token or console.
-            psi2.UseShellExecute = true;
-            psi2.Verb = "open";
+            restartInfo.UseShellExecute = true;
+            restartInfo.Verb = "open";
 
             try
             {
-                Process.Start(psi2);
+                Process.Start(restartInfo);
             }
             catch (Exception ex)
             {
@@ -157,7 +157,7 @@ namespace Melretro.SQLdoctor.Update
                 case INSTALLSTATE.SOURCE:
                 case INSTALLSTATE.DEFAULT:
                 case INSTALLSTATE.LOCAL:
-                    // see if we found a path from the isntaller registry...
+                    // see if we found a path from the installer registry...
                     if (pcchBuf > 15 && pcchBuf < 4096)
                         return lpPathBuf.ToString();
 
