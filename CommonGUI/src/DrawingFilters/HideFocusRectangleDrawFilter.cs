@@ -40,7 +40,7 @@ namespace Melretro.SQLdoctor.CommonGUI.DrawingFilters
         {
             // Returning true for this phase tells the grid the drawing is done, so the focus
             // rectangle is never painted.
-            if ((drawPhase == DrawPhase.BeforeDrawFocus))
+            if (drawPhase == DrawPhase.BeforeDrawFocus)
                 return true; // Skip drawing focus rectangle.
             // Without an earlier filter, false leaves default drawing for every other phase.
             return _previousFilter != null && _previousFilter.DrawElement(drawPhase, ref drawParams);
