@@ -73,7 +73,7 @@ case "$1" in
         display
         start_sqlserver
         status=0
-        mono 003_MelretroSQLdoctor/bin/Debug/SQLdoctor.exe || status=$?
+        mono SQLdoctor/bin/Debug/SQLdoctor.exe || status=$?
         [ -z "$STARTED_SQLSERVER" ] || kill "$STARTED_SQLSERVER"
         [ -z "$STARTED_XVFB" ] || kill "$STARTED_XVFB"
         exit $status ;;
