@@ -72,7 +72,7 @@ namespace Melretro.SQLdoctor.DesktopClient
                 try
                 {
                     // create the mailslot to receive event notifications from the analysis service
-                    IntPtr handle = CreateMailslot(Common.Constants.ScheduledAnalaysisMailSlotName, 0, -1,
+                    IntPtr handle = CreateMailslot(Common.Constants.ScheduledAnalysisMailSlotName, 0, -1,
                     IntPtr.Zero);
                     _analysisServiceMailSlotHandle = new SafeFileHandle(handle, true);
 
@@ -350,12 +350,12 @@ namespace Melretro.SQLdoctor.DesktopClient
                 {
                     if (Thread.CurrentThread.IsBackground)
                     {
-                        var del = new OptimizationStatusHandler(FireOptimizatinoStatusChanged);
+                        var del = new OptimizationStatusHandler(FireOptimizationStatusChanged);
                         ApplicationController.Default.MainForm.BeginInvoke(del, requestId, status, data);
                     }
                     else
                     {
-                        FireOptimizatinoStatusChanged(requestId, status, data);
+                        FireOptimizationStatusChanged(requestId, status, data);
                     }
                 }
             }
@@ -364,7 +364,7 @@ namespace Melretro.SQLdoctor.DesktopClient
         /// <summary>
         /// Fires the ActiveOptimizationStatusChanged event.
         /// </summary>
-        internal void FireOptimizatinoStatusChanged(Guid requestId,
+        internal void FireOptimizationStatusChanged(Guid requestId,
             OptimizationStatus status, object data)
         {
             lock (_lockActiveOptimizationConfig)

@@ -38,7 +38,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
             this.mnuRemoveServer = new System.Windows.Forms.ToolStripMenuItem();
             this.imageList = new System.Windows.Forms.ImageList(this.components);
             this.worker = new System.ComponentModel.BackgroundWorker();
-            this.workerBackgrounNodes = new System.ComponentModel.BackgroundWorker();
+            this.workerBackgroundNodes = new System.ComponentModel.BackgroundWorker();
             this.addServerBanner = new Melretro.SQLdoctor.StandardClient.Controls.AddServerBanner();
             this.timerMinutes = new System.Windows.Forms.Timer(this.components);
             this.menuTreeNodes.SuspendLayout();
@@ -107,10 +107,10 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
             this.worker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.worker_DoWork);
             this.worker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.worker_RunWorkerCompleted);
             // 
-            // workerBackgrounNodes
+            // workerBackgroundNodes
             // 
-            this.workerBackgrounNodes.DoWork += new System.ComponentModel.DoWorkEventHandler(this.workerBackgrounNodes_DoWork);
-            this.workerBackgrounNodes.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.workerBackgrounNodes_RunWorkerCompleted);
+            this.workerBackgroundNodes.DoWork += new System.ComponentModel.DoWorkEventHandler(this.workerBackgroundNodes_DoWork);
+            this.workerBackgroundNodes.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.workerBackgroundNodes_RunWorkerCompleted);
             // 
             // addServerBanner
             // 
@@ -148,7 +148,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
         private System.Windows.Forms.TreeView treeServers;
         private ImageList imageList;
         private BackgroundWorker worker;
-        private BackgroundWorker workerBackgrounNodes;
+        private BackgroundWorker workerBackgroundNodes;
         private AddServerBanner addServerBanner;
         private ContextMenuStrip menuTreeNodes;
         private ToolStripMenuItem mnuRemoveServer;

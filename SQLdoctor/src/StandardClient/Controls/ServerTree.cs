@@ -44,7 +44,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
         /// <summary>
         /// Lock object for the queue of server nodes.
         /// </summary>
-        private object _lockBackgrounNodes = new object();
+        private object _lockBackgroundNodes = new object();
 
         /// <summary>
         /// Defalut constructor
@@ -486,7 +486,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
             if (sn == null)
                 return;
 
-            if (!sn.IsBackgrounWorkNeeded)
+            if (!sn.IsBackgroundWorkNeeded)
                 return;
 
             // The expand is cancelled so the children can be built off the UI thread. The node's
@@ -498,21 +498,21 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
 
             // The worker thread dequeues from this queue, so every enqueue must hold the same
             // lock.
-            lock (_lockBackgrounNodes)
+            lock (_lockBackgroundNodes)
             {
                 _backgroundNodes.Enqueue(sn);
             }
 
             // Only one run happens at a time. If the worker is busy, the running loop picks this
             // node up through PopNode, or the completed handler starts a new run.
-            if (null != workerBackgrounNodes && !workerBackgrounNodes.IsBusy)
-                workerBackgrounNodes.RunWorkerAsync();
+            if (null != workerBackgroundNodes && !workerBackgroundNodes.IsBusy)
+                workerBackgroundNodes.RunWorkerAsync();
         }
 
         /// <summary>
         /// Invoked in the background thread to perform background work fo the nodes.
         /// </summary>
-        private void workerBackgrounNodes_DoWork(object sender, DoWorkEventArgs e)
+        private void workerBackgroundNodes_DoWork(object sender, DoWorkEventArgs e)
         {
             BaseNode sn;
             BackgroundNodeResultList bnrl = new BackgroundNodeResultList();
@@ -534,7 +534,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
                 {
                     // A node whose work throws is logged and left out of the results, so
                     // DoForegroundWork is never called for it.
-                    ExceptionLogger.Log(_log, "workerBackgrounNodes_DoWork() Exception: ", exp);
+                    ExceptionLogger.Log(_log, "workerBackgroundNodes_DoWork() Exception: ", exp);
                 }
             }
         }
@@ -544,7 +544,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
         /// </summary>
         private BaseNode PopNode()
         {
-            lock (_lockBackgrounNodes)
+            lock (_lockBackgroundNodes)
             {
                 if (0 < _backgroundNodes.Count)
                     return _backgroundNodes.Dequeue();
@@ -556,7 +556,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
         /// Invoked when the background work of the queued nodes is done. The work was queued when
         /// the node was expanded.
         /// </summary>
-        private void workerBackgrounNodes_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void workerBackgroundNodes_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Results that arrive after the control is disposed are dropped.
             if (this.IsDisposed)
@@ -577,8 +577,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
             // A node can be queued after the worker's loop has emptied the queue but before this
             // handler runs. In that case BeforeExpand saw the worker busy and did not start it, so
             // it is restarted here.
-            if (0 < _backgroundNodes.Count && !workerBackgrounNodes.IsBusy)
-                workerBackgrounNodes.RunWorkerAsync();
+            if (0 < _backgroundNodes.Count && !workerBackgroundNodes.IsBusy)
+                workerBackgroundNodes.RunWorkerAsync();
         }
 
         internal void AddAnalysisResult(String instance, String file, AnalysisResultsHeader header)

@@ -54,7 +54,7 @@ namespace Melretro.SQLdoctor.StandardClient.Listeners
 
                     try
                     {
-                        IntPtr hMailSlotRaw = (IntPtr)CreateMailslot( Constants.ScheduledAnalaysisMailSlotName, 0, MAILSLOT_WAIT_FOREVER, IntPtr.Zero );
+                        IntPtr hMailSlotRaw = CreateMailslot( Constants.ScheduledAnalysisMailSlotName, 0, MAILSLOT_WAIT_FOREVER, IntPtr.Zero );
                         _handle = new SafeFileHandle( hMailSlotRaw, true );
                         if( _handle.IsInvalid )
                             throw new System.ComponentModel.Win32Exception( Marshal.GetLastWin32Error() );

@@ -24,7 +24,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             _filter = filter;
 
             HasAnalysisResults = true;
-            IsBackgrounWorkNeeded = true;
+            IsBackgroundWorkNeeded = true;
 
             Text = ApplicationHelper.GetEnumDescription(_filter);
             SetNodeImage(this, "FolderClosed");
@@ -132,7 +132,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
             Text = ApplicationHelper.GetEnumDescription(_filter);
             Nodes.Clear();
-            IsBackgrounWorkNeeded = false;
+            IsBackgroundWorkNeeded = false;
             if (data == null) return;
 
             foreach (var x in data)

@@ -19,7 +19,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         {
             Key = key;
             Count = count;
-            IsBackgrounWorkNeeded = false;
+            IsBackgroundWorkNeeded = false;
 
             Text = string.Format("{0} ({1})", key, count);
             SetNodeImage(this, "Filter");

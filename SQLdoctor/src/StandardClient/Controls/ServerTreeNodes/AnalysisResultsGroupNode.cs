@@ -22,7 +22,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         public AnalysisResultsGroupNode()
         {
-            IsBackgrounWorkNeeded = true;
+            IsBackgroundWorkNeeded = true;
             HasAnalysisResults = true;
 
             Text = "All Analyses";
@@ -36,9 +36,9 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         /// </summary>
         internal override void DayChanged()
         {
-            if (!IsBackgrounWorkNeeded)
+            if (!IsBackgroundWorkNeeded)
             {
-                IsBackgrounWorkNeeded = true;
+                IsBackgroundWorkNeeded = true;
                 Collapse();
                 Nodes.Clear();
                 Nodes.Add("");
@@ -102,7 +102,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             _rangeNodes = new List<AnalysisResultsGroupRangeNode>();
             Text = "All Analyses";
             Nodes.Clear();
-            IsBackgrounWorkNeeded = false;
+            IsBackgroundWorkNeeded = false;
 
             if (null == fars) return;
 
@@ -160,7 +160,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
                 v.AddAnalysisResult(instance, file, header);
 
             // Acts as a plain if: returns when the children are still the placeholder.
-            while (IsBackgrounWorkNeeded)
+            while (IsBackgroundWorkNeeded)
                 return;
 
             foreach (var rn in _rangeNodes)

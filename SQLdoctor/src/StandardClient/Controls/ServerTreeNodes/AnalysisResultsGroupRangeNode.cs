@@ -38,7 +38,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         {
             this.HasAnalysisResults = true;
             this.SetDateRange(dateTime);
-            this.IsBackgrounWorkNeeded = false;
+            this.IsBackgroundWorkNeeded = false;
             this.Text = this.GetLabelText();
 
             BaseNode.SetNodeImage(this, "FolderClosed");

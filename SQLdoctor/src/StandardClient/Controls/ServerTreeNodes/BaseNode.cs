@@ -37,7 +37,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         /// True while child nodes are still a placeholder and DoBackgroundWork/DoForegroundWork
         /// must run before the children are real.
         /// </summary>
-        public bool IsBackgrounWorkNeeded { get; protected set; }
+        public bool IsBackgroundWorkNeeded { get; protected set; }
 
         private AnalysisResultsRequest ContinueAnalysisResults { get; set; }
         public object ContinueInstanceView { get; private set; }
@@ -236,7 +236,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             // see if we have analysis results
             if (!HasAnalysisResults) return;
 
-            if (IsBackgrounWorkNeeded)
+            if (IsBackgroundWorkNeeded)
             {
                 SetContinueAnalysisResults(instance, file, header, filter, filterValue);
                 if (!IsExpanded) Expand();
@@ -363,7 +363,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             if (!IsChildInstanceView(v, instance, data))
                 return;
 
-            if (IsBackgrounWorkNeeded)
+            if (IsBackgroundWorkNeeded)
             {
                 SetContinueInstanceView(v, instance, data);
                 if (!IsExpanded) Expand();

@@ -20,7 +20,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             _text = text;
             _query = query;
             _childImage = childImage;
-            IsBackgrounWorkNeeded = true;
+            IsBackgroundWorkNeeded = true;
             Text = text;
             SetNodeImage(this, "FolderClosed");
             Nodes.Add("");
@@ -48,7 +48,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         {
             Text = _text;
             Nodes.Clear();
-            IsBackgrounWorkNeeded = false;
+            IsBackgroundWorkNeeded = false;
             foreach (string name in (List<string>)o)
             {
                 var node = new BaseNode { Text = name };

@@ -25,7 +25,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         public DatabasesGroupNode() : base()
         {
-            this.IsBackgrounWorkNeeded = true;
+            this.IsBackgroundWorkNeeded = true;
             this.Text = "Databases";
 
 			SetNodeImage(this, "FolderClosed");
@@ -97,7 +97,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
 			this.Nodes.Clear();
 
-			this.IsBackgrounWorkNeeded = false;
+			this.IsBackgroundWorkNeeded = false;
 
 			// A missing or wrong-typed result leaves the node with no children.
 			if ( databases == null )
