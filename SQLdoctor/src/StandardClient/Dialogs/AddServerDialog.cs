@@ -534,7 +534,7 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
 
         private void ShowHelp()
         {
-            HelpTopics.ShowHelpTopic("t4DWAg");
+            HelpTopics.ShowHelpTopic(HelpTopics.AddServer);
         }
 
         private void lblAdvancedConnection_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -1057,9 +1057,9 @@ namespace Melretro.SQLdoctor.StandardClient.Views
             // The help topic depends on whether the grid is visible or only one recommendation is
             // shown.
             if (!this.splitView.Panel1Collapsed)
-                return "xYDWAg";
+                return HelpTopics.RecommendationsList;
 
-            return "0YDWAg";
+            return HelpTopics.RecommendationDetails;
         }
 
         #endregion

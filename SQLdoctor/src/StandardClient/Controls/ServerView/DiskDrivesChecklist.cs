@@ -45,7 +45,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
                 if(server.CheckListThreshold != null)
                 {
                     if(defaultThresholds != null)
-                        this.DiskSpaceThreshold = this._server.CheckListThreshold.DiskSpaceThreshold == -1 ? this.defaultThresholds.DiskSpaceThreshold : 
+                        this.DiskSpaceThreshold = this._server.CheckListThreshold.DiskSpaceThreshold == InvalidThreshold ? this.defaultThresholds.DiskSpaceThreshold : 
                             this._server.CheckListThreshold.DiskSpaceThreshold;
                     else
                         this.DiskSpaceThreshold = this._server.CheckListThreshold.DiskSpaceThreshold;
@@ -68,7 +68,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerView
                 // This repeats the rule in the server setter. Once both objects are set, the
                 // threshold comes out the same whichever is assigned first.
                 if(server != null && server.CheckListThreshold != null)
-                    this.DiskSpaceThreshold = this._server.CheckListThreshold.DiskSpaceThreshold == -1 ? this.defaultThresholds.DiskSpaceThreshold : 
+                    this.DiskSpaceThreshold = this._server.CheckListThreshold.DiskSpaceThreshold == InvalidThreshold ? this.defaultThresholds.DiskSpaceThreshold : 
                         this._server.CheckListThreshold.DiskSpaceThreshold;
                 else
                     this.DiskSpaceThreshold = _defaultThresholds.DiskSpaceThreshold;                    
