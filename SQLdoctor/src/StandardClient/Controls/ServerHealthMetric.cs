@@ -315,7 +315,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls
 
             if (baselineViolation)
             {
-                lblMetricValue.ForeColor = Color.Red; ;
+                lblMetricValue.ForeColor = Color.Red;
             }
             else
             {

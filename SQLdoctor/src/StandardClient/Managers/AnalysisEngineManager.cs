@@ -75,20 +75,20 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
 
         /// <summary>
         /// Return the name of the instance currently being analyzed, or an empty string
-        /// if no anlysis is in progress.
+        /// if no analysis is in progress.
         /// </summary>
         /// <returns>instance or empty string</returns>
         public static string CheckAnalysisInstance()
         {
-            string str = string.Empty;
+            string instance = string.Empty;
             
             lock (_lock)
             {
                 foreach (KeyValuePair<string, MapEntry> entry in ActiveEngines)
-                    str = entry.Key.ToString();
+                    instance = entry.Key.ToString();
             }
             
-            return str;
+            return instance;
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
         {
             using (LOG.InfoCall("AnalysisEngineManager.RemoveInactiveEngine"))
             {
-                LOG.Info(string.Format("Removing innstance {0}", key));
+                LOG.Info(string.Format("Removing instance {0}", key));
 
                 lock (_lock)
                 {
@@ -212,7 +212,7 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
                     }
             }
 
-            switch ((AnalysisStatus)status)
+            switch (status)
             {
                 case AnalysisStatus.Completed:
                 case AnalysisStatus.Cancelled:

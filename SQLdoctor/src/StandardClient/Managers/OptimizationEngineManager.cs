@@ -94,7 +94,7 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
                 if (recommendations != null)
                     {Recommendations.AddRange(recommendations);}
                 if (config != null)
-                    {ConnectionInfo = config.ConnectionInfo != null ? (SqlConnectionInfo) config.ConnectionInfo.Clone() : null;}
+                    {ConnectionInfo = config.ConnectionInfo != null ? config.ConnectionInfo.Clone() : null;}
 
                 UndoFlag = undoFlag;
                 }
@@ -155,14 +155,14 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
         ///   Start an optimization.
         /// </summary>
         /// <param name="config">Configuration info of the target instance.</param>
-        /// <param name="ar">Analysis results associted with recommendations.</param>
-        /// <param name="r">Recommendation to start.</param>
+        /// <param name="ar">Analysis results associated with recommendations.</param>
+        /// <param name="recommendation">Recommendation to start.</param>
         /// <param name="undoFlag">Undo flag passed to the optimization configuration.</param>
-        internal static void Optimize(ServerConfiguration config, AnalysisResults ar, IRecommendation r, Boolean undoFlag)
+        internal static void Optimize(ServerConfiguration config, AnalysisResults ar, IRecommendation recommendation, Boolean undoFlag)
             {
             // Wraps the single recommendation in a one-item list.
             List<IRecommendation> list = new List<IRecommendation>(1);
-            list.Add(r);
+            list.Add(recommendation);
             Optimize(config, ar, list, undoFlag);
             }
 
@@ -170,10 +170,10 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
         ///   Start an optimization.
         /// </summary>
         /// <param name="config">Configuration info of the target instance.</param>
-        /// <param name="ar">Analysis results associted with recommendations.</param>
-        /// <param name="l">List of recommendations to start.</param>
+        /// <param name="ar">Analysis results associated with recommendations.</param>
+        /// <param name="recommendations">List of recommendations to start.</param>
         /// <param name="undoFlag">Undo flag passed to the optimization configuration.</param>
-        internal static void Optimize(ServerConfiguration config, AnalysisResults ar, IList<IRecommendation> l, Boolean undoFlag)
+        internal static void Optimize(ServerConfiguration config, AnalysisResults ar, IList<IRecommendation> recommendations, Boolean undoFlag)
             {
             // Checked here so the error reaches the caller rather than the worker thread.
             if (config == null)
@@ -193,7 +193,7 @@ namespace Melretro.SQLdoctor.StandardClient.Managers
                 }
 
             // The engine is started off the calling thread so the UI stays responsive.
-            ThreadPool.QueueUserWorkItem(new WaitCallback(OptimizeThread), new OptimizeThreadParms(config, ar, l, undoFlag));
+            ThreadPool.QueueUserWorkItem(new WaitCallback(OptimizeThread), new OptimizeThreadParms(config, ar, recommendations, undoFlag));
             }
 
         /// <summary>

@@ -277,9 +277,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
                 {
                     // Disposes the partly filled DataSet before rethrowing, so a failed fill
                     // leaves nothing behind for the caller to clean up.
-                    using (ds)
-                    {
-                    }
+                    ds.Dispose();
                     throw;
                 }
             }
@@ -347,7 +345,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
                                 // Both DataSets are disposed once their handlers return, so
                                 // derived panels must copy out any data they want to keep rather
                                 // than holding on to the DataSet.
-                                if (resultSet.InitData != null) ((IDisposable)resultSet.InitData).Dispose();
+                                if (resultSet.InitData != null) resultSet.InitData.Dispose();
                             }
                         }
                         ds = resultSet.Data;
@@ -366,7 +364,7 @@ namespace Melretro.SQLdoctor.StandardClient.Views
                     }
                     finally
                     {
-                        if (ds != null) ((IDisposable)ds).Dispose();
+                        if (ds != null) ds.Dispose();
                     }
                 }
             }

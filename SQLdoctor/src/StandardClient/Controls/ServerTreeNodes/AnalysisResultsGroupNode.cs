@@ -95,7 +95,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         public override void DoForegroundWork(object o)
         {
-            var fars = o as List<AnalysisResultInfo>;
+            var results = o as List<AnalysisResultInfo>;
 
             // Range nodes are collected and sorted in _rangeNodes before any are added to Nodes,
             // so the tree shows them in sorted order.
@@ -104,10 +104,10 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             Nodes.Clear();
             IsBackgroundWorkNeeded = false;
 
-            if (null == fars) return;
+            if (null == results) return;
 
             BaseNode node = null;
-            foreach (var r in fars)
+            foreach (var r in results)
             {
                 node = GetRangeNode(r.Header.AnalysisStartTime);
                 if (null != node)
@@ -126,13 +126,11 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         private BaseNode GetRangeNode(DateTime dateTime)
         {
-            BaseNode node;
             foreach (var rn in _rangeNodes)
             {
                 if (rn.IsWithinRange(dateTime))
                 {
-                    node = rn;
-                    return node;
+                    return rn;
                 }
             }
 
@@ -159,8 +157,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             if (v != null)
                 v.AddAnalysisResult(instance, file, header);
 
-            // Acts as a plain if: returns when the children are still the placeholder.
-            while (IsBackgroundWorkNeeded)
+            // Returns when the children are still the placeholder.
+            if (IsBackgroundWorkNeeded)
                 return;
 
             foreach (var rn in _rangeNodes)
