@@ -155,8 +155,6 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 		}
 		public BitlyAPI(System.String login, System.String apiKey)
 		{
-			this._login = string.Empty;
-			this._apiKey = string.Empty;
 			this._login = login;
 			this._apiKey = apiKey;
 		}
@@ -164,14 +162,14 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 		public BitlyClicksResponse GetClicksForShortUrl(System.String shortUrl)
         {
 			// Surrounding whitespace is trimmed from shortUrl, so it must not be null.
-			System.Object result = this.BitlyRequest(string.Format("https://api.bit.ly/v3/clicks?login={0}&apiKey={1}&shortUrl={2}&format=xml", (System.Object)System.Uri.EscapeDataString(this._login), (System.Object)System.Uri.EscapeDataString(this._apiKey), (System.Object)System.Uri.EscapeDataString(shortUrl.Trim())));
+			System.Object result = this.BitlyRequest(string.Format("https://api.bit.ly/v3/clicks?login={0}&apiKey={1}&shortUrl={2}&format=xml", System.Uri.EscapeDataString(this._login), System.Uri.EscapeDataString(this._apiKey), System.Uri.EscapeDataString(shortUrl.Trim())));
 			// Null when the reply held no clicks element.
 			return (result as BitlyClicksResponse);
 		}
 
 		private System.Object BitlyRequest(System.String url)
 		{
-			System.Net.WebRequest request = System.Net.WebRequest.Create(url.ToString());
+			System.Net.WebRequest request = System.Net.WebRequest.Create(url);
 			System.String responseString = string.Empty;
 			// A non-success HTTP status makes GetResponse throw a WebException before any parsing
 			// happens.
@@ -180,7 +178,7 @@ namespace Melretro.SQLdoctor.DesktopClient.Dialogs
 				responseString = stream.ReadToEnd();
 				stream.Close();
 			}
-			return this.ParseResponse(responseString.ToString());
+			return this.ParseResponse(responseString);
 		}
 
 		private System.Object ParseResponse(System.String xml)
