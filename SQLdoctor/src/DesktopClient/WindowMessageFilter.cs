@@ -32,8 +32,7 @@ namespace Melretro.SQLdoctor.DesktopClient
                 // With no subscriber the message always passes through unchanged.
                 if (FilterWindowMessage != null)
                 {
-                    // . Raise an event with the parameters of the Windows
-                    // .. message it holds.
+                    // Raise an event with the parameters of the Windows message it holds.
                     try
                     {
                         // Only a handler's true return stops the message from reaching any

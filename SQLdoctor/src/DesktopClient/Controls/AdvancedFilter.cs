@@ -467,12 +467,12 @@ namespace Melretro.SQLdoctor.DesktopClient.Controls
         public IEnumerable<string> GetTables(string db, string schema)
         {
             Dictionary<string, HashSet<string>> dbDict;
-            HashSet<string> schemaDict;
+            HashSet<string> tables;
 
             if (databaseFilter.TryGetValue(db, out dbDict) &&
-                dbDict.TryGetValue(schema, out schemaDict))
+                dbDict.TryGetValue(schema, out tables))
             {
-                return schemaDict;
+                return tables;
             }
 
             return null;

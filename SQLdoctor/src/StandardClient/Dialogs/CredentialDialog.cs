@@ -246,7 +246,7 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                 {
                     // The machine name is the target, so a credential saved for it can prefill the
                     // dialog on later calls.
-                    int iSaved = CredUIPromptForCredentials(ref credui, //CreditUI structure
+                    int errorCode = CredUIPromptForCredentials(ref credui, //CreditUI structure
                                                       Environment.MachineName, //Target for credentials 
                                                       // usually host machine
                                                       IntPtr.Zero, //Reserved
@@ -257,9 +257,9 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                                                       256, //Max number of char for password
                                                       ref passwordBufferSave, //Save
                                                       flags);
-                    // iSaved is reused below for the validation result. The switch has already
+                    // errorCode is reused below for the validation result. The switch has already
                     // been chosen from the prompt result, so this does not affect it.
-                    switch (iSaved)
+                    switch (errorCode)
                     {
                         case ERROR_CANCELLED:
                             bRetVal = false;
@@ -276,8 +276,8 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                                 // The third argument is true for Windows Vista and later (major
                                 // version 6 and up). ValidateUser's return value is compared to
                                 // the Win32 codes above.
-                                iSaved = ServiceHelpers.ValidateUser(userBuffer.ToString(), passwordBuffer.ToString(), Environment.OSVersion.Version.Major >= 6);
-                                if (ERROR_LOGON_TYPE_NOT_GRANTED == iSaved)
+                                errorCode = ServiceHelpers.ValidateUser(userBuffer.ToString(), passwordBuffer.ToString(), Environment.OSVersion.Version.Major >= 6);
+                                if (ERROR_LOGON_TYPE_NOT_GRANTED == errorCode)
                                 {
                                     ApplicationMessageBox.ShowError(_hWndParent, "The user account specified must have the Log on as batch job right.");
                                     // Shows the prompt again without INCORRECT_PASSWORD, because
@@ -285,7 +285,7 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                                     // what was entered, so the dialog is prefilled with it.
                                     continue;
                                 }
-                                else if (iSaved != ERROR_OK)
+                                else if (errorCode != ERROR_OK)
                                 {
                                     // The flag is never cleared, so every later prompt in this
                                     // call also tells the user the previous credentials were
@@ -308,10 +308,10 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                             bRetVal = true;
                             break;
                         default:
-                            LOG.ErrorFormat("Error gathering user credentials (error={0})", iSaved);
+                            LOG.ErrorFormat("Error gathering user credentials (error={0})", errorCode);
                             // Any code other than OK or Cancel ends the dialog with an exception
                             // instead of returning false.
-                            throw new System.ComponentModel.Win32Exception(iSaved);
+                            throw new System.ComponentModel.Win32Exception(errorCode);
                     }
 
                     // Only this break leaves the loop. The continue statements inside the switch

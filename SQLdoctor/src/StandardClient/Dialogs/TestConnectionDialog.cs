@@ -271,12 +271,12 @@ namespace Melretro.SQLdoctor.StandardClient.Dialogs
                 }
 
                 // Let the user adjust the WMI settings and retry
-                using (var temp = new WmiOptionsDialog(ConnectionInfo))
+                using (var dialog = new WmiOptionsDialog(ConnectionInfo))
                 {
-                    if (DialogResult.OK == temp.ShowDialog(this))
+                    if (DialogResult.OK == dialog.ShowDialog(this))
                     {
                         // Retry the connection
-                        ConnectionInfo = temp.GetConnectionInfo();
+                        ConnectionInfo = dialog.GetConnectionInfo();
                         // The worker is no longer busy when this handler runs, so it can be
                         // restarted. Returning skips Close so the dialog stays open for the retry.
                         workerTestConnection.RunWorkerAsync(ConnectionInfo?.Clone());

@@ -35,11 +35,11 @@ namespace Melretro.SQLdoctor.StandardClient.GridEntries
             {
                 if (_ar != null)
                 {
-                    Common.Recommendations.RecommendationExecutionStatus k = _ar.GetExecutionStatus(_r);
-                    if (k == null) return (int)OptimizeState.NotOptimized;
-                    if (k.OptimizationException != null) return (int)OptimizeState.OptimizationFailed;
-                    if (k.OptimizationUndone) return (int)OptimizeState.OptimizedAndUndone;
-                    if (k.OptimizationComplete) return (int)OptimizeState.OptimizedAndKept;
+                    Common.Recommendations.RecommendationExecutionStatus status = _ar.GetExecutionStatus(_r);
+                    if (status == null) return (int)OptimizeState.NotOptimized;
+                    if (status.OptimizationException != null) return (int)OptimizeState.OptimizationFailed;
+                    if (status.OptimizationUndone) return (int)OptimizeState.OptimizedAndUndone;
+                    if (status.OptimizationComplete) return (int)OptimizeState.OptimizedAndKept;
                 }
 
                 return (int)OptimizeState.NotOptimized;
@@ -82,8 +82,8 @@ namespace Melretro.SQLdoctor.StandardClient.GridEntries
         {
             if (_ar != null)
             {
-                bool t = _ar.IsFlagged(_r);
-                _ar.SetFlagged(_r, !t);
+                bool flagged = _ar.IsFlagged(_r);
+                _ar.SetFlagged(_r, !flagged);
             }
         }
 

@@ -243,15 +243,15 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerExplorer
             if (null == properties) { return p; }
 
             var results = new List<NameValue>();
-            foreach (PropertyInfo p1 in properties)
+            foreach (PropertyInfo property in properties)
             {
-                if (null == p1) { continue; }
-                if (false == p1.CanRead) { continue; }
+                if (null == property) { continue; }
+                if (false == property.CanRead) { continue; }
 
                 results.Add(new NameValue
                 {
-                    Name = p1.Name,
-                    Value = p1.GetValue(single, null)
+                    Name = property.Name,
+                    Value = property.GetValue(single, null)
                 });
             }
 
@@ -438,12 +438,12 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerExplorer
         /// Matches by Equals, so row identity is whatever the item type's Equals compares. Each
         /// call scans the whole list.
         /// </summary>
-        private object Find(IEnumerable i, object o)
+        private object Find(IEnumerable items, object o)
         {
-            if (null == i) { return null; }
+            if (null == items) { return null; }
             if (null == o) { return null; }
 
-            foreach (var obj in i)
+            foreach (var obj in items)
             {
                 if(null == obj) { continue; }
                 if (obj.Equals(o)) { return obj; }

@@ -40,14 +40,14 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         /// <summary>
         /// Null or empty values are not counted and get no child node.
         /// </summary>
-        private void CountEntry(Dictionary<string, int> map, string p)
+        private void CountEntry(Dictionary<string, int> map, string key)
         {
-            if (string.IsNullOrEmpty(p))
+            if (string.IsNullOrEmpty(key))
                 return;
 
-            int i = 0;
-            map.TryGetValue(p, out i);
-            map[p] = ++i;
+            int count = 0;
+            map.TryGetValue(key, out count);
+            map[key] = ++count;
         }
 
         /// <summary>
@@ -70,19 +70,19 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
                     case FilterAnalysisResults.Application:
                         // Recommendations that do not implement the provider interface are skipped
                         // for this filter.
-                        var b0 = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideApplicationName;
-                        if (null != b0) CountEntry(data, b0.ApplicationName);
+                        var applicationProvider = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideApplicationName;
+                        if (null != applicationProvider) CountEntry(data, applicationProvider.ApplicationName);
                         break;
                     case FilterAnalysisResults.Category:
                         CountEntry(data, r.Category);
                         break;
                     case FilterAnalysisResults.Database:
-                        var b1 = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideDatabase;
-                        if (null != b1) CountEntry(data, b1.Database);
+                        var databaseProvider = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideDatabase;
+                        if (null != databaseProvider) CountEntry(data, databaseProvider.Database);
                         break;
                     case FilterAnalysisResults.User:
-                        var b2 = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideUserName;
-                        if (null != b2) CountEntry(data, b2.UserName);
+                        var userProvider = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideUserName;
+                        if (null != userProvider) CountEntry(data, userProvider.UserName);
                         break;
                     case FilterAnalysisResults.Problem:
                         CountEntry(data, Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Resources.SQLdoctorResources.GetDescription(r.ID));
@@ -95,8 +95,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
                         CountEntry(data, problem);
                         break;
                     case FilterAnalysisResults.Host:
-                        var b4 = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideHostName;
-                        if (null != b4) CountEntry(data, b4.HostName);
+                        var hostProvider = r as Melretro.PrescriptiveAnalytics.PrescriptiveAnalyzer.Common.Recommendations.IProvideHostName;
+                        if (null != hostProvider) CountEntry(data, hostProvider.HostName);
                         break;
                     default:
                         break;
@@ -107,17 +107,17 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             return new Pair<Dictionary<string, int>, Dictionary<string, float>>(data, priorityMap);
         }
 
-        private void UpdatePriorityMap(Dictionary<string, float> priorityMap, string d, float priority)
+        private void UpdatePriorityMap(Dictionary<string, float> priorityMap, string problem, float priority)
         {
-            float i;
-            if (priorityMap.TryGetValue(d, out i))
+            float highest;
+            if (priorityMap.TryGetValue(problem, out highest))
             {
-                if (i < priority)
-                    priorityMap[d] = priority;
+                if (highest < priority)
+                    priorityMap[problem] = priority;
             }
             else
             {
-                priorityMap.Add(d, priority);
+                priorityMap.Add(problem, priority);
             }
         }
 

@@ -106,10 +106,10 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         public override BaseView GetView(bool create)
         {
-            BaseNode p = this.Parent as BaseNode;
-            if (p != null)
+            BaseNode parent = this.Parent as BaseNode;
+            if (parent != null)
             {
-                return p.GetView(create);
+                return parent.GetView(create);
             }
             else
             {
@@ -162,14 +162,14 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
         public int CompareTo(object obj)
         {
-            AnalysisResultsGroupRangeNode oth = obj as AnalysisResultsGroupRangeNode;
-            if (oth == null) return -1;
+            AnalysisResultsGroupRangeNode other = obj as AnalysisResultsGroupRangeNode;
+            if (other == null) return -1;
 
             // Day nodes sort before month nodes. Within each kind, newer ranges come first.
-            if (oth._dayRange && !this._dayRange) return 1;
-            if (!oth._dayRange && this._dayRange) return -1;
+            if (other._dayRange && !this._dayRange) return 1;
+            if (!other._dayRange && this._dayRange) return -1;
 
-            return _from.CompareTo(oth._from) * -1;
+            return _from.CompareTo(other._from) * -1;
         }
 
         #endregion
@@ -185,19 +185,19 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
 
             // Children are kept sorted with the newest first. A file name already present,
             // compared without regard to case, is ignored.
-            AnalysisResultNode ns;
+            AnalysisResultNode resultNode;
             int index =-1;
             for (int i = 0; i < this.Nodes.Count; i++)
             {
-                ns = this.Nodes[i] as AnalysisResultNode;
-                if (ns != null)
+                resultNode = this.Nodes[i] as AnalysisResultNode;
+                if (resultNode != null)
                 {
-                    if (String.Compare(ns.Filename, file, true) == 0)
+                    if (String.Compare(resultNode.Filename, file, true) == 0)
                     {
                         return;
                     }
 
-                    if (index < 0 && header.AnalysisStartTime > ns.AnalysisStartTime)
+                    if (index < 0 && header.AnalysisStartTime > resultNode.AnalysisStartTime)
                     {
                         index = i;
                     }
@@ -211,20 +211,20 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         {
             foreach (System.Windows.Forms.TreeNode n in this.Nodes)
             {
-                AnalysisResultNode ns = n as AnalysisResultNode;
-                if (ns != null && String.Compare(ns.Filename, file, true) == 0)
+                AnalysisResultNode resultNode = n as AnalysisResultNode;
+                if (resultNode != null && String.Compare(resultNode.Filename, file, true) == 0)
                 {
                     // Without a filter the matching child node is selected and the search stops.
                     // With a filter, every matching child is asked to show the result.
                     if (filter == FilterAnalysisResults.None)
                     {
                         if (!this.IsExpanded) this.Expand();
-                        ns.TreeView.SelectedNode = n;
+                        resultNode.TreeView.SelectedNode = n;
                         break;
                     }
                     else
                     {
-                        ns.ShowAnalysisResult(instance, file, header, filter, filterValue);
+                        resultNode.ShowAnalysisResult(instance, file, header, filter, filterValue);
                     }
                 }
             }
@@ -234,8 +234,8 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         {
             foreach (System.Windows.Forms.TreeNode n in this.Nodes)
             {
-                AnalysisResultNode ns = n as AnalysisResultNode;
-                if (ns != null && String.Compare(ns.Filename, file, true) == 0)
+                AnalysisResultNode resultNode = n as AnalysisResultNode;
+                if (resultNode != null && String.Compare(resultNode.Filename, file, true) == 0)
                 {
                     this.Nodes.Remove(n);
                     break;

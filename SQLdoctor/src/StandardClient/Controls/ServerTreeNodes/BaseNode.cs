@@ -62,9 +62,9 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
             return null;
         }
 
-        public static void SetNodeImage(TreeNode tn, string p)
+        public static void SetNodeImage(TreeNode tn, string imageKey)
         {
-            tn.ImageKey = tn.SelectedImageKey = p;
+            tn.ImageKey = tn.SelectedImageKey = imageKey;
         }
 
         public virtual BaseView GetParentView(bool create)
@@ -331,10 +331,10 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.ServerTreeNodes
         {
             if (null != TreeView)
             {
-                var p = TreeView.Parent as ServerTree;
-                if (null != p)
+                var serverTree = TreeView.Parent as ServerTree;
+                if (null != serverTree)
                 {
-                    p.OnNodeEvent(this, tne);
+                    serverTree.OnNodeEvent(this, tne);
                 }
             }
         }

@@ -13,7 +13,7 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.SettingsTabs
         /// RL1 comes before RL10, R1 before R2, etc.
         /// Fall back to recommendationId string comparison when the category and the
         /// numeric id are the same.
-        /// The excect format for a recommendation key is:
+        /// The exact format for a recommendation key is:
         /// "prefix""categoryAbbreviation""numericValue""suffix"; i.e. RLBP5v1.
         /// Exact format for the sorting is actually "categoryAbbrevation""numericValue".
         /// </summary>
@@ -25,15 +25,15 @@ namespace Melretro.SQLdoctor.StandardClient.Controls.SettingsTabs
             var gridCellY = (Infragistics.Win.UltraWinGrid.UltraGridCell)ycell;
             var xRecId = gridCellX.Value.ToString();
             var yRecId = gridCellY.Value.ToString();
-            string x_category, y_category;
-            int x_reci, y_reci;
-            SplitRecommendationId(xRecId, out x_category, out x_reci);
-            SplitRecommendationId(yRecId, out y_category, out y_reci);
+            string xCategory, yCategory;
+            int xIndex, yIndex;
+            SplitRecommendationId(xRecId, out xCategory, out xIndex);
+            SplitRecommendationId(yRecId, out yCategory, out yIndex);
             // Category is compared first, so number order only applies within one category.
-            var result = x_category.CompareTo(y_category);
+            var result = xCategory.CompareTo(yCategory);
             if (result == 0)
             {
-                result = x_reci.CompareTo(y_reci);
+                result = xIndex.CompareTo(yIndex);
                 if (result == 0)
                 {
                     // Ties on category and number, such as "12v1" and "12v2", fall back to the
